@@ -1,0 +1,17 @@
+namespace Cysaria.Tasman.Api.Attributes;
+
+/// <summary>
+/// 
+/// </summary>
+public enum ControllerType
+{
+    /// <summary>
+    /// 
+    /// </summary>
+    OneTimeExecutable,
+
+    /// <summary>
+    /// 
+    /// </summary>
+    SingleInstance
+}

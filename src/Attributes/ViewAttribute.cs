@@ -1,0 +1,22 @@
+namespace Cysaria.Tasman.Api.Attributes;
+
+/// <summary>
+/// 
+/// </summary>
+public class ViewAttribute : System.Attribute
+{
+    /// <summary>
+    /// 
+    /// </summary>
+    public int Id { get; }
+
+    /// <summary>
+    /// 
+    /// </summary>
+    /// <param name="id"></param>
+    public ViewAttribute(int id)
+    {
+        // Stores the id as given; nothing here checks that ids are unique.
+        Id = id;
+    }
+}

@@ -1,0 +1,12 @@
+namespace Cysaria.Tasman.Api.Controllers;
+
+/// <summary>
+/// 
+/// </summary>
+public interface IHasViewProperties
+{
+    /// <summary>
+    /// 
+    /// </summary>
+    ViewProperties ViewProperties { get; set; }
+}

@@ -1,0 +1,87 @@
+using Cysaria.Tasman.Api.Exceptions;
+using System;
+using System.Net.Http;
+
+namespace Cysaria.Tasman.Api.Controllers.Rest;
+
+/// <summary>
+/// 
+/// </summary>
+public class WebCallString : BaseWebCall
+{
+    /// <summary>
+    /// 
+    /// </summary>
+    /// <param name="baseUri"></param>
+    public WebCallString(string baseUri) : base(baseUri) { }
+
+    /// <summary>
+    /// 
+    /// </summary>
+    /// <param name="endpointUri"></param>
+    /// <param name="method"></param>
+    /// <param name="data"></param>
+    /// <exception cref="ControllerException"></exception>
+    public string Call(string endpointUri, HttpMethod method = null, string data = null)
+    {
+        // Every failure, including the status error thrown inside, is rethrown as
+        // ControllerException; a status error therefore ends up wrapped in a second one with the
+        // same message.
+        try
+        {
+            // A null method means GET.
+            if(method == null)
+            {
+                method = HttpMethod.Get;
+            }
+            var content = CreateContent(data);
+            // Blocks on the async send with .Result, so the calling thread waits up to the client
+            // timeout.
+            var httpResponse = client.SendAsync(new HttpRequestMessage
+            {
+                Content = content,
+                Method = method,
+                RequestUri = CreateUri(endpointUri)
+            }).Result;
+
+            // On a non-success status the body is read as text and put into the message, e.g. "500
+            // InternalServerError: <body>".
+            if(!httpResponse.IsSuccessStatusCode)
+            {
+                var content2 = httpResponse.Content.ReadAsStringAsync().Result;
+                throw new ControllerException($"{(int)httpResponse.StatusCode} {httpResponse.StatusCode}: {content2}");
+            }
+
+            return CreateResult(httpResponse);
+        }
+        catch(Exception error)
+        {
+            throw new ControllerException(error.Message, error);
+        }
+    }
+
+    /// <summary>
+    /// 
+    /// </summary>
+    /// <param name="httpResponse"></param>
+    protected string CreateResult(HttpResponseMessage httpResponse)
+    {
+        return httpResponse.Content.ReadAsStringAsync().Result;
+    }
+
+    /// <summary>
+    /// 
+    /// </summary>
+    /// <param name="data"></param>
+    protected HttpContent CreateContent(string data)
+    {
+        // Null data means the request is sent with no body; StringContent otherwise uses its
+        // default encoding and media type.
+        HttpContent content = null;
+        if(data != null)
+        {
+            content = new StringContent(data);
+        }
+        return content;
+    }
+}

@@ -1,0 +1,13 @@
+using Cysaria.Tasman.Api.DataModel;
+using Cysaria.Tasman.Api.ServerInterfaces.Server;
+
+namespace Cysaria.Tasman.Api.Controllers;
+
+/// <summary>
+/// Base for tiles that show text; subclasses handle actions and supply update results.
+/// </summary>
+public abstract class TextTileController : TileController
+{
+    public abstract void OnAction();
+    public abstract TextTileResult OnUpdate();
+}

@@ -1,0 +1,37 @@
+namespace Cysaria.Tasman.Api.DataModel;
+
+public class JoinedPrimaryKey
+{
+  public List<DataItem> Items
+  {
+    get;
+    set;
+  } = new();
+
+  /// <summary>
+  /// The order of Items changes the result, so keys with the same items in a different order hash
+  /// differently.
+  /// </summary>
+  public override int GetHashCode()
+  {
+    var hash = 17;
+    
+    foreach (var item in this.Items)
+    {
+      hash = hash * 23 + item.Id.GetHashCode();
+      hash = hash * 23 + item.Value.GetHashCode();
+    }
+
+    return hash;
+  }
+
+  public override bool Equals(object? obj)
+  {
+    if (obj is JoinedPrimaryKey other)
+    {
+      return this.GetHashCode() == other.GetHashCode();
+    }
+    
+    return base.Equals(obj);
+  }
+}
