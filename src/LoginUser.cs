@@ -2,7 +2,6 @@ using System.Xml.Serialization;
 using Cysaria.ReportEngine;
 using Cysaria.Tasman.Api.Controllers;
 using Cysaria.Tasman.Api.DataModel;
-using Cysaria.Tasman.Api.Providers;
 using Cysaria.Tasman.Core.Authentication;
 
 namespace Cysaria.Tasman.Api;

@@ -9,7 +9,6 @@ using Cysaria.Tasman.Api.DataModel;
 using Cysaria.Tasman.Api.Exceptions;
 using Cysaria.Tasman.Api.Util;
 using File = Cysaria.Tasman.Api.DataModel.File;
-using Report = Cysaria.ReportEngine.Model.Report;
 
 namespace Cysaria.Tasman.Api.Controllers {
     /// <summary>

@@ -4,7 +4,6 @@ using Cysaria.Tasman.Api.DataModel;
 using Cysaria.Tasman.Api.Exceptions;
 using Cysaria.Tasman.Api.ServerInterfaces;
 using File = Cysaria.Tasman.Api.DataModel.File;
-using Report = Cysaria.ReportEngine.Model.Report;
 
 namespace Cysaria.Tasman.Api.Controllers {
     /// <summary>
@@ -58,7 +57,7 @@ namespace Cysaria.Tasman.Api.Controllers {
             ModelId = Model.Id;
             // Row has to exist before OnInit runs, so that init code can call GetValue and
             // SetValue.
-            Row = new ModelDataRow(Model, Server.Transaction.GetTimestamp(), null);
+            Row = new ModelDataRow(Model, Server.Transaction.GetTimestamp(), (Assistant)null);
             Invoke("OnInit");
         }
 

@@ -17,6 +17,7 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using ReportTemplate = Cysaria.ReportEngine.Model.Template;
+using ReportData = Cysaria.Tasman.Api.DataModel.ReportData;
 
 namespace Cysaria.Tasman.Api.Controllers
 {

@@ -283,7 +283,7 @@ public class FilterSet
         foreach (var (propName, filter) in codeFilters)
         {
             var prop = Controller.GetProperty(propName);
-            if (prop.Class != PropertyClass.Code) continue;
+            if (prop.Class != PropertyClass.Data) continue;
             var sqlFilter = Server.Filter.ToSql(filter, prop, nickName);
             sqlFilters.Add(sqlFilter);
         }
@@ -291,7 +291,7 @@ public class FilterSet
         foreach (var (propName, filter) in userFilters)
         {
             var prop = Controller.GetProperty(propName);
-            if (prop.Class != PropertyClass.Code) continue;
+            if (prop.Class != PropertyClass.Data) continue;
             var sqlFilter = Server.Filter.ToSql(filter, prop, nickName);
             sqlFilters.Add(sqlFilter);
         }
@@ -311,14 +311,14 @@ public class FilterSet
         foreach (var (propName, sqlFilter) in codeFilterSqlCache)
         {
             var prop = Controller.GetProperty(propName);
-            if (prop.Class != PropertyClass.Code) continue;
+            if (prop.Class != PropertyClass.Data) continue;
             sqlFilters.Add(sqlFilter);
         }
 
         foreach (var (propName, sqlFilter) in userFilterSqlCache)
         {
             var prop = Controller.GetProperty(propName);
-            if (prop.Class != PropertyClass.Code) continue;
+            if (prop.Class != PropertyClass.Data) continue;
             sqlFilters.Add(sqlFilter);
         }
 
@@ -414,7 +414,7 @@ public class FilterSet
     /// Selects the group of filters that apply to subsequent filter method calls <see cref="Filter(string, string, object[])"/>.
     /// </summary>
     /// <example><code>
-    /// controller.FilterGroup(FilterGroups.CodeGenerated);
+    /// controller.FilterGroup(FilterGroups.Code);
     /// controller.Filter("Description", "*music*");
     /// </code></example>
     /// <param name="groups"></param>
@@ -486,7 +486,7 @@ public class FilterSet
     {
         var filters = new List<string>();
         // Current group only, joined as "State: *Dakota;Id: 5".
-        foreach (var (property, filter) in currentFilterGroups == FilterGroups.CodeGenerated ? codeFilters : userFilters)
+        foreach (var (property, filter) in currentFilterGroups == FilterGroups.Code ? codeFilters : userFilters)
             filters.Add(property + ": " + filter);
 
         return string.Join(';', filters);
@@ -495,7 +495,7 @@ public class FilterSet
     public bool HasFilters()
     {
         // Current group only. HasFilter() with no name checks both groups.
-        return currentFilterGroups == FilterGroups.CodeGenerated ? codeFilters.Count > 0 : userFilters.Count > 0;
+        return currentFilterGroups == FilterGroups.Code ? codeFilters.Count > 0 : userFilters.Count > 0;
     }
 
     public HashMap<string, string> GetFilterDictionary()
@@ -506,14 +506,14 @@ public class FilterSet
         foreach (var (propName, filter) in codeFilters)
         {
             var prop = Controller.GetProperty(propName);
-            if (prop.Class == PropertyClass.Code)
+            if (prop.Class == PropertyClass.Data)
                 result.Add(propName, filter);
         }
 
         foreach (var (propName, filter) in userFilters)
         {
             var prop = Controller.GetProperty(propName);
-            if (prop.Class == PropertyClass.Code)
+            if (prop.Class == PropertyClass.Data)
                 result.Add(propName, filter);
         }
 
@@ -532,7 +532,7 @@ public class FilterSet
             userFilters.Clear();
             userFilterSqlCache.Clear();
         }
-        else if (currentFilterGroups == FilterGroups.CodeGenerated)
+        else if (currentFilterGroups == FilterGroups.Code)
         {
             codeFilters.Clear();
             codeFilterSqlCache.Clear();
@@ -598,12 +598,12 @@ public class FilterSet
     internal HashMap<string, string> GetCurrentFilters()
     {
         // Any group other than CodeGenerated uses the user maps.
-        return currentFilterGroups == FilterGroups.CodeGenerated ? codeFilters : userFilters;
+        return currentFilterGroups == FilterGroups.Code ? codeFilters : userFilters;
     }
 
     internal HashMap<string, string> GetCurrentFilterCache()
     {
-        return currentFilterGroups == FilterGroups.CodeGenerated ? codeFilterSqlCache : userFilterSqlCache;
+        return currentFilterGroups == FilterGroups.Code ? codeFilterSqlCache : userFilterSqlCache;
     }
 
     internal FilterGroups GetFilterGroup()
@@ -674,7 +674,7 @@ public class FilterSet
         var prop = Controller.GetProperty(propertyId);
         switch (currentFilterGroups)
         {
-            case FilterGroups.CodeGenerated:
+            case FilterGroups.Code:
                 codeFilters.Remove(prop.Name);
                 codeFilterSqlCache.Remove(prop.Name);
                 break;

@@ -1561,8 +1561,8 @@ namespace Cysaria.Tasman.Api.Controllers
                 if (toProperty.Type != fromProperty.Type ||
                     ModelUtil.IsPrimaryKey(Model, toProperty) && initPrimaryKeyProperties ||
                     toProperty.Length < fromProperty.Length ||
-                    toProperty.Class != PropertyClass.Normal ||
-                    fromProperty.Class != PropertyClass.Normal)
+                    toProperty.Class != PropertyClass.Data ||
+                    fromProperty.Class != PropertyClass.Data)
                 {
                     continue;
                 }

@@ -10,7 +10,6 @@ using Cysaria.Tasman.Api.Exceptions;
 using Cysaria.Tasman.Api.Logic;
 using Cysaria.Tasman.Api.ServerInterfaces;
 using Cysaria.Tasman.Api.SystemModels;
-using Cysaria.Tasman.Api.SystemSettingModels;
 using Cysaria.Tasman.Api.Util;
 
 namespace Cysaria.Tasman.Api.Controllers
@@ -192,7 +191,7 @@ namespace Cysaria.Tasman.Api.Controllers
 
             if (Model != null)
             {
-                Row = new ModelDataRow(Model, Server.Transaction.GetTimestamp(), null);
+                Row = new ModelDataRow(Model, Server.Transaction.GetTimestamp(), (TemporaryModel)null);
             }
 
             // Sets a TemporaryId for temporary-only models or views, so that every read and write
@@ -936,7 +935,7 @@ namespace Cysaria.Tasman.Api.Controllers
         internal void ClearModelController()
         {
             // Reference is cleared so it falls back to the fresh row.
-            Row = new ModelDataRow(Model, Server.Transaction.GetTimestamp(), null);
+            Row = new ModelDataRow(Model, Server.Transaction.GetTimestamp(), (TemporaryModel)null);
             Reference = null;
             Reset();
         }
@@ -1042,7 +1041,7 @@ namespace Cysaria.Tasman.Api.Controllers
             var property = ModelUtil.GetProperty(Model, filter.PropertyId);
             propertyName = property.Name;
 
-            if (filter.Type == FilterType.None || filter.Type == FilterType.Filter)
+            if (filter.Type == FilterType.Value || filter.Type == FilterType.Filter)
             {
                 return filter.Value;
             }

@@ -1,6 +1,5 @@
 using System;
 using Cysaria.Tasman.Api.DataModel;
-using Cysaria.Tasman.Api.ModelService.Functions;
 using Cysaria.Tasman.Api.ServerInterfaces;
 
 namespace Cysaria.Tasman.Api.Controllers

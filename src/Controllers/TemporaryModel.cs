@@ -5,7 +5,6 @@ using System.Numerics;
 using Cysaria.Tasman.Api.DataModel;
 using Cysaria.Tasman.Api.Exceptions;
 using Cysaria.Tasman.Api.ServerInterfaces;
-using Cysaria.Tasman.Api.ServerInterfaces.Server;
 using Cysaria.Tasman.Api.Util;
 using Property = Cysaria.Tasman.Api.DataModel.Property;
 
@@ -248,7 +247,7 @@ internal class TemporaryModel
                 if (item.Id > 0 && item.Id != int.MaxValue)
                 {
                     var prop = model.Properties.Find(x => x.Id == item.Id);
-                    if (prop.Class == FunctionClass.FC_database && !prop.AutoIncrement)
+                    if (prop.Class == PropertyClass.Data && !prop.AutoIncrement)
                     {
                         modelColumns.Add(prop.Name);
 
@@ -261,7 +260,7 @@ internal class TemporaryModel
             var modelName = model.Localization.Localize();
             var values = "TechId = " + operation[ModelController.TechIdProperty.Id] + "\n";
 
-            foreach (var primaryKey in model.GetPrimaryKeys())
+            foreach (var primaryKey in ModelUtil.GetPrimaryKeys(model))
             {
                 var index = modelColumns.FindIndex(p => p == primaryKey.Name);
                 var value = index == -1 ? string.Empty : modelValues[index];
@@ -297,7 +296,7 @@ internal class TemporaryModel
     private int FindDataRowIndex(DataRow row, Model model)
     {
         // The row is wrapped only to compute its primary-key string; no controller is attached.
-        var temporaryRow = new ModelDataRow(row, null!);
+        var temporaryRow = new ModelDataRow(row, (Assistant)null!);
         temporaryRow.Model = model;
         return primaryKeyIndex.IndexOf(GetPrimaryKeyValuesString(temporaryRow));
     }
@@ -343,7 +342,7 @@ internal class TemporaryModel
                 if (item.Id > 0 && item.Id != int.MaxValue)
                 {
                     var prop = model.Properties.Find(x => x.Id == item.Id);
-                    if (prop.Class == FunctionClass.FC_database && !prop.AutoIncrement)
+                    if (prop.Class == PropertyClass.Data && !prop.AutoIncrement)
                     {
                         modelColumns.Add(prop.Name);
 
@@ -356,7 +355,7 @@ internal class TemporaryModel
             var modelName = model.Localization.Localize();
             var values = "TechId = " + operation[ModelController.TechIdProperty.Id] + "\n";
 
-            foreach (var primaryKey in model.GetPrimaryKeys())
+            foreach (var primaryKey in ModelUtil.GetPrimaryKeys(model))
             {
                 var index = modelColumns.FindIndex(p => p == primaryKey.Name);
                 var value = index == -1 ? string.Empty : modelValues[index];
@@ -537,7 +536,7 @@ internal class TemporaryModel
 
     private ModelDataRow? FindDataRow(DataRow operation, Model model)
     {
-        var temporaryRow = new ModelDataRow(operation, null!);
+        var temporaryRow = new ModelDataRow(operation, (Assistant)null!);
         temporaryRow.Model = model;
         var i = primaryKeyIndex.IndexOf(GetPrimaryKeyValuesString(temporaryRow));
         if (i != -1)

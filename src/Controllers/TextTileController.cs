@@ -1,5 +1,4 @@
 using Cysaria.Tasman.Api.DataModel;
-using Cysaria.Tasman.Api.ServerInterfaces.Server;
 
 namespace Cysaria.Tasman.Api.Controllers;
 

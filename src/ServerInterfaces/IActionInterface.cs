@@ -3,6 +3,7 @@ using Cysaria.Tasman.Api.Controllers;
 using Cysaria.Tasman.Api.DataModel;
 using Cysaria.Tasman.Api.Util;
 using System.Collections.Generic;
+using ReportData = Cysaria.Tasman.Api.DataModel.ReportData;
 
 namespace Cysaria.Tasman.Api.ServerInterfaces;
 

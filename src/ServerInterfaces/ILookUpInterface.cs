@@ -1,5 +1,4 @@
 using Cysaria.Tasman.Api.DataModel;
-using Cysaria.Tasman.Api.Models;
 
 namespace Cysaria.Tasman.Api.ServerInterfaces;
 

@@ -3,6 +3,7 @@ using System.IO;
 
 using Cysaria.Tasman.Api.DataModel;
 using Cysaria.Tasman.Api.Exceptions;
+using File = System.IO.File;
 
 namespace Cysaria.Tasman.Api.SystemModels;
 

@@ -1,0 +1,5 @@
+namespace Cysaria.Tasman.Api.Controllers;
+
+public interface IModelCacheController
+{
+}

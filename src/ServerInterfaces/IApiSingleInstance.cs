@@ -1,0 +1,5 @@
+namespace Cysaria.Tasman.Api.ServerInterfaces;
+
+public interface IApiSingleInstance
+{
+}
