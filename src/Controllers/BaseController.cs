@@ -1016,7 +1016,7 @@ namespace Cysaria.Tasman.Api.Controllers
 
         /// <summary>
         /// An id whose attribute is missing keeps its current value, which is 0 for a new
-        /// controller. TileId is never set here. Attribute.GetCustomAttribute also searches base
+        /// controller. Attribute.GetCustomAttribute also searches base
         /// classes and throws AmbiguousMatchException when more than one matching attribute
         /// applies.
         /// </summary>
@@ -1052,6 +1052,14 @@ namespace Cysaria.Tasman.Api.Controllers
             if (assistantAttribute != null)
             {
                 unit.AssistantId = assistantAttribute.Id;
+            }
+
+            var tileAttribute =
+                (TileAttribute)Attribute.GetCustomAttribute(
+                                          unit.GetType(), typeof(TileAttribute));
+            if (tileAttribute != null)
+            {
+                unit.TileId = tileAttribute.Id;
             }
         }
 

@@ -1,0 +1,21 @@
+// Stand-in of the application server: what the stand-in is started with.
+namespace Host;
+
+public class StandInSettings
+{
+    public string UserId { get; set; } = "user";
+
+    /// <summary>The session's language, declared for the thread at the start.</summary>
+    public string Language { get; set; } = "en-US";
+
+    /// <summary>The companies; the session starts at the App definition's default company.</summary>
+    public List<string> Companies { get; set; } = ["Example Company", "Second Company"];
+
+    /// <summary>The permissions granted (names of ApiPermission).</summary>
+    public HashSet<string> Permissions { get; set; } = [];
+
+    /// <summary>Valid API tokens, each with the user it is bound to.</summary>
+    public Dictionary<string, string> Tokens { get; set; } = [];
+
+    public DateTime? WorkDate { get; set; }
+}

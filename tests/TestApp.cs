@@ -1,0 +1,81 @@
+using Cysaria.Tasman.Api.Attributes;
+using Cysaria.Tasman.Api.Controllers;
+using Cysaria.Tasman.Api.DataModel;
+using Cysaria.Tasman.Api.Extension;
+
+namespace Tests;
+
+// The application that the tests run: its controllers, as an application writes them.
+
+[Model(10)]
+public class Item : ModelController
+{
+    public string No { get => GetValue<string>(); set => SetValue(value); }
+    public string Name { get => GetValue<string>(); set => SetValue(value); }
+    public int Qty { get => GetValue<int>(); set => SetValue(value); }
+    public decimal Price { get => GetValue<decimal>(); set => SetValue(value); }
+
+    public void Add(string no, string name, int qty, decimal price)
+    {
+        Init();
+        No = no;
+        Name = name;
+        Qty = qty;
+        Price = price;
+        Insert();
+    }
+}
+
+[Controller(7)]
+public class ItemCounter : Controller
+{
+    public int Counted { get; private set; }
+
+    protected override void OnRun() => Counted = Rec.Count();
+}
+
+public class TestAppController : AppController
+{
+    public static int Loads;
+
+    public void OnLoad() => Loads++;
+}
+
+public class Mailer : ExtensionWrapper
+{
+    public Mailer() => ExtensionName = nameof(Mailer);
+}
+
+[Plugin]
+public class ConsumingPlugin : PluginController
+{
+    [Event("Saved")]
+    public void OnSaved(PluginEvent pluginEvent, string text)
+    {
+        if (text == "consume") pluginEvent.Consume();
+    }
+}
+
+[Tile(30)]
+public class OpenItemsTile : CountTileController
+{
+    public int Factor { get => GetValue<int>(); set => SetValue(value); }
+
+    public override void OnStart() => Factor *= 2;
+
+    public override void OnAction() => Factor = 0;
+
+    public override CountTileResult OnUpdate() => new() { Count = Factor * 7, Text = "open" };
+}
+
+/// <summary>Reaches the protected helpers of BaseController, as an application's code does.</summary>
+public class Helper : Controller
+{
+    protected override void OnRun() { }
+
+    public T Extension<T>() where T : ExtensionWrapper, new() => CreateExtension<T>();
+    public void Verify(string permission) => VerifyPermission(permission);
+    public bool Licensed(string tag) => HasLicense(tag);
+    public void PayPerUse(string tag) => UsePayPerUseLicense(tag, 1);
+    public bool Reserve(string name) => ReserveName(name);
+}
