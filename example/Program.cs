@@ -1,10 +1,12 @@
 // The start: does the application server's part with the stand-in, then runs a small application.
 using Cysaria.Tasman.Api.Attributes;
 using Cysaria.Tasman.Api.Controllers;
+using Cysaria.Tasman.Api.DataModel;
 using Path = System.IO.Path;
 using Host;
 
-StandInServer.Start(Path.Combine(AppContext.BaseDirectory, "app"));
+StandInServer.Start(Path.Combine(AppContext.BaseDirectory, "app"),
+    new StandInSettings { Permissions = [ApiPermission.ModelsCreate, ApiPermission.ModelsUpdate, ApiPermission.ModelsDelete] });
 new ArticleReport().Run();
 
 [Model(1)]
@@ -13,6 +15,14 @@ public class Article : ModelController
     public string No { get => GetValue<string>(); set => SetValue(value); }
     public string Description { get => GetValue<string>(); set => SetValue(value); }
     public decimal Price { get => GetValue<decimal>(); set => SetValue(value); }
+}
+
+[Model(2)]
+public class Customer : ModelController
+{
+    public int No { get => GetValue<int>(); set => SetValue(value); }
+    public string Name { get => GetValue<string>(); set => SetValue(value); }
+    public string City { get => GetValue<string>(); set => SetValue(value); }
 }
 
 [Controller(1)]
@@ -39,5 +49,24 @@ public class ArticleReport : Controller
         {
             Console.WriteLine($"{article.No} {article.Description} {article.Price}");
         } while (article.Next());
+
+        var customer = new Customer();
+        foreach (var (no, name, city) in new[] { (1, "Miller", "Berlin"), (2, "Smith", "Hamburg"), (3, "Jones", "Bremen") })
+        {
+            customer.Init();
+            customer.No = no;
+            customer.Name = name;
+            customer.City = city;
+            customer.Insert();
+        }
+
+        customer.Filter("City", "B*");
+        customer.Sort("Name");
+        customer.FindFirst();
+        Console.WriteLine($"Customers in B*: {customer.Count()}");
+        do
+        {
+            Console.WriteLine($"{customer.No} {customer.Name} {customer.City}");
+        } while (customer.Next());
     }
 }

@@ -26,6 +26,52 @@ public class Item : ModelController
     }
 }
 
+[Model(11)]
+public class Customer : ModelController
+{
+    public int No { get => GetValue<int>(); set => SetValue(value); }
+    public string Name { get => GetValue<string>(); set => SetValue(value); }
+    public string City { get => GetValue<string>(); set => SetValue(value); }
+    public decimal Balance { get => GetValue<decimal>(); set => SetValue(value); }
+    public Guid Document { get => GetValue<Guid>(); set => SetValue(value); }
+    public decimal OrderTotal { get => GetValue<decimal>(); set => SetValue(value); }
+
+    public void Add(int no, string name, string city, decimal balance)
+    {
+        Init();
+        No = no;
+        Name = name;
+        City = city;
+        Balance = balance;
+        Insert();
+    }
+
+    public List<int> Walk()
+    {
+        var found = new List<int>();
+        if (!TryFindSet()) return found;
+        do found.Add(No); while (Next());
+        return found;
+    }
+}
+
+[Model(12)]
+public class Order : ModelController
+{
+    public int No { get => GetValue<int>(); set => SetValue(value); }
+    public int CustomerNo { get => GetValue<int>(); set => SetValue(value); }
+    public decimal Amount { get => GetValue<decimal>(); set => SetValue(value); }
+
+    public void Add(int no, int customerNo, decimal amount)
+    {
+        Init();
+        No = no;
+        CustomerNo = customerNo;
+        Amount = amount;
+        Insert();
+    }
+}
+
 [Controller(7)]
 public class ItemCounter : Controller
 {
@@ -78,4 +124,11 @@ public class Helper : Controller
     public bool Licensed(string tag) => HasLicense(tag);
     public void PayPerUse(string tag) => UsePayPerUseLicense(tag, 1);
     public bool Reserve(string name) => ReserveName(name);
+    public void Undo() => Rollback();
+    public ModelReference Reference(int modelId)
+    {
+        var reference = CreateReference();
+        reference.Open(modelId);
+        return reference;
+    }
 }

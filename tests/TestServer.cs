@@ -1,3 +1,4 @@
+using Cysaria.Tasman.Api.DataModel;
 using Host;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -7,6 +8,8 @@ namespace Tests;
 /// <summary>Starts the stand-in server afresh with the test application's definitions.</summary>
 public static class TestServer
 {
+    public static readonly string[] Writing = [ApiPermission.ModelsCreate, ApiPermission.ModelsUpdate, ApiPermission.ModelsDelete];
+
     public static StandInServer Start(params string[] permissions) =>
         StandInServer.Start(System.IO.Path.Combine(AppContext.BaseDirectory, "app"),
             new StandInSettings { Permissions = [.. permissions], Tokens = { ["secret"] = "alice" } });
