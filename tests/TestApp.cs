@@ -114,6 +114,57 @@ public class OpenItemsTile : CountTileController
     public override CountTileResult OnUpdate() => new() { Count = Factor * 7, Text = "open" };
 }
 
+[View(40)]
+public class CustomerCard : Customer;
+
+[Assistant(50)]
+public class RefundAssistant : AssistantController
+{
+    public decimal Amount { get => GetValue<decimal>(); set => SetValue(value); }
+}
+
+public class SupportBot : ChatBotController
+{
+    public void Refuse(string item) => Error("No {0} today", item);
+}
+
+[Aggregation(60, "Sales")]
+public class SalesReport : AggregationInstance
+{
+    public string Title { get => GetProperty<string>(); set => SetProperty(value); }
+    public decimal Total { get => GetProperty<decimal>(); set => SetProperty(value); }
+    public SalesLines Lines => GetList<SalesLines>();
+}
+
+[AggregationList(typeof(SalesLine))]
+public class SalesLines : AggregationListInstance
+{
+    public SalesLine Last => Current<SalesLine>();
+}
+
+public class SalesLine : AggregationInstance
+{
+    public string Item { get => GetProperty<string>(); set => SetProperty(value); }
+}
+
+public class SalesController : AggregationController
+{
+    public bool Refuse { get; set; }
+
+    public void OnPreAggregate()
+    {
+        if (Refuse) Error("No sales");
+    }
+
+    protected override AggregationInstance OnAggregate()
+    {
+        var report = new SalesReport { Title = "Q1", Total = 12.5m };
+        report.Lines.Add();
+        report.Lines.Last.Item = "Apple";
+        return report;
+    }
+}
+
 /// <summary>Reaches the protected helpers of BaseController, as an application's code does.</summary>
 public class Helper : Controller
 {

@@ -10,7 +10,12 @@ public static class TestServer
 {
     public static readonly string[] Writing = [ApiPermission.ModelsCreate, ApiPermission.ModelsUpdate, ApiPermission.ModelsDelete];
 
-    public static StandInServer Start(params string[] permissions) =>
-        StandInServer.Start(System.IO.Path.Combine(AppContext.BaseDirectory, "app"),
-            new StandInSettings { Permissions = [.. permissions], Tokens = { ["secret"] = "alice" } });
+    public static StandInServer Start(params string[] permissions) => Start(new StandInSettings(), permissions);
+
+    public static StandInServer Start(StandInSettings settings, params string[] permissions)
+    {
+        settings.Permissions = [.. permissions];
+        settings.Tokens["secret"] = "alice";
+        return StandInServer.Start(System.IO.Path.Combine(AppContext.BaseDirectory, "app"), settings);
+    }
 }

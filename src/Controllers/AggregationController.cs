@@ -56,10 +56,7 @@ namespace Cysaria.Tasman.Api.Controllers {
         public AggregationInstance Aggregate() {
             // OnPreAggregate is optional and found by name, so a public parameterless method with
             // that name runs before OnAggregate.
-            var aggregationMethod = GetType().GetMethod("OnPreAggregate");
-            if (aggregationMethod != null) {
-                aggregationMethod.Invoke(this, new object[0]);
-            }
+            Invoke("OnPreAggregate");
             return OnAggregate();
         }
     }

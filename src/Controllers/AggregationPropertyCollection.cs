@@ -13,8 +13,10 @@ namespace Cysaria.Tasman.Api.Controllers {
                 return null;
             }
             // The created default is stored, so later reads return the same instance until Set
-            // replaces it.
-            this.properties.AddIfNotExisting(name, Activator.CreateInstance(type));
+            // replaces it. A string, which has no parameterless constructor, defaults to empty.
+            if (!this.properties.ContainsKey(name)) {
+                this.properties.Add(name, type == typeof(string) ? string.Empty : Activator.CreateInstance(type));
+            }
             return this.properties[name];
         }
 

@@ -110,9 +110,7 @@ namespace Cysaria.Tasman.Api.DataModel
         /// </summary>
         public LocalFile Backup()
         {
-            // Only the counter is reset. Collected entries stay, so a later Backup call includes
-            // them again.
-            this.fileCounter = 0;
+            // Collected entries stay, so a later Backup call includes them again.
             return Server.Action.CreateBackup(this.backupModels.Values.ToList(), new BackupSettings()
             {
                 CreateCompanies = this.CreateCompanies,

@@ -423,6 +423,9 @@ public class StandInDatabase(StandInServer server) : IDatabaseInterface, ICalcul
         return new StorageResult { Success = true, Id = file.Id, FileName = file.Name };
     }
 
+    /// <summary>Keeps the bytes under the given id, as a restore does.</summary>
+    public void Keep(Guid id, byte[] data) => files[id] = data;
+
     public StorageResult Read(File file) =>
         files.TryGetValue(file.Id, out var data)
             ? new StorageResult { Success = true, Id = file.Id, FileName = file.Name, Data = data }

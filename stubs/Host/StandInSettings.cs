@@ -18,4 +18,7 @@ public class StandInSettings
     public Dictionary<string, string> Tokens { get; set; } = [];
 
     public DateTime? WorkDate { get; set; }
+
+    /// <summary>Mails are delivered as .eml files into this folder; without it no mail can be sent.</summary>
+    public string MailPickupFolder { get; set; }
 }
