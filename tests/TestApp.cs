@@ -1,5 +1,6 @@
 using Cysaria.Tasman.Api.Attributes;
 using Cysaria.Tasman.Api.Controllers;
+using Cysaria.Tasman.Api.Controllers.Rest;
 using Cysaria.Tasman.Api.DataModel;
 using Cysaria.Tasman.Api.Extension;
 
@@ -117,6 +118,26 @@ public class OpenItemsTile : CountTileController
 [View(40)]
 public class CustomerCard : Customer;
 
+[View(41)]
+public class CustomerList : Customer;
+
+[RestApi("shop")]
+public class ShopApi : RestController
+{
+    [Endpoint("greet", Method.Get)]
+    public object Greet(RestRequest request) => new { Text = "Hello " + request.GetParameter(1) };
+
+    [Endpoint("orders", Method.Post, SecurityLevel.UserBoundToken)]
+    public object Order(RestRequest request, OrderRequest order) =>
+        new { User = request.ValidateUserBoundToken(), order.Item, order.Count };
+}
+
+public class OrderRequest
+{
+    public string Item { get; set; }
+    public int Count { get; set; }
+}
+
 [Assistant(50)]
 public class RefundAssistant : AssistantController
 {
@@ -176,6 +197,9 @@ public class Helper : Controller
     public void PayPerUse(string tag) => UsePayPerUseLicense(tag, 1);
     public bool Reserve(string name) => ReserveName(name);
     public void Undo() => Rollback();
+    public string Text(string address) => WebCallString(address);
+    public T Json<T>(string address, object data) => WebCallJson<T>(address, HttpMethod.Post, data);
+    public byte[] Bytes(string address) => WebCallByte(address);
     public ModelReference Reference(int modelId)
     {
         var reference = CreateReference();

@@ -900,7 +900,10 @@ namespace Cysaria.Tasman.Api.Controllers
         protected byte[] WebCallByte(string address, HttpMethod method = null, byte[] data = null,
             string headerName = null, string headerValue = null)
         {
-            var webCall = new WebCallByte(address);
+            // The base is the address's scheme and host; its path and query become the endpoint,
+            // so the address is requested as given.
+            var uri = new Uri(address);
+            var webCall = new WebCallByte(uri.GetLeftPart(UriPartial.Authority));
 
             // At most one header is sent, and only when headerName is given. A null headerValue is
             // passed on as is.
@@ -909,33 +912,35 @@ namespace Cysaria.Tasman.Api.Controllers
                 webCall.AddHeader(headerName, headerValue);
             }
 
-            return webCall.Call(string.Empty, method, data);
+            return webCall.Call(uri.PathAndQuery, method, data);
         }
 
         protected string WebCallString(string address, HttpMethod method = null, string data = null,
             string headerName = null, string headerValue = null)
         {
-            var webCall = new WebCallString(address);
+            var uri = new Uri(address);
+            var webCall = new WebCallString(uri.GetLeftPart(UriPartial.Authority));
 
             if (headerName != null)
             {
                 webCall.AddHeader(headerName, headerValue);
             }
 
-            return webCall.Call(string.Empty, method, data);
+            return webCall.Call(uri.PathAndQuery, method, data);
         }
 
         protected T WebCallJson<T>(string address, HttpMethod method = null, object data = null,
             string headerName = null, string headerValue = null)
         {
-            var webCall = new WebCallJson(address);
+            var uri = new Uri(address);
+            var webCall = new WebCallJson(uri.GetLeftPart(UriPartial.Authority));
 
             if (headerName != null)
             {
                 webCall.AddHeader(headerName, headerValue);
             }
 
-            return webCall.Call<T>(string.Empty, method, data);
+            return webCall.Call<T>(uri.PathAndQuery, method, data);
         }
 
         /// <summary>

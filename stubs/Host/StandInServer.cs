@@ -7,6 +7,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using Cysaria.Tasman.Api.Attributes;
 using Cysaria.Tasman.Api.Controllers;
+using Cysaria.Tasman.Api.Controllers.Rest;
 using Cysaria.Tasman.Api.DataModel;
 using Cysaria.Tasman.Api.Exceptions;
 using Cysaria.Tasman.Api.ServerInterfaces;
@@ -22,7 +23,7 @@ public partial class StandInServer : IBaseInterface, ISessionInterface, ILookUpI
 {
     private readonly StandInSettings settings;
     private readonly List<Model> models = [];
-    private readonly List<View> views = [];
+    internal List<View> Views { get; } = [];
     private readonly List<Assistant> assistants = [];
     private readonly List<Company> companies;
     private readonly UserMessageList userMessages = new();
@@ -83,6 +84,7 @@ public partial class StandInServer : IBaseInterface, ISessionInterface, ILookUpI
         Server.Filter = new StandInFilter();
         Server.Scheduler = new StandInScheduler();
         server.StartParts();
+        server.StartRest();
         server.Begin();
 
         var appType = ApplicationTypes().FirstOrDefault(t => t.IsSubclassOf(typeof(AppController)) && !t.IsAbstract);
@@ -95,8 +97,10 @@ public partial class StandInServer : IBaseInterface, ISessionInterface, ILookUpI
         return server;
     }
 
-    /// <summary>Parts 2 and 3 of the stand-in hook in here.</summary>
+    /// <summary>Parts 2 and 3 of the stand-in hook in here, and the REST host.</summary>
     partial void StartParts();
+
+    partial void StartRest();
 
     private void ReadDefinitions(string path)
     {
@@ -107,7 +111,7 @@ public partial class StandInServer : IBaseInterface, ISessionInterface, ILookUpI
         {
             case "App": App = Read<App>(path, name); break;
             case "Model" or "Models": models.AddRange(ReadAll<Model>(path, name)); break;
-            case "View" or "Views": views.AddRange(ReadAll<View>(path, name)); break;
+            case "View" or "Views": Views.AddRange(ReadAll<View>(path, name)); break;
             case "Assistant" or "Assistants": assistants.AddRange(ReadAll<Assistant>(path, name)); break;
             case "Tile" or "Tiles": Tiles.AddRange(ReadAll<Tile>(path, name)); break;
         }
@@ -184,7 +188,7 @@ public partial class StandInServer : IBaseInterface, ISessionInterface, ILookUpI
 
     #region ILookUpInterface
 
-    public View View(int id) => views.Find(v => v.Id == id);
+    public View View(int id) => Views.Find(v => v.Id == id);
     Company ILookUpInterface.Company(string name) => FindCompany(name);
     private Company FindCompany(string name) => companies.Find(c => c.Name == name);
     public Model Model(int id) => models.Find(m => m.Id == id);
@@ -308,7 +312,7 @@ public partial class StandInServer : IBaseInterface, ISessionInterface, ILookUpI
     {
         if (!settings.Tokens.ContainsKey(token))
         {
-            throw new UnauthorizedAccessException("Token invalid");
+            throw new RestException("Token invalid");
         }
     }
 
@@ -316,7 +320,7 @@ public partial class StandInServer : IBaseInterface, ISessionInterface, ILookUpI
     {
         if (settings.Tokens.GetValueOrDefault(token) != userName)
         {
-            throw new UnauthorizedAccessException("Token invalid");
+            throw new RestException("Token invalid");
         }
     }
 

@@ -19,6 +19,9 @@ public class StandInSettings
 
     public DateTime? WorkDate { get; set; }
 
+    /// <summary>The port on 127.0.0.1 at which the REST endpoints are served; 0 serves none.</summary>
+    public int RestPort { get; set; }
+
     /// <summary>Mails are delivered as .eml files into this folder; without it no mail can be sent.</summary>
     public string MailPickupFolder { get; set; }
 }

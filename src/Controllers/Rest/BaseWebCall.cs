@@ -16,7 +16,11 @@ public abstract class BaseWebCall
     /// <summary>
     /// 
     /// </summary>
-    public TimeSpan Timeout { get; set; } = TimeSpan.FromMinutes(1);
+    public TimeSpan Timeout
+    {
+        get => client.Timeout;
+        set => client.Timeout = value;
+    }
 
     /// <summary>
     /// 
@@ -31,9 +35,8 @@ public abstract class BaseWebCall
     {
         baseUri = baseUri.TrimEnd('/');
         BaseUri = baseUri + "/";
-        // Timeout is copied once here; setting the Timeout property later does not change the
-        // client.
-        client.Timeout = Timeout;
+        // Timeout is the client's own, so setting it later, before the first call, takes effect.
+        client.Timeout = TimeSpan.FromMinutes(1);
     }
 
     /// <summary>
