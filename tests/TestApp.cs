@@ -56,6 +56,35 @@ public class Customer : ModelController
     }
 }
 
+[Model(13)]
+public class Ticket : ModelController
+{
+    public string No { get => GetValue<string>(); set => SetValue(value); }
+    public string Title { get => GetValue<string>(); set => SetValue(value); }
+    public int Hours { get => GetValue<int>(); set => SetValue(value); }
+    public int Seq { get => GetValue<int>(); set => SetValue(value); }
+    public string Owner { get => GetValue<string>(); set => SetValue(value); }
+    public DateTime Due { get => GetValue<DateTime>(); set => SetValue(value); }
+    public string Scope { get => GetValue<string>(); set => SetValue(value); }
+    public List<string> Triggers { get; } = [];
+
+    public void Add(string no, int hours, int dueHour = 0)
+    {
+        Init();
+        No = no;
+        Title = "T" + no;
+        Hours = hours;
+        Due = BaseController.MinTime.AddHours(dueHour);
+        Insert();
+    }
+
+    public void OnValidateHours() => Triggers.Add("validate " + Hours);
+    public void OnInsert() => Triggers.Add("insert");
+    public void OnModify() => Triggers.Add("modify");
+    public void OnDelete() => Triggers.Add("delete");
+    public string OnRedactOwner() => "***";
+}
+
 [Model(12)]
 public class Order : ModelController
 {
@@ -197,6 +226,8 @@ public class Helper : Controller
     public void PayPerUse(string tag) => UsePayPerUseLicense(tag, 1);
     public bool Reserve(string name) => ReserveName(name);
     public void Undo() => Rollback();
+    public Ticket Scratch() => GetTemporary<Ticket>();
+    public ModelCache<Ticket> Cache() => GetModelCache<Ticket>();
     public string Text(string address) => WebCallString(address);
     public T Json<T>(string address, object data) => WebCallJson<T>(address, HttpMethod.Post, data);
     public byte[] Bytes(string address) => WebCallByte(address);

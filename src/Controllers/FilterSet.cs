@@ -12,6 +12,11 @@ public class FilterSet
 {
     public ModelController Controller { get; }
 
+    /// <summary>
+    /// Joins two filters of one property in GetFilterDictionary; a row must pass both.
+    /// </summary>
+    internal const char AndSeparator = '\u001F';
+
     private readonly HashMap<string, string> codeFilters = new();
     private readonly HashMap<string, string> codeFilterSqlCache = new();
     private readonly List<Sorting> sorting = new();
@@ -205,10 +210,9 @@ public class FilterSet
     /// <param name="until">Time filter until value</param>
     public void Filter(string propertyName, Time from, Time until)
     {
-        // Keeps the text after the first space of the culture-formatted DateTime. The format must
-        // contain a space, or index 1 throws.
-        var fromFilter = from.ToDateTime().ToString().Split(" ")[1];
-        var untilFilter = until.ToDateTime().ToString().Split(" ")[1];
+        // The times are written culture-invariantly, e.g. "08:00:00..17:30:00".
+        var fromFilter = from.ToDateTime().ToString("HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+        var untilFilter = until.ToDateTime().ToString("HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
         var prop = Controller.GetProperty(propertyName);
         var filter = fromFilter + ".." + untilFilter;
         var sqlFilter = Server.Filter.ToSql(filter, prop); // convert sql here
@@ -510,11 +514,13 @@ public class FilterSet
                 result.Add(propName, filter);
         }
 
+        // A property filtered by both groups gets both filters, joined by AndSeparator, and the
+        // temporary store applies each of them.
         foreach (var (propName, filter) in userFilters)
         {
             var prop = Controller.GetProperty(propName);
             if (prop.Class == PropertyClass.Data)
-                result.Add(propName, filter);
+                result.AddOrReplace(propName, result.ContainsKey(propName) ? result[propName] + AndSeparator + filter : filter);
         }
 
         return result;

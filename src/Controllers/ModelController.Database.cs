@@ -380,8 +380,13 @@ namespace Cysaria.Tasman.Api.Controllers
         public DataSet GetRange(int start, int count)
         {
             DisallowSequentialUpdates();
-            // Always reads from Server.Database, also for temporary controllers, and passes no
-            // TemporaryId.
+            // A temporary controller reads its temporary store; the database gets no TemporaryId.
+            if (IsTemporary())
+            {
+                var rows = temporaryModel.ReadAllAction(Model, GetSortings(), GetFilterMap()).Rows;
+                return new DataSet { Rows = start < 0 ? new List<DataRow>() : rows.Skip(start).Take(count).ToList() };
+            }
+
             return Server.Database.ReadRange(Model, CurrentCompany, GetSortings(), GetFilterSqls(), projection, start, count, Row.Items
                 .Where(x => Model.Properties.Any(y => (y.Id == x.Id && y.Class == PropertyClass.Filter))).ToList());
         }
@@ -483,7 +488,7 @@ namespace Cysaria.Tasman.Api.Controllers
                 var filtersSqls = GetFilterSqls();
                 if (next)
                 {
-                    read = IsTemporary() ? temporaryModel.ReadNextAction(Model, sortings, filterMap) : Server.Database.ReadNext(dataRow,
+                    read = IsTemporary() ? temporaryModel.ReadNextAction(dataRow, Model, sortings, filterMap) : Server.Database.ReadNext(dataRow,
                         Model,
                         CurrentCompany,
                         sortings,
@@ -494,7 +499,7 @@ namespace Cysaria.Tasman.Api.Controllers
                 }
                 else
                 {
-                    read = IsTemporary() ? temporaryModel.ReadPreviousAction(Model, sortings, filterMap) : Server.Database.ReadPrevious(dataRow,
+                    read = IsTemporary() ? temporaryModel.ReadPreviousAction(dataRow, Model, sortings, filterMap) : Server.Database.ReadPrevious(dataRow,
                         Model,
                         CurrentCompany,
                         sortings,
@@ -510,7 +515,7 @@ namespace Cysaria.Tasman.Api.Controllers
                 }
 
                 // A fresh read replaces the row, and the reference snapshot follows it.
-                Row = new ModelDataRow(read);
+                Row = WithFilterItems(new ModelDataRow(read));
                 Reference = Row.Clone();
                 return true;
             }
@@ -564,7 +569,7 @@ namespace Cysaria.Tasman.Api.Controllers
                 }
             }
 
-            Row = new ModelDataRow(currentDataSet.Rows[currentSetIndex]);
+            Row = WithFilterItems(new ModelDataRow(currentDataSet.Rows[currentSetIndex]));
             Reference = Row.Clone();
             // A new left row restarts AcceptJoin at its first match.
             currentJoinedIndex = 0;
@@ -592,7 +597,7 @@ namespace Cysaria.Tasman.Api.Controllers
                 throw new ControllerException(ConstructModelErrorMessage("[FindFirst] " + read.Error));
             }
                 
-            Row = new ModelDataRow(read.Data, Assistant);
+            Row = WithFilterItems(new ModelDataRow(read.Data, Assistant));
             Reference = Row.Clone();
             ResetSet();
         }
@@ -613,7 +618,7 @@ namespace Cysaria.Tasman.Api.Controllers
                 return false;
             }
 
-            Row = new ModelDataRow(read.Data.Items, Assistant);
+            Row = WithFilterItems(new ModelDataRow(read.Data.Items, Assistant));
             Reference = Row.Clone();
             ResetSet();
             return true;
@@ -649,7 +654,7 @@ namespace Cysaria.Tasman.Api.Controllers
                 throw new ControllerException(ConstructModelErrorMessage("[FindLast] No rows found"));
             }
                 
-            Row = new ModelDataRow(read.Data, Assistant);
+            Row = WithFilterItems(new ModelDataRow(read.Data, Assistant));
             Reference = Row.Clone();
             ResetSet();
         }
@@ -670,7 +675,7 @@ namespace Cysaria.Tasman.Api.Controllers
                 return false;
             }
 
-            Row = new ModelDataRow(read.Data.Items, Assistant);
+            Row = WithFilterItems(new ModelDataRow(read.Data.Items, Assistant));
             Reference = Row.Clone();
             ResetSet();
             return true;
@@ -701,7 +706,7 @@ namespace Cysaria.Tasman.Api.Controllers
                 return false;
             }
 
-            this.Row = new ModelDataRow(read.Data.Rows[0].Items, Assistant);
+            this.Row = WithFilterItems(new ModelDataRow(read.Data.Rows[0].Items, Assistant));
             this.currentSetIndex = 0;
             this.currentDataSet = read.Data;
             Reference = this.Row.Clone();
@@ -753,7 +758,7 @@ namespace Cysaria.Tasman.Api.Controllers
                 throw new ControllerException(ConstructModelErrorMessage("[FindSet] No rows found"));
             }
 
-            this.Row = new ModelDataRow(read.Data.Rows[0], Assistant);
+            this.Row = WithFilterItems(new ModelDataRow(read.Data.Rows[0], Assistant));
             this.currentSetIndex = 0;
             this.currentDataSet = read.Data;
             Reference = this.Row.Clone();
@@ -843,6 +848,7 @@ namespace Cysaria.Tasman.Api.Controllers
             // Next walks the joined rows through the loaded set, while joinedData serves the
             // matches for AcceptJoin.
             this.currentDataSet = new DataSet {Rows = joinedDataSet.Rows};
+            this.currentSetIndex = 0;
             this.joinedData = joinedDataSet;
             this.currentJoinedIndex = 0;
             this.Row = new ModelDataRow(joinedDataSet.Rows[0], Assistant);
@@ -909,12 +915,7 @@ namespace Cysaria.Tasman.Api.Controllers
             // 0 throws DivideByZeroException.
             if (reverse)
             {
-                // This count ignores TemporaryId and goes to the database.
-                int count = Server.Database.Count(Model,
-                    CurrentCompany,
-                    GetSortings(),
-                    GetFilterSqls(),
-                    Guid.Empty);
+                int count = Count();
                 if (count <= 0)
                 {
                     return Result<object, Exception>.Fail(new ControllerException("no rows returned"));
@@ -931,8 +932,8 @@ namespace Cysaria.Tasman.Api.Controllers
             }
             else
             {
-                // Forward mode reads page 0 and leaves stepIndex at 1.
-                this.stepIndex = 0;
+                // Forward mode reads page 0 and leaves stepIndex at 0, the page loaded.
+                this.stepIndex = -1;
                 this.stepSize = size;
                 success = NextPage();
             }
@@ -944,7 +945,7 @@ namespace Cysaria.Tasman.Api.Controllers
             
             // currentSetIndex is 0 after NextPage and the last row after PreviousPage, so the row
             // matches the direction.
-            this.Row = new ModelDataRow(this.currentDataSet.Rows[this.currentSetIndex].Items);
+            this.Row = WithFilterItems(new ModelDataRow(this.currentDataSet.Rows[this.currentSetIndex].Items));
             Reference = this.Row.Clone();
             this.currentJoinedIndex = 0;
             return Result<object, Exception>.Okay();
@@ -964,19 +965,17 @@ namespace Cysaria.Tasman.Api.Controllers
                 return false;
             }
 
-            // Offset is stepIndex * stepSize: index 2 with size 2000 reads rows 4000 to 5999.
-            var set = GetRange(this.stepIndex.Value * this.stepSize.Value, this.stepSize.Value);
+            // stepIndex is the page loaded: after page 1 with size 2000 this reads rows 4000 to
+            // 5999.
+            var set = GetRange((this.stepIndex.Value + 1) * this.stepSize.Value, this.stepSize.Value);
 
-            // An empty page ends paging by clearing stepIndex. stepSize stays.
+            // An empty page leaves the loaded page as it is.
             if (set.Rows.Count <= 0)
             {
                 Log("selection is empty");
-                this.currentDataSet = null;
-                this.stepIndex = null;
                 return false;
             }
 
-            // After a successful read, stepIndex points at the page to read next.
             this.stepIndex = this.stepIndex + 1;
             this.currentDataSet = set;
             this.currentSetIndex = 0;
@@ -992,22 +991,21 @@ namespace Cysaria.Tasman.Api.Controllers
         /// <returns>Has a previous page been found.</returns>
         public bool PreviousPage()
         {
-            if (this.stepIndex == null || this.stepSize == null)
+            // On the first page there is no previous one.
+            if (this.stepIndex == null || this.stepSize == null || this.stepIndex <= 0)
             {
                 return false;
             }
 
-            // Decremented before reading, so the page read is the one below the current stepIndex.
-            this.stepIndex = this.stepIndex - 1;
-            var set = GetRange(this.stepIndex.Value * this.stepSize.Value, this.stepSize.Value);
-
+            // The page read is the one below the loaded page.
+            var set = GetRange((this.stepIndex.Value - 1) * this.stepSize.Value, this.stepSize.Value);
 
             if (set.Rows.Count <= 0)
             {
-                this.currentDataSet = null;
-                this.stepIndex = null;
                 return false;
             }
+
+            this.stepIndex = this.stepIndex - 1;
 
             this.currentDataSet = set;
             // Going backwards starts at the page's last row.
@@ -1720,11 +1718,10 @@ namespace Cysaria.Tasman.Api.Controllers
             DisallowSequentialUpdates();
             if (runTrigger)
             {
-                // Each pass reads the first match again, so the loop ends only when every Delete
-                // removes the row it was given.
-                while (this.TryFindFirst())
+                // Each pass reads the first match again; the loop ends when none is left or a
+                // Delete fails.
+                while (this.TryFindFirst() && this.Delete(true))
                 {
-                    this.Delete(true);
                 }
             }
             else
@@ -1804,6 +1801,20 @@ namespace Cysaria.Tasman.Api.Controllers
                 primaryKeyValues.Add(dataRow.Items.Find(x => x.Id == id)?.Value);
             }
             return TryGet(primaryKeyValues.ToArray());
+        }
+
+        /// <summary>
+        /// The read row with the current row's Filter-class items carried over, as Get does, so
+        /// that the following reads send them again.
+        /// </summary>
+        private ModelDataRow WithFilterItems(ModelDataRow read)
+        {
+            foreach (var item in Row.Items.Where(x => Model.Properties.Any(y => y.Id == x.Id && y.Class == PropertyClass.Filter)))
+            {
+                read[item.Id] = item.Value;
+            }
+
+            return read;
         }
 
         private HashMap<string, string> GetCurrentFilters()

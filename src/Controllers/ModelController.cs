@@ -365,7 +365,7 @@ namespace Cysaria.Tasman.Api.Controllers
             }
 
             if (value == null && //the value is not set in the properties and
-                Row[propertyName] == DataUtil.DefaultValue(Model.Properties.Find(x => x.Name == propertyName)))
+                DataUtil.DefaultValue(Model.Properties.Find(x => x.Name == propertyName)).Equals(Row[propertyName]))
             {
                 //the value is still the default one and has not been altered from javascript or anywhere else
                 throw new TestPropertyException(propertyName + " is default value");
@@ -576,9 +576,13 @@ namespace Cysaria.Tasman.Api.Controllers
 
             foreach (var filter in tableFilter.Filters)
             {
-                // Filter types that CreateFilter does not resolve give an empty string, which is
-                // still passed on.
+                // Filter types that CreateFilter does not resolve give an empty string, which does
+                // not filter.
                 string filterString = CreateFilter(filter, out var propertyName);
+                if (filterString == string.Empty)
+                {
+                    continue;
+                }
                 
                 // Date, month and time values come in user notation and must be parsed. Everything
                 // else is passed on unchanged.
@@ -1036,7 +1040,7 @@ namespace Cysaria.Tasman.Api.Controllers
         /// </summary>
         private string CreateFilter(Filter filter, out string propertyName)
         {
-            // None and Filter return the stored filter text. Property takes the id of a property
+            // Value and Filter return the stored filter text. Property takes the id of a property
             // of this controller, and that property's current value becomes the filter.
             var property = ModelUtil.GetProperty(Model, filter.PropertyId);
             propertyName = property.Name;

@@ -145,18 +145,19 @@ internal class TemporaryModel
         return !FilteredDataRows.Any();
     }
 
-    public DataRow? ReadNextAction(Model model, List<Sorting> sortings, HashMap<string, string> filterSqls)
+    public DataRow? ReadNextAction(DataRow current, Model model, List<Sorting> sortings, HashMap<string, string> filterSqls)
     {
         // Uses the ascending flag left by the last read or sort. In descending mode "next" walks
         // backwards through the ascending-sorted list.
         if (!ascending && !ignoreAscending)
         {
             ignoreAscending = true;
-            var dt = ReadPreviousAction(model, sortings, filterSqls);
+            var dt = ReadPreviousAction(current, model, sortings, filterSqls);
             ignoreAscending = false;
             return dt;
         }
 
+        SeekCurrent(current, model, sortings, filterSqls);
         if (currentIndex + 1 >= FilteredDataRows.Count)
             return null;
 
@@ -164,21 +165,37 @@ internal class TemporaryModel
         return FilteredDataRows[currentIndex].Clone().ToDataRow();
     }
 
-    public DataRow? ReadPreviousAction(Model model, List<Sorting> sortings, HashMap<string, string> filterSqls)
+    public DataRow? ReadPreviousAction(DataRow current, Model model, List<Sorting> sortings, HashMap<string, string> filterSqls)
     {
         if (!ascending && !ignoreAscending)
         {
             ignoreAscending = true;
-            var dt = ReadNextAction(model, sortings, filterSqls);
+            var dt = ReadNextAction(current, model, sortings, filterSqls);
             ignoreAscending = false;
             return dt;
         }
+
+        SeekCurrent(current, model, sortings, filterSqls);
 
         if (currentIndex - 1 < 0)
             return null;
 
         --currentIndex;
         return FilteredDataRows[currentIndex].Clone().ToDataRow();
+    }
+
+    /// <summary>
+    /// Moves the index onto the current row (given by its primary key items), so that stepping
+    /// starts from it as on the database. A row no longer in the filtered set keeps the index.
+    /// </summary>
+    private void SeekCurrent(DataRow current, Model model, List<Sorting> sortings, HashMap<string, string> filterSqls)
+    {
+        ApplyFilters(filterSqls, model);
+        SortFilteredDataRows(model, sortings);
+        var key = GetPrimaryKeyValuesString(new ModelDataRow(current, (Assistant)null) { Model = model });
+        var index = FilteredDataRows.FindIndex(row => GetPrimaryKeyValuesString(row) == key);
+        if (index != -1)
+            currentIndex = index;
     }
 
     public DataRow? ReadSingleAction(DataRow operation, Model model)
@@ -213,7 +230,7 @@ internal class TemporaryModel
             // Auto-increment columns, except Id 0, get a freshly drawn number. This overwrites the
             // value in the caller's DataRow item too.
             if (item.Id != 0 && p is { AutoIncrement: true })
-                item.Value = DrawTemporaryIncrement(model, p);
+                item.Value = DataTypes.Processor[p.Type].ConvertSetValue(DrawTemporaryIncrement(model, p));
 
             newRow[item.Id] = item.Value;
         }
@@ -405,10 +422,10 @@ internal class TemporaryModel
         {
             // The cast unboxes, so each value must be a boxed decimal. Null or another numeric
             // type throws InvalidCastException.
-            sum = (decimal)dr[propertyName] + sum;
+            sum = Convert.ToDecimal(dr[propertyName]) + sum;
         }
 
-        parentModelController.Row[propertyName] = sum;
+        parentModelController.Row[propertyName] = DataTypes.Processor[p.Type].ConvertSetValue(sum);
     }
 
     public int CountAction(Model model, List<Sorting> sortings, HashMap<string, string> filterSqls)
@@ -636,7 +653,7 @@ internal class TemporaryModel
             {
                 var fieldId = key;
                 var filter = value;
-                if (!Server.Filter.Test(filter, dataRow[fieldId]))
+                if (!filter.Split(FilterSet.AndSeparator).All(part => Server.Filter.Test(part, dataRow[fieldId])))
                     shouldAdd = false;
             }
 

@@ -25,8 +25,8 @@ public class SystemAllFields : ModelController
 
     public int XRecTableNo
     {
-        get => GetReference<int>();
-        set => SetReference<int>(value);
+        get => GetReference<int>(nameof(TableNo));
+        set => SetReference<int>(value, nameof(TableNo));
     }
 
     public int No
@@ -37,8 +37,8 @@ public class SystemAllFields : ModelController
 
     public int XRecNo
     {
-        get => GetReference<int>();
-        set => SetReference<int>(value);
+        get => GetReference<int>(nameof(No));
+        set => SetReference<int>(value, nameof(No));
     }
 
     public string TableName
@@ -49,8 +49,8 @@ public class SystemAllFields : ModelController
 
     public string XRecTableName
     {
-        get => GetReference<string>();
-        set => SetReference<string>(value);
+        get => GetReference<string>(nameof(TableName));
+        set => SetReference<string>(value, nameof(TableName));
     }
 
     public string FieldName
@@ -61,8 +61,8 @@ public class SystemAllFields : ModelController
 
     public string XRecFieldName
     {
-        get => GetReference<string>();
-        set => SetReference<string>(value);
+        get => GetReference<string>(nameof(FieldName));
+        set => SetReference<string>(value, nameof(FieldName));
     }
 
     public int Type
@@ -73,8 +73,8 @@ public class SystemAllFields : ModelController
 
     public int XRecType
     {
-        get => GetReference<int>();
-        set => SetReference<int>(value);
+        get => GetReference<int>(nameof(Type));
+        set => SetReference<int>(value, nameof(Type));
     }
 
     public int Len
@@ -85,8 +85,8 @@ public class SystemAllFields : ModelController
 
     public int XRecLen
     {
-        get => GetReference<int>();
-        set => SetReference<int>(value);
+        get => GetReference<int>(nameof(Len));
+        set => SetReference<int>(value, nameof(Len));
     }
 
     public int Class
@@ -97,8 +97,8 @@ public class SystemAllFields : ModelController
 
     public int XRecClass
     {
-        get => GetReference<int>();
-        set => SetReference<int>(value);
+        get => GetReference<int>(nameof(Class));
+        set => SetReference<int>(value, nameof(Class));
     }
 
     public bool Enabled
@@ -109,8 +109,8 @@ public class SystemAllFields : ModelController
 
     public bool XRecEnabled
     {
-        get => GetReference<bool>();
-        set => SetReference<bool>(value);
+        get => GetReference<bool>(nameof(Enabled));
+        set => SetReference<bool>(value, nameof(Enabled));
     }
 
     public string Type_Name
@@ -121,8 +121,8 @@ public class SystemAllFields : ModelController
 
     public string XRecType_Name
     {
-        get => GetReference<string>();
-        set => SetReference<string>(value);
+        get => GetReference<string>(nameof(Type_Name));
+        set => SetReference<string>(value, nameof(Type_Name));
     }
 
     public string Field_Caption
@@ -133,8 +133,8 @@ public class SystemAllFields : ModelController
 
     public string XRecField_Caption
     {
-        get => GetReference<string>();
-        set => SetReference<string>(value);
+        get => GetReference<string>(nameof(Field_Caption));
+        set => SetReference<string>(value, nameof(Field_Caption));
     }
 
     public int RelationTableNo
@@ -145,8 +145,8 @@ public class SystemAllFields : ModelController
 
     public int XRecRelationTableNo
     {
-        get => GetReference<int>();
-        set => SetReference<int>(value);
+        get => GetReference<int>(nameof(RelationTableNo));
+        set => SetReference<int>(value, nameof(RelationTableNo));
     }
 
     public int RelationFieldNo
@@ -157,8 +157,8 @@ public class SystemAllFields : ModelController
 
     public int XRecRelationFieldNo
     {
-        get => GetReference<int>();
-        set => SetReference<int>(value);
+        get => GetReference<int>(nameof(RelationFieldNo));
+        set => SetReference<int>(value, nameof(RelationFieldNo));
     }
 
     public int SQLDataType
@@ -169,8 +169,8 @@ public class SystemAllFields : ModelController
 
     public int XRecSQLDataType
     {
-        get => GetReference<int>();
-        set => SetReference<int>(value);
+        get => GetReference<int>(nameof(SQLDataType));
+        set => SetReference<int>(value, nameof(SQLDataType));
     }
 
     public bool IsSearchable
@@ -181,8 +181,8 @@ public class SystemAllFields : ModelController
 
     public bool XRecIsSearchable
     {
-        get => GetReference<bool>();
-        set => SetReference<bool>(value);
+        get => GetReference<bool>(nameof(IsSearchable));
+        set => SetReference<bool>(value, nameof(IsSearchable));
     }
 
     /// <inheritdoc />

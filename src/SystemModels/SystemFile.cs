@@ -21,8 +21,8 @@ public class SystemFile : Controllers.ModelController
 
     public string XPath
     {
-        get => GetReference<string>();
-        set => SetReference<string>(value);
+        get => GetReference<string>(nameof(Path));
+        set => SetReference<string>(value, nameof(Path));
     }
 
     public bool IsAFile
@@ -33,8 +33,8 @@ public class SystemFile : Controllers.ModelController
 
     public bool XIsAFile
     {
-        get => GetReference<bool>();
-        set => SetReference<bool>(value);
+        get => GetReference<bool>(nameof(IsAFile));
+        set => SetReference<bool>(value, nameof(IsAFile));
     }
 
     public string Name
@@ -45,8 +45,8 @@ public class SystemFile : Controllers.ModelController
 
     public string XName
     {
-        get => GetReference<string>();
-        set => SetReference<string>(value);
+        get => GetReference<string>(nameof(Name));
+        set => SetReference<string>(value, nameof(Name));
     }
 
     public long Size
@@ -57,8 +57,8 @@ public class SystemFile : Controllers.ModelController
 
     public long XSize
     {
-        get => GetReference<long>();
-        set => SetReference<long>(value);
+        get => GetReference<long>(nameof(Size));
+        set => SetReference<long>(value, nameof(Size));
     }
 
     public DateTime LastWriteTime
@@ -69,8 +69,8 @@ public class SystemFile : Controllers.ModelController
 
     public DateTime XLastWriteTime
     {
-        get => GetReference<DateTime>();
-        set => SetReference<DateTime>(value);
+        get => GetReference<DateTime>(nameof(LastWriteTime));
+        set => SetReference<DateTime>(value, nameof(LastWriteTime));
     }
 
     public byte[]? Data
@@ -81,8 +81,8 @@ public class SystemFile : Controllers.ModelController
 
     public byte[]? XData
     {
-        get => GetReference<byte[]>();
-        set => SetReference<byte[]?>(value);
+        get => GetReference<byte[]>(nameof(Data));
+        set => SetReference<byte[]?>(value, nameof(Data));
     }
 
     /// <summary>
@@ -192,16 +192,19 @@ public class SystemFile : Controllers.ModelController
     /// </exception>
     private void ReadFileSystem()
     {
-        // Saves all filters to apply them later again.
+        // Saves all filters and sortings to apply them later again.
         var filters = GetFilterMap();
-        // ClearModelController drops the filters along with the state. They are restored in the
-        // next loop so that the Path filter is still there for the check below.
+        var sortings = new List<Controllers.Sorting>( GetSortings() );
+        // ClearModelController drops the filters and sortings along with the state. They are
+        // restored here so that the Path filter is still there for the check below.
         ClearModelController();
 
         foreach ( var (fieldName, filterValue) in filters )
         {
             Filter( fieldName, filterValue );
         }
+
+        GetSortings().AddRange( sortings );
 
         // Clears records.
         fromFindFirst = true;
@@ -229,7 +232,8 @@ public class SystemFile : Controllers.ModelController
             // File contents are never loaded. Data stays null for every listed entry.
             Data = null;
             // Path and Name form the primary key, so each entry of one folder gives a separate
-            // record.
+            // record, with a tech id of its own.
+            RedrawTechId();
             Insert();
         }
     }
