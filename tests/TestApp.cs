@@ -226,6 +226,7 @@ public class Helper : Controller
     public void PayPerUse(string tag) => UsePayPerUseLicense(tag, 1);
     public bool Reserve(string name) => ReserveName(name);
     public void Undo() => Rollback();
+    public DateTime Formula(string formula, DateTime date) => CalcDate(formula, date);
     public Ticket Scratch() => GetTemporary<Ticket>();
     public ModelCache<Ticket> Cache() => GetModelCache<Ticket>();
     public string Text(string address) => WebCallString(address);

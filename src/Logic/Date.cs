@@ -22,12 +22,7 @@ namespace Cysaria.Tasman.Api.Logic
         public Date(DateTime datetime)
         {
             dt = datetime;
-            if(datetime == BaseController.SqlMinDateTime)
-            {
-                internalDate = "0D";
-            }
-            dt = datetime;
-            internalDate = InternalDateFormat(dt.ToString("ddMMyyyy"));
+            internalDate = datetime == BaseController.SqlMinDateTime ? "0D" : InternalDateFormat(dt.ToString("ddMMyyyy"));
         }
 
         public Date()
@@ -73,7 +68,8 @@ namespace Cysaria.Tasman.Api.Logic
                 int.TryParse(month, out var m);
                 int.TryParse(year, out var y);
 
-                dt = new DateTime(y, m, d, 0, 0, 0);
+                // Year 0, the text of MinValue, stands for the SQL minimum date.
+                dt = y == 0 ? BaseController.SqlMinDateTime : new DateTime(y, m, d, 0, 0, 0);
             }
         }
 
@@ -117,7 +113,7 @@ namespace Cysaria.Tasman.Api.Logic
             if (Environment.OSVersion.Platform == PlatformID.Unix && (TasmanString.StrPos(date, ".") != 0))
                 date = TasmanString.DelChr(date, "=", ".");
 
-            if (TasmanString.CopyStr(date, TasmanString.StrLen(date) - 1, 1) == "D")
+            if (TasmanString.CopyStr(date, TasmanString.StrLen(date), 1) == "D")
             {
                 if (TasmanString.StrLen(date) == 9)
                     return date;

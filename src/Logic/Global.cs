@@ -39,7 +39,7 @@ public sealed class Global
     /// Field array to convert month numbers into month names
     /// </summary>
     public string[] MonthnoNameArray { get; private set; } = {
-        "", "January", "February", "March", "April", "May", "June", "July", "August", "Semptember", "October", "November", "December"
+        "", "January", "February", "March", "April", "May", "June", "July", "August", "September", "October", "November", "December"
     };
 
 
@@ -116,7 +116,7 @@ public sealed class Global
                 //German Day Array
                 DaynoNameArray = new string[8] { "", "Montag", "Dienstag", "Mittwoch", "Donnerstag", "Freitag", "Samstag", "Sonntag" };
                 //German Mounth Name array
-                MonthnoNameArray = new string[13] { "", "Januar", "Februar", "März", "April", "Mai", "Juni", "Juli", "August", "Semptember", "Oktober", "November", "Dezember" };
+                MonthnoNameArray = new string[13] { "", "Januar", "Februar", "März", "April", "Mai", "Juni", "Juli", "August", "September", "Oktober", "November", "Dezember" };
                 break;
             case LanguageCode.Enu:
                 //English US
@@ -127,7 +127,7 @@ public sealed class Global
                 //{LanguageCode.ENU dayno Name Array}
                 DaynoNameArray = new string[8] { "", "Monday", "Tuesday", "Wednesday", "Thursday", "Friday", "Saturday", "Sunday" };
                 //{LanguageCode.ENU Month Name array}
-                MonthnoNameArray = new string[13] { "", "January", "February", "March", "April", "May", "June", "July", "August", "Semptember", "October", "November", "December" };
+                MonthnoNameArray = new string[13] { "", "January", "February", "March", "April", "May", "June", "July", "August", "September", "October", "November", "December" };
                 break;
             default:
                 // An unknown language leaves every format and array as it was.

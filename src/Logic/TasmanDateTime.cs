@@ -126,15 +126,15 @@ namespace Cysaria.Tasman.Api.Logic
         /// </summary>
         public static DateTime CreateDateTime(Date date, Time time)
         {
-            if (date.ToString() == "0D" && time.ToString() == "0T")
+            if (date.IsEmpty() && time.IsEmpty())
             {
                 throw new ArgumentException("Function CREATEDATETIME returns: Nullpointer parameter date and time.");
             }
-            if (date.ToString() == "0D")
+            if (date.IsEmpty())
             {
                 date = new Date(false);
             }
-            if (time.ToString() == "0T")
+            if (time.IsEmpty())
             {
                 time = new Time(false);
             }
@@ -172,8 +172,7 @@ namespace Cysaria.Tasman.Api.Logic
         {
             CultureInfo provider = new CultureInfo("de-DE");
             DateTime result;
-            // This reads from positions 1, 3 and 5, while the string overload below reads from 0,
-            // 2 and 4 for the same layout.
+            // Positions 1, 3 and 5 of the DDMMYYYY text, as in the string overload below.
             return DateTime.TryParse(TasmanString.CopyStr(date.ToString(), 1, 2) + "." + TasmanString.CopyStr(date.ToString(), 3, 2) + "." + TasmanString.CopyStr(date.ToString(), 5, 4) + " 00:00:00", provider, DateTimeStyles.None, out result);
         }
 
@@ -181,7 +180,7 @@ namespace Cysaria.Tasman.Api.Logic
         {
             CultureInfo provider = new CultureInfo("de-DE");
             DateTime result;
-            return DateTime.TryParse(TasmanString.CopyStr(date, 0, 2) + "." + TasmanString.CopyStr(date, 2, 2) + "." + TasmanString.CopyStr(date, 4, 4) + " 00:00:00", provider, DateTimeStyles.None, out result);
+            return DateTime.TryParse(TasmanString.CopyStr(date, 1, 2) + "." + TasmanString.CopyStr(date, 3, 2) + "." + TasmanString.CopyStr(date, 5, 4) + " 00:00:00", provider, DateTimeStyles.None, out result);
         }
 
         public static DateTime CalcDate(string dateExpression, DateTime dt)
@@ -224,7 +223,7 @@ namespace Cysaria.Tasman.Api.Logic
                 bool flag3 = false;
                 bool flag4 = false;
                 bool flag5 = false;
-                string value = TasmanString.CopyStr(dateExpression, num5, 1);
+                string value = TasmanString.CopyStr(dateExpression, num5 + 1, 1);
                 if (Array.IndexOf(array, value) != -1)
                 {
                     // A sign directly after another sign, as in "+-3D", is an error. Because num2
@@ -260,7 +259,7 @@ namespace Cysaria.Tasman.Api.Logic
                 {
                     // A unit letter right after another unit letter is allowed only as the "D" of
                     // "WD". Any other pair, such as "DD" or "MW", is an error.
-                    if (num4 + 1 == num5 && TasmanString.CopyStr(list[num], TasmanString.StrLen(list[num]) - 1, 1) != "W" && num4 != 0)
+                    if (num4 + 1 == num5 && TasmanString.CopyStr(list[num], TasmanString.StrLen(list[num]), 1) != "W" && num4 != 0)
                     {
                         flag = true;
                     }
@@ -271,7 +270,7 @@ namespace Cysaria.Tasman.Api.Logic
                     // value2 is used only in a branch that can never be taken, because this block
                     // already requires value to be a unit letter. All three branches append the
                     // letter.
-                    string value2 = ((num != 0) ? TasmanString.CopyStr(list[num], TasmanString.StrLen(list[num]) - 1, 1) : value);
+                    string value2 = ((num != 0) ? TasmanString.CopyStr(list[num], TasmanString.StrLen(list[num]), 1) : value);
                     if (Array.IndexOf(array2, value) != -1)
                     {
                         List<string> list4 = list;
@@ -295,7 +294,7 @@ namespace Cysaria.Tasman.Api.Logic
                 }
                 if (!flag2 && !flag3 && Array.IndexOf(array3, value) != -1)
                 {
-                    string value3 = ((num != 0) ? TasmanString.CopyStr(list[num], TasmanString.StrLen(list[num]) - 1, 1) : value);
+                    string value3 = ((num != 0) ? TasmanString.CopyStr(list[num], TasmanString.StrLen(list[num]), 1) : value);
                     if (Array.IndexOf(array3, value3) != -1)
                     {
                         List<string> list7 = list;
@@ -358,16 +357,16 @@ namespace Cysaria.Tasman.Api.Logic
             {
                 throw new ArgumentException("Function _Calcdate returns: DateExpression is not correct!");
             }
-            // The month-length table is shared by all terms. Once February has been patched to 29
-            // it stays 29 for the later terms of the same call.
+            // Month lengths; February has 29 days in the leap years of the month's own year.
             int[] array5 = new int[] { 0, 31, 28, 31, 30, 31, 30, 31, 31, 30, 31, 30, 31 };
+            int DaysInMonth(int month, int year) => month == 2 && TasmanDateTime.IST_SCHALTJAHR(year) ? 29 : array5[month];
             foreach (string item in list)
             {
                 // Day, month and year are re-read from the running date for each term. These
-                // offsets (0, 2, 4) assume the DDMMYYYY layout that ReCalc produces.
-                string value4 = TasmanString.DelChr(TasmanString.CopyStr(date.ToString(), 0, 2), "<", "0");
-                string value5 = TasmanString.DelChr(TasmanString.CopyStr(date.ToString(), 2, 2), "<", "0");
-                string value6 = TasmanString.DelChr(TasmanString.CopyStr(date.ToString(), 4, 4), "<", "0");
+                // positions (1, 3, 5) assume the DDMMYYYY layout that ReCalc produces.
+                string value4 = TasmanString.DelChr(TasmanString.CopyStr(date.ToString(), 1, 2), "<", "0");
+                string value5 = TasmanString.DelChr(TasmanString.CopyStr(date.ToString(), 3, 2), "<", "0");
+                string value6 = TasmanString.DelChr(TasmanString.CopyStr(date.ToString(), 5, 4), "<", "0");
                 int.TryParse(value4, out int result);
                 int.TryParse(value5, out int result2);
                 int.TryParse(value6, out int result3);
@@ -378,24 +377,17 @@ namespace Cysaria.Tasman.Api.Logic
                 // token seen, and the "D" of "WD" is skipped so that text2 stays "W".
                 for (num5 = 0; num5 < TasmanString.StrLen(item); num5++)
                 {
-                    text2 = TasmanString.CopyStr(item, num5, 1);
+                    text2 = TasmanString.CopyStr(item, num5 + 1, 1);
                     if (Array.IndexOf(array3, text2) != -1)
                     {
                         text += text2;
                     }
-                    // The index is advanced past "D" so the unit for "WD" stays "W". The WD branch
-                    // of the switch below is therefore never reached from a "WD" term, which is
-                    // handled like "W".
-                    if (Array.IndexOf(array2, text2) != -1 && text2 == "W" && TasmanString.CopyStr(item, num5 + 1, 1) == "D")
+                    // A "D" after "W" makes the unit "WD", and the index is advanced past it.
+                    if (Array.IndexOf(array2, text2) != -1 && text2 == "W" && TasmanString.CopyStr(item, num5 + 2, 1) == "D")
                     {
+                        text2 = "WD";
                         num5++;
                     }
-                }
-                // February is patched only when the running month is February. A term that shifts
-                // into February from another month uses 28 days when clamping.
-                if (result2 == 2 && TasmanDateTime.IST_SCHALTJAHR(result3))
-                {
-                    array5[2] = 29;
                 }
                 // A unit with no number counts as 0, and 0 has special meaning for M, Q and Y.
                 if (text == "")
@@ -431,7 +423,7 @@ namespace Cysaria.Tasman.Api.Logic
                         // day. The day count num6 stays 0.
                         if (result4 == 0)
                         {
-                            result = ((!(value7 == "-")) ? array5[result2] : 1);
+                            result = ((!(value7 == "-")) ? DaysInMonth(result2, result3) : 1);
                             break;
                         }
                         if (value7 == "-")
@@ -456,11 +448,10 @@ namespace Cysaria.Tasman.Api.Logic
                             result3++;
                         }
                         // The day is clamped to the new month's length, so 31 January plus 1 month
-                        // becomes 28 or 29 February. The February entry reflects only the starting
-                        // month's year check.
-                        if (result > array5[result2])
+                        // becomes 28 or 29 February of the target year.
+                        if (result > DaysInMonth(result2, result3))
                         {
-                            result = array5[result2];
+                            result = DaysInMonth(result2, result3);
                         }
                         break;
                     case 5:
@@ -472,7 +463,7 @@ namespace Cysaria.Tasman.Api.Logic
                         }
                         if (result4 == 0)
                         {
-                            result = ((!(value7 == "-")) ? array5[result2] : 1);
+                            result = ((!(value7 == "-")) ? DaysInMonth(result2, result3) : 1);
                         }
                         else
                         {
@@ -494,9 +485,9 @@ namespace Cysaria.Tasman.Api.Logic
                                 result2 = Numeric.Abs(result2) - 12;
                                 result3++;
                             }
-                            if (result > array5[result2])
+                            if (result > DaysInMonth(result2, result3))
                             {
-                                result = array5[result2];
+                                result = DaysInMonth(result2, result3);
                             }
                         }
                         break;
@@ -539,9 +530,9 @@ namespace Cysaria.Tasman.Api.Logic
                             {
                                 result3 = Numeric.Abs(result3) - 9999;
                             }
-                            if (result > array5[result2])
+                            if (result > DaysInMonth(result2, result3))
                             {
-                                result = array5[result2];
+                                result = DaysInMonth(result2, result3);
                             }
                         }
                         break;
@@ -586,7 +577,7 @@ namespace Cysaria.Tasman.Api.Logic
 
         public static int Date2Dmy(Date date, int what)
         {
-            return TasmanDateTime.Date2Dmy(TasmanDateTime.CreateDateTime(date, new Time()), what);
+            return TasmanDateTime.Date2Dmy(date.ToDateTime(), what);
         }
 
         public static int Date2Dwy(DateTime dt, int what)
@@ -605,8 +596,7 @@ namespace Cysaria.Tasman.Api.Logic
             {
                 throw new ArgumentException("Function DATE2DMY returns: what can only be 1,2 or 3!");
             }
-            // Reads the day, month and year from positions 1, 3 and 5 of the date text. CalcDate
-            // and FormatDate read the same parts from positions 0, 2 and 4.
+            // Reads the day, month and year from positions 1, 3 and 5 of the date text.
             string text = TasmanString.DelChr(TasmanString.CopyStr(date.ToString(), 1, 2), "<", "0");
             string text2 = TasmanString.DelChr(TasmanString.CopyStr(date.ToString(), 3, 2), "<", "0");
             string text3 = TasmanString.DelChr(TasmanString.CopyStr(date.ToString(), 5, 4), "<", "0");
@@ -645,11 +635,11 @@ namespace Cysaria.Tasman.Api.Logic
                 }
             }
             // Late December dates in the first weekdays (weekday 3 or lower), when 4 January of
-            // next year falls on weekday 5 or later, belong to week 1 of the next year. The
-            // returned year is not advanced in this case.
+            // next year falls on weekday 5 or later, belong to week 1 of the next year.
             if (result2 == 12 && result > 28 && TasmanDateTime.Wochentag("04", "01", (result3 + 1).ToString()) >= 5 && num <= 3)
             {
                 num5 = 1;
+                result3++;
             }
             switch (Array.IndexOf(array, what.ToString()))
             {
@@ -703,12 +693,12 @@ namespace Cysaria.Tasman.Api.Logic
             List<string> list = new List<string>();
             string[] array = new string[]
             {
-                "", "Day,2", "Day", "Month,2", "Year,2", "Month", "Month Text", "Month Text,3", "Year4", "Year", "Week", "Week Year", "Week Year4", "Weekday", "Weekday Text"
+                "", "Day,2", "Day", "Month,2", "Month", "Month Text", "Month Text,3", "Year4", "Year", "Week", "Week Year", "Week Year4", "Weekday", "Weekday Text"
             };
             int num = 0;
             while (num < TasmanString.StrLen(formatexpr))
             {
-                string text = TasmanString.CopyStr(formatexpr, num, 1);
+                string text = TasmanString.CopyStr(formatexpr, num + 1, 1);
                 string item;
                 if (text == "<")
                 {
@@ -718,7 +708,7 @@ namespace Cysaria.Tasman.Api.Logic
                     // the string, so an unclosed tag still becomes one item.
                     while (text != ">")
                     {
-                        text = TasmanString.CopyStr(formatexpr, num2, 1);
+                        text = TasmanString.CopyStr(formatexpr, num2 + 1, 1);
                         item += text;
                         if (num2 == TasmanString.StrLen(formatexpr))
                         {
@@ -734,7 +724,7 @@ namespace Cysaria.Tasman.Api.Logic
                     int num3 = num + 1;
                     while (text != "<")
                     {
-                        text = TasmanString.CopyStr(formatexpr, num3, 1);
+                        text = TasmanString.CopyStr(formatexpr, num3 + 1, 1);
                         if (string.IsNullOrEmpty(text))
                         {
                             text = "<";
@@ -771,22 +761,21 @@ namespace Cysaria.Tasman.Api.Logic
                 {
                     throw new ArgumentException("Function _FORMAT returns: Wrong $formatexpr!");
                 }
-                // The case numbers are one lower than the entries they appear to serve. For
-                // example, "Day,2" at index 1 gives the unpadded day, and "Year4" at index 8 gives
-                // the two-digit year. The case labels set the output, not the names in the table.
+                // Each case serves the entry at its index: "Day,2" at index 1 gives the padded day,
+                // and "Year4" at index 7 the four-digit year.
                 switch (Array.IndexOf(array, TasmanString.DelChr(item2, "=", "~")))
                 {
                     case 1:
-                        text2 += TasmanString.CopyStr(date.ToString(), 0, 2);
+                        text2 += TasmanString.CopyStr(date.ToString(), 1, 2);
                         break;
                     case 2:
-                        text2 += TasmanString.DelChr(TasmanString.CopyStr(date.ToString(), 0, 2), "<", "0");
+                        text2 += TasmanString.DelChr(TasmanString.CopyStr(date.ToString(), 1, 2), "<", "0");
                         break;
                     case 3:
-                        text2 += TasmanString.CopyStr(date.ToString(), 2, 2);
+                        text2 += TasmanString.CopyStr(date.ToString(), 3, 2);
                         break;
                     case 4:
-                        text2 += TasmanString.DelChr(TasmanString.CopyStr(date.ToString(), 2, 2), "<", "0");
+                        text2 += TasmanString.DelChr(TasmanString.CopyStr(date.ToString(), 3, 2), "<", "0");
                         break;
                     case 5:
                         text2 += TasmanDateTime.MonthText(date);
@@ -795,10 +784,10 @@ namespace Cysaria.Tasman.Api.Logic
                         text2 += TasmanString.CopyStr(TasmanDateTime.MonthText(date), 0, 3);
                         break;
                     case 7:
-                        text2 += TasmanString.CopyStr(date.ToString(), 4, 4);
+                        text2 += TasmanString.CopyStr(date.ToString(), 5, 4);
                         break;
                     case 8:
-                        text2 += TasmanString.CopyStr(date.ToString(), 6, 2);
+                        text2 += TasmanString.CopyStr(date.ToString(), 7, 2);
                         break;
                     case 9:
                         // Week and weekday values come from Date2Dwy, so they follow its own
@@ -806,9 +795,9 @@ namespace Cysaria.Tasman.Api.Logic
                         text2 += TasmanDateTime.Date2Dwy(date, 2);
                         break;
                     case 10:
-                        // Assuming a four-digit year, index 2 with length 2 takes the last two
+                        // Assuming a four-digit year, position 3 with length 2 takes the last two
                         // digits, so 2024 gives "24".
-                        text2 = text2 + TasmanDateTime.Date2Dwy(date, 2) + " " + TasmanString.CopyStr(TasmanDateTime.Date2Dwy(date, 3).ToString(), 2, 2);
+                        text2 = text2 + TasmanDateTime.Date2Dwy(date, 2) + " " + TasmanString.CopyStr(TasmanDateTime.Date2Dwy(date, 3).ToString(), 3, 2);
                         break;
                     case 11:
                         text2 = text2 + TasmanDateTime.Date2Dwy(date, 2) + " " + TasmanDateTime.Date2Dwy(date, 3);
@@ -1118,7 +1107,7 @@ namespace Cysaria.Tasman.Api.Logic
             DateTime result;
             // Validates the time text as HH MM SS and up to seven fraction digits, by parsing it
             // onto a fixed date. The de-DE culture uses "." before the fraction.
-            return DateTime.TryParse("1.1.0001 " + TasmanString.CopyStr(time.ToString(), 0, 2) + ":" + TasmanString.CopyStr(time.ToString(), 2, 2) + ":" + TasmanString.CopyStr(time.ToString(), 4, 2) + "." + TasmanString.CopyStr(time.ToString(), 6, 7), provider, DateTimeStyles.None, out result);
+            return DateTime.TryParse("1.1.0001 " + TasmanString.CopyStr(time.ToString(), 1, 2) + ":" + TasmanString.CopyStr(time.ToString(), 3, 2) + ":" + TasmanString.CopyStr(time.ToString(), 5, 2) + "." + TasmanString.CopyStr(time.ToString(), 7, 7), provider, DateTimeStyles.None, out result);
         }
 
         public static bool CheckTime(string time)
@@ -1127,7 +1116,7 @@ namespace Cysaria.Tasman.Api.Logic
             DateTime result;
             // This overload anchors the time to today's date, which is built three times, instead
             // of a fixed date.
-            return DateTime.TryParse(TasmanString.CopyStr(new Date(DateTime.Now).ToString(), 0, 2) + "." + TasmanString.CopyStr(new Date(DateTime.Now).ToString(), 2, 2) + "." + TasmanString.CopyStr(new Date(DateTime.Now).ToString(), 4, 4) + " " + TasmanString.CopyStr(time, 0, 2) + ":" + TasmanString.CopyStr(time, 2, 2) + ":" + TasmanString.CopyStr(time, 4, 2) + "." + TasmanString.CopyStr(time, 6, 7), provider, DateTimeStyles.None, out result);
+            return DateTime.TryParse(TasmanString.CopyStr(new Date(DateTime.Now).ToString(), 1, 2) + "." + TasmanString.CopyStr(new Date(DateTime.Now).ToString(), 3, 2) + "." + TasmanString.CopyStr(new Date(DateTime.Now).ToString(), 5, 4) + " " + TasmanString.CopyStr(time, 1, 2) + ":" + TasmanString.CopyStr(time, 3, 2) + ":" + TasmanString.CopyStr(time, 5, 2) + "." + TasmanString.CopyStr(time, 7, 7), provider, DateTimeStyles.None, out result);
         }
 
         public static int Time2Int(DateTime dt)
@@ -1137,9 +1126,9 @@ namespace Cysaria.Tasman.Api.Logic
 
         public static int Time2Int(Time time)
         {
-            // The "T" is removed and leading zeros are stripped, so "093000T" becomes the integer
-            // 93000.
-            int.TryParse(TasmanString.DelChr(TasmanString.DelChr(time.ToString(), ">", "T"), "<", "0"), out int result);
+            // The "T" is removed and the HHMMSS digits are read, so "0930001230000T" becomes the
+            // integer 93000.
+            int.TryParse(TasmanString.CopyStr(TasmanString.DelChr(time.ToString(), ">", "T"), 1, 6), out int result);
             return result;
         }
 
@@ -1163,21 +1152,21 @@ namespace Cysaria.Tasman.Api.Logic
             formatexpr = formatexpr.Replace("<Standard,0>", "<Hours24>.<Minutes,2>.<Seconds,2>");
             formatexpr = formatexpr.Replace("<Standard,1>", "<Hours24>.<Minutes,2>.<Seconds,2><Second dec.>");
             formatexpr = formatexpr.Replace("<Standard,2>", "<Hours24,2><Minutes,2><Seconds,2> <Second dec.>T");
-            formatexpr = formatexpr.Replace("<Standard,9>", "<Hours24,2>.<Minutes,2>.<Seconds,2>.<Second dec.>Z");
+            formatexpr = formatexpr.Replace("<Standard,9>", "<Hours24,2>.<Minutes,2>.<Seconds,2><Second dec.>Z");
             formatexpr = formatexpr.Replace("<US Standard,0>", "<Hours12>:<Minutes,2>:<Seconds,2> <AM/PM>");
             formatexpr = formatexpr.Replace("<US Standard,1>", "<Hours12>:<Minutes,2>:<Seconds,2><Second dec.> <AM/PM>");
             formatexpr = formatexpr.Replace("<US Standard,2>", "<Hours24,2><Minutes,2><Seconds,2> <Second dec.>T");
-            formatexpr = formatexpr.Replace("<US Standard,9>", "<Hours24,2>:<Minutes,2>:<Seconds,2>.<Second dec.>Z");
+            formatexpr = formatexpr.Replace("<US Standard,9>", "<Hours24,2>:<Minutes,2>:<Seconds,2><Second dec.>Z");
             List<string> list = new List<string>();
             string[] array = new string[]
             {
-                "", "Hours12", "Hours24", "Minutes,2", "Minutes", "Seconds,2", "Second dec.", "Second dec.,1", "Second dec.,2", "Second dec.,3", "Second dec.,4", "Second dec.,5", "Second dec.,6", "Second dec.,7", "AM/PM", "Seconds"
+                "", "Hours12", "Hours24", "Minutes,2", "Minutes", "Seconds,2", "Second dec.", "Second dec.,1", "Second dec.,2", "Second dec.,3", "Second dec.,4", "Second dec.,5", "Second dec.,6", "Second dec.,7", "AM/PM", "Seconds", "Hours24,2"
             };
             int num;
             string value3;
             for (num = 0; num < TasmanString.StrLen(formatexpr); num++)
             {
-                value3 = TasmanString.CopyStr(formatexpr, num, 1);
+                value3 = TasmanString.CopyStr(formatexpr, num + 1, 1);
                 string item;
                 if (value3 == "<")
                 {
@@ -1185,7 +1174,7 @@ namespace Cysaria.Tasman.Api.Logic
                     int num2 = num + 1;
                     while (value3 != ">")
                     {
-                        value3 = TasmanString.CopyStr(formatexpr, num2, 1);
+                        value3 = TasmanString.CopyStr(formatexpr, num2 + 1, 1);
                         item += value3;
                         if (num2 == TasmanString.StrLen(formatexpr))
                         {
@@ -1201,7 +1190,7 @@ namespace Cysaria.Tasman.Api.Logic
                     int num3 = num + 1;
                     while (value3 != "<")
                     {
-                        value3 = TasmanString.CopyStr(formatexpr, num3, 1);
+                        value3 = TasmanString.CopyStr(formatexpr, num3 + 1, 1);
                         if (string.IsNullOrEmpty(value3))
                         {
                             value3 = "<";
@@ -1237,8 +1226,8 @@ namespace Cysaria.Tasman.Api.Logic
                 num4 = 12;
             }
             string text = num4.ToString();
-            // The hours are re-padded from the parsed value, so both forms are always two digits.
-            // "Hours24" therefore has leading zeros even though <Hours24,2> is not a listed tag.
+            // The hours are re-padded from the parsed value, so both forms are always two digits,
+            // "Hours24" as well as "Hours24,2".
             string text2 = result.ToString();
             if (TasmanString.StrLen(text) == 1)
             {
@@ -1248,7 +1237,7 @@ namespace Cysaria.Tasman.Api.Logic
             {
                 text2 = "0" + text2;
             }
-            int.TryParse(TasmanString.CopyStr(value, 2, 2), out int result2);
+            int.TryParse(TasmanString.CopyStr(value, 3, 2), out int result2);
             string text3 = result2.ToString();
             if (TasmanString.StrLen(text3) == 1)
             {
@@ -1284,39 +1273,42 @@ namespace Cysaria.Tasman.Api.Logic
                         value3 += result2.ToString();
                         break;
                     case 5:
-                        value3 += TasmanString.CopyStr(value, 4, 2);
+                        value3 += TasmanString.CopyStr(value, 5, 2);
                         break;
                     case 6:
                         // "Second dec." and "Second dec.,3" both give three fraction digits. Each
                         // ",n" form emits n digits after a ".".
-                        value3 = value3 + value2 + TasmanString.CopyStr(value, 6, 3);
+                        value3 = value3 + value2 + TasmanString.CopyStr(value, 7, 3);
                         break;
                     case 7:
-                        value3 = value3 + value2 + TasmanString.CopyStr(value, 6, 1);
+                        value3 = value3 + value2 + TasmanString.CopyStr(value, 7, 1);
                         break;
                     case 8:
-                        value3 = value3 + value2 + TasmanString.CopyStr(value, 6, 2);
+                        value3 = value3 + value2 + TasmanString.CopyStr(value, 7, 2);
                         break;
                     case 9:
-                        value3 = value3 + value2 + TasmanString.CopyStr(value, 6, 3);
+                        value3 = value3 + value2 + TasmanString.CopyStr(value, 7, 3);
                         break;
                     case 10:
-                        value3 = value3 + value2 + TasmanString.CopyStr(value, 6, 4);
+                        value3 = value3 + value2 + TasmanString.CopyStr(value, 7, 4);
                         break;
                     case 11:
-                        value3 = value3 + value2 + TasmanString.CopyStr(value, 6, 5);
+                        value3 = value3 + value2 + TasmanString.CopyStr(value, 7, 5);
                         break;
                     case 12:
-                        value3 = value3 + value2 + TasmanString.CopyStr(value, 6, 6);
+                        value3 = value3 + value2 + TasmanString.CopyStr(value, 7, 6);
                         break;
                     case 13:
-                        value3 = value3 + value2 + TasmanString.CopyStr(value, 6, 7);
+                        value3 = value3 + value2 + TasmanString.CopyStr(value, 7, 7);
                         break;
                     case 14:
                         value3 += value4;
                         break;
                     case 15:
-                        value3 += TasmanString.CopyStr(value, 4, 2);
+                        value3 += TasmanString.CopyStr(value, 5, 2);
+                        break;
+                    case 16:
+                        value3 += text2;
                         break;
                 }
             }

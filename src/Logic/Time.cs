@@ -23,11 +23,7 @@ public sealed class Time
     public Time(DateTime datetime)
     {
         dt = datetime;
-        if (datetime == BaseController.SqlMinDateTime)
-            internalTime = "0T";
-
-        dt = datetime;
-        internalTime = _InternalTimeFormat(dt.ToString("HHmmssfffffff"));
+        internalTime = datetime == BaseController.SqlMinDateTime ? "0T" : _InternalTimeFormat(dt.ToString("HHmmssfffffff"));
     }
 
     public Time()
@@ -122,7 +118,7 @@ public sealed class Time
         }
 
         // remove T and trailing zeros if not in HH0000000000
-        if (TasmanString.CopyStr(time, TasmanString.StrLen(time) - 1, 1) == "T")
+        if (TasmanString.CopyStr(time, TasmanString.StrLen(time), 1) == "T")
         {
             // 14 characters ending in "T" is already internal form and is returned as is.
             if (TasmanString.StrLen(time) == 14)
