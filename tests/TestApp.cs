@@ -226,6 +226,9 @@ public class Helper : Controller
     public void PayPerUse(string tag) => UsePayPerUseLicense(tag, 1);
     public bool Reserve(string name) => ReserveName(name);
     public void Undo() => Rollback();
+    public string Encrypt(string text, string passphrase) => EncryptString(text, passphrase);
+    public string Decrypt(string text, string passphrase) => DecryptString(text, passphrase);
+    public void Reset<T>(T[] array) => ResetArray(array);
     public DateTime Formula(string formula, DateTime date) => CalcDate(formula, date);
     public Ticket Scratch() => GetTemporary<Ticket>();
     public ModelCache<Ticket> Cache() => GetModelCache<Ticket>();

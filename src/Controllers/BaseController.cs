@@ -82,7 +82,7 @@ namespace Cysaria.Tasman.Api.Controllers
 
         public void CompressArray<T>(T[] array, T defaultValue = default(T))
         {
-            if(defaultValue as string is not null && defaultValue.Equals(null))
+            if(typeof(T) == typeof(string) && defaultValue == null)
             {
                 defaultValue = (T)Convert.ChangeType(String.Empty, typeof(T));
             }

@@ -186,7 +186,7 @@ namespace Cysaria.Tasman.Api.Logic
         public static void AppendCsvLine(string pathtofile, string[] line, char seperator = ',')
         {
             if (line == null) throw new ArgumentNullException();
-            File.AppendAllText(pathtofile, string.Join(seperator, line));
+            File.AppendAllLines(pathtofile, [string.Join(seperator, line)]);
         }
 
         /// <summary>

@@ -150,9 +150,7 @@ public sealed class Global
         }
         if (type.IsArray)
         {
-            // The element type is found by removing "[]" from the full type name, so this suits
-            // one-dimensional arrays whose element type Type.GetType can resolve from that name.
-            var typebase = Type.GetType(type.FullName.Replace("[]", string.Empty));
+            var typebase = type.GetElementType();
             var array = obj as Array;
             var copiedArray = Array.CreateInstance(typebase, array.Length);
             for (var i = 0; i < array.Length; i++)
@@ -216,16 +214,17 @@ public sealed class Global
             var listWords = new System.Collections.Generic.List<string>(words.Length);
             listWords.AddRange(words);
 
-            // Entries are matched by the enum name followed by "=", for example "Deu=" or "Enu=".
+            // Entries are matched by the enum name followed by "=", in any case, for example "Deu="
+            // or "ENU=".
             var listWord = listWords.Find(s1 =>
-                (s1.StartsWith(Enum.Format(typeof(LanguageCode), lcLanguageCode, "g") + "=")));
+                (s1.StartsWith(Enum.Format(typeof(LanguageCode), lcLanguageCode, "g") + "=", StringComparison.OrdinalIgnoreCase)));
 
             if (string.IsNullOrEmpty(listWord))
             {
                 // If the requested language is missing, the English entry is used; if that is
                 // missing too, the whole input is returned.
                 listWord = listWords.Find(s1 =>
-                    (s1.StartsWith(Enum.Format(typeof(LanguageCode), LanguageCode.Enu, "g") + "=")));
+                    (s1.StartsWith(Enum.Format(typeof(LanguageCode), LanguageCode.Enu, "g") + "=", StringComparison.OrdinalIgnoreCase)));
 
                 if (string.IsNullOrEmpty(listWord))
                 {

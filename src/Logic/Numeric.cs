@@ -39,7 +39,7 @@ public static class Numeric
 
         if (precision >= 1)
         {
-            return Round(number, precision, "=");
+            return Round(number, precision, "=") * tmp;
         }
         else
         {
@@ -47,7 +47,7 @@ public static class Numeric
             // any other fraction, such as 0.25, rounds to a multiple.
             if (TasmanString.DelChr(precision.ToString(), "====", "0.,1") != string.Empty && precision < 1)
             {
-                return Round(number, precision, "=");
+                return Round(number, precision, "=") * tmp;
             }
             else
             {

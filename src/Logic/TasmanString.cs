@@ -419,7 +419,8 @@ public static class TasmanString
     {
         if (str.Contains('%'))
         {
-            for (int i = 0; i < 10; i++)
+            // From %10 down, so that %1 does not take the start of %10.
+            for (int i = 9; i >= 0; i--)
             {
                 str = str.Replace("%" + (i + 1).ToString(), $"{{{i}}}");
             }

@@ -15,7 +15,7 @@ public static class Calculator {
         // DataTable.Compute is used as a ready-made expression parser; a malformed expression
         // throws rather than returning zero.
         DataTable table = new DataTable();
-        return Convert.ToDecimal(table.Compute(origin, null).ToString());
+        return Convert.ToDecimal(table.Compute(origin, null));
     }
 
     /// <summary>

@@ -133,8 +133,7 @@ namespace Cysaria.Tasman.Api.Util
         }
 
         /// <summary>
-        /// Both Data and Error are read here, and one of those getters always throws.
-        /// Convert.ChangeType also needs IConvertible types.
+        /// Maps the side that is set. Convert.ChangeType needs IConvertible types.
         /// </summary>
         public static Result<TDestinationData, TDestinationError> Map<TDestinationData, TDestinationError>(
             Result<TData, TError> sourceResult)
@@ -142,11 +141,11 @@ namespace Cysaria.Tasman.Api.Util
             return new Result<TDestinationData, TDestinationError>
             {
                 Success = sourceResult.Success,
-                Data = (TDestinationData)Convert.ChangeType(sourceResult.Data, typeof(TDestinationData)),
-                Error = (TDestinationError)Convert.ChangeType(sourceResult.Error, typeof(TDestinationError)),
-                ErrorLineNumber = sourceResult.ErrorLineNumber,
-                ErrorCaller = sourceResult.ErrorCaller,
-                ErrorFilePath = sourceResult.ErrorFilePath
+                Data = sourceResult.Success ? (TDestinationData)Convert.ChangeType(sourceResult.data, typeof(TDestinationData)) : default,
+                Error = sourceResult.Success ? default : (TDestinationError)Convert.ChangeType(sourceResult.error, typeof(TDestinationError)),
+                ErrorLineNumber = sourceResult.errorLineNumber,
+                ErrorCaller = sourceResult.errorCaller,
+                ErrorFilePath = sourceResult.errorFilePath
             };
         }
     }

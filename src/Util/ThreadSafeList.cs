@@ -218,14 +218,17 @@ namespace Cysaria.Tasman.Api.Util
         }
 
         /// <summary>
-        /// Removes only the first match. If nothing matches, it tries to remove default(T).
+        /// Removes only the first match; nothing when nothing matches.
         /// </summary>
         public void Remove(Predicate<T> match)
         {
             lock (lockObj)
             {
-                T itemToRemove = list.Find(match);
-                list.Remove(itemToRemove);
+                int index = list.FindIndex(match);
+                if (index != -1)
+                {
+                    list.RemoveAt(index);
+                }
             }
         }
 

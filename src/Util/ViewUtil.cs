@@ -169,10 +169,7 @@ namespace Cysaria.Tasman.Api.Util
         {
             foreach (Content content in category.Contents)
             {
-                // This checks whether the content's runtime type is assignable from T, which is
-                // the reverse of "content is T". In effect it matches an exact type or a base type
-                // of T.
-                if (content.GetType().IsAssignableFrom(typeof(T)))
+                if (content is T)
                 {
                     action(content as T);
                 }
@@ -193,7 +190,7 @@ namespace Cysaria.Tasman.Api.Util
         {
             foreach (Control control in line.Controls)
             {
-                if (control.GetType().IsAssignableFrom(typeof(T)))
+                if (control is T)
                 {
                     action(control as T);
                 }
