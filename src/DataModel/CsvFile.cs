@@ -363,7 +363,8 @@ public class CsvFile : File
         Header.Clear();
         Content.Clear();
 
-        string text = Encoding.GetString(Data);
+        // A UTF-8 byte-order mark is not part of the first header name.
+        string text = Encoding.GetString(Data).TrimStart('\uFEFF');
 
         int lineIndex = 0;
         int wordIndex = 0;
@@ -406,8 +407,7 @@ public class CsvFile : File
                 if (current == LineFeed)
                 {
                     // The first physical line becomes the header unless omitHeader is set. With
-                    // omitHeader the header stays empty, so every non-empty line goes to
-                    // CorruptedLines.
+                    // omitHeader the header stays empty and every line is read.
                     if (lineIndex == 0 && !omitHeader)
                     {
                         Header.Items.AddRange(currentLine.Items);
@@ -466,7 +466,7 @@ public class CsvFile : File
 
     private void AddLine(CsvLine currentLine, int lineIndex)
     {
-        if (currentLine.Items.Count != Header.Items.Count)
+        if (Header.Items.Count != 0 && currentLine.Items.Count != Header.Items.Count)
         {
             // The key is 1-based: a bad first data line under a header gets key 2.
             var rowIndex = lineIndex + 1;

@@ -13,7 +13,7 @@ namespace Cysaria.Tasman.Api.Exceptions
         /// <param name="expectedtype">The expectedtype.</param>
         /// <param name="filtertype">The filtertype.</param>
         public FileTableFilterContentTypeException(Type receivedtype, Type expectedtype, FileTableFilterType filtertype) :
-            base($"The data type for the filter of type {filtertype}. Expected: {receivedtype.Name}, Got: {expectedtype.Name}")
+            base($"The data type for the filter of type {filtertype}. Expected: {expectedtype.Name}, Got: {receivedtype.Name}")
         {
         }
     }

@@ -154,8 +154,8 @@ public class FileTable
             }
         }
 
-        // When no Name filter matched anything, all gathered entries remain.
-        if (resultcopy.Count != 0)
+        // With Name filters, only the entries they matched remain.
+        if (filters.Any(filter => filter.Field == FileTableFilterType.Name))
             results = resultcopy;
 
 

@@ -143,12 +143,14 @@ public class FileTableFilter
                 return (bool)input == (bool)this.Content;
             case FileTableFilterType.LastEditBefore:
                 // The comparison is strict, so an entry edited exactly at Content matches neither
-                // LastEditBefore nor LastEditAfter.
-                return (DateTime)input < (DateTime)this.Content;
+                // LastEditBefore nor LastEditAfter. With DateOnly only the days are compared.
+                return Compared((DateTime)input) < Compared((DateTime)this.Content);
             case FileTableFilterType.LastEditAfter:
-                return (DateTime)input > (DateTime)this.Content;
+                return Compared((DateTime)input) > Compared((DateTime)this.Content);
             default:
                 throw new ArgumentOutOfRangeException(nameof(this.Field), this.Field, null);
         }
     }
+
+    private DateTime Compared(DateTime value) => this.Options.Contains(FileTableFilterOption.DateOnly) ? value.Date : value;
 }

@@ -76,9 +76,50 @@ namespace Cysaria.Tasman.Api.FileTable
           }
        }
 
+       /// <summary>
+       /// The code-page encodings (850, 1252, 28605 and user-defined ones) need their provider.
+       /// </summary>
+       static PrinoniaFile()
+       {
+          System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+       }
+
        public PrinoniaFile()
        {
           FehlerListeInit();
+       }
+
+       /// <summary>
+       /// A StreamReader skips the encoding's byte-order mark where it starts reading; this is its
+       /// length when the stream holds one at start.
+       /// </summary>
+       private static int PreambleLength(Stream stream, long start, System.Text.Encoding textEncoding)
+       {
+          byte[] preamble = textEncoding.GetPreamble();
+          byte[] head = new byte[preamble.Length];
+          stream.Position = start;
+          return preamble.Length > 0 && stream.Read(head, 0, head.Length) == head.Length && head.AsSpan().SequenceEqual(preamble) ? preamble.Length : 0;
+       }
+
+       /// <summary>
+       /// The bytes that iCharsRead characters of a text read from start took in the stream.
+       /// </summary>
+       private static int TextByteCount(Stream stream, long start, System.Text.Encoding textEncoding, char[] chars, int iCharsRead)
+       {
+          return PreambleLength(stream, start, textEncoding) + textEncoding.GetByteCount(chars, 0, iCharsRead);
+       }
+
+       /// <summary>
+       /// The bytes that a line of a wide encoding (UTF-16, UTF-32) took from start, with a
+       /// byte-order mark before it and its line end; the byte line reader stops at a 0x00 byte.
+       /// </summary>
+       private static long WideLineLength(Stream stream, long start, System.Text.Encoding textEncoding, string line)
+       {
+          long length = PreambleLength(stream, start, textEncoding) + textEncoding.GetByteCount(line ?? string.Empty);
+          byte[] end = new byte[textEncoding.GetByteCount("\r\n")];
+          stream.Position = start + length;
+          string text = textEncoding.GetString(end, 0, stream.Read(end, 0, end.Length));
+          return length + (text.StartsWith("\r\n") ? end.Length : text.StartsWith('\r') || text.StartsWith('\n') ? end.Length / 2 : 0);
        }
 
        /// <summary>
@@ -122,8 +163,7 @@ namespace Cysaria.Tasman.Api.FileTable
        public void PrinoniaFileCleanup()
        {
           // Resets the encoding and text mode to their defaults, and closes both streams. After
-          // this, isInit is false and the error list is empty, so error lookups return 0 until
-          // init runs again.
+          // this, isInit is false; the error list stays, so errors keep their numbers.
           UndoImpersonation();
           encoding = PrinoniaEncoding.DefaultEncoding;
           textMode = PrinoniaTextMode.Text;
@@ -145,7 +185,6 @@ namespace Cysaria.Tasman.Api.FileTable
 
           // The file table is emptied here. The fill methods never empty it themselves.
           hFile.Clear();
-          fehlerListe.Clear();
        }
 
        /// <summary>
@@ -314,6 +353,7 @@ namespace Cysaria.Tasman.Api.FileTable
           int iFromYYYY = 1900;
           int iFromMM = 1;
           int iFromDD = 1;
+          DateTime dtFromDate = new DateTime(iFromYYYY, iFromMM, iFromDD);
           if (!string.IsNullOrEmpty(pFromFileDateYyyymmdd))
           {
              try
@@ -330,21 +370,21 @@ namespace Cysaria.Tasman.Api.FileTable
                 {
                    iFromDD = 1;
                 }
+                dtFromDate = new DateTime(iFromYYYY, iFromMM, iFromDD);
              }
-             catch (FormatException)
+             catch (ArgumentOutOfRangeException)
              {
                 UndoImpersonation();
-                return FehlerGetIDByCode("ADAFILE_NULL_POINTER");
+                return FehlerGetIDByCode("ADAFILE_PARAMETER");
              }
           }
 
-          // An out-of-range month or day, such as "20241340", makes the DateTime constructor
-          // throw, outside any catch.
-          DateTime dtFromDate = new DateTime(iFromYYYY, iFromMM, iFromDD);
-
+          // A short date, or an out-of-range month or day such as "20241340", gives the
+          // parameter error.
           int iToYYYY = 9999;
           int iToMM = 1;
           int iToDD = 1;
+          DateTime dtToDate = new DateTime(iToYYYY, iToMM, iToDD);
           if (!string.IsNullOrEmpty(pToFileDateYyyymmdd))
           {
              try
@@ -361,15 +401,14 @@ namespace Cysaria.Tasman.Api.FileTable
                 {
                    iToDD = 1;
                 }
+                dtToDate = new DateTime(iToYYYY, iToMM, iToDD);
              }
-             catch (FormatException)
+             catch (ArgumentOutOfRangeException)
              {
                 UndoImpersonation();
-                return FehlerGetIDByCode("ADAFILE_NULL_POINTER");
+                return FehlerGetIDByCode("ADAFILE_PARAMETER");
              }
           }
-
-          DateTime dtToDate = new DateTime(iToYYYY, iToMM, iToDD);
 
           pCount = 0;
           // Numbering restarts at 1 on every call, but the table is not cleared. After two fills,
@@ -402,7 +441,7 @@ namespace Cysaria.Tasman.Api.FileTable
                 if (pUseUtc == 0)
                 {
                    // if the lastAccess is between From-Date and To-Date then we include the file
-                   if ((dtFromDate <= file.LastWriteTime || string.IsNullOrEmpty(pFromFileDateYyyymmdd)) && (dtToDate >= file.LastWriteTime || string.IsNullOrEmpty(pToFileDateYyyymmdd)))
+                   if ((dtFromDate <= file.LastWriteTime || string.IsNullOrEmpty(pFromFileDateYyyymmdd)) && (dtToDate >= file.LastWriteTime.Date || string.IsNullOrEmpty(pToFileDateYyyymmdd)))
                    {
                       iFileEntryNo = iFileEntryNo + 1;
                       hFile.Add(new FileEintrag(iFileEntryNo, directoryInfo.FullName, 1, file.Name, file.Length, file.LastWriteTime));
@@ -413,7 +452,7 @@ namespace Cysaria.Tasman.Api.FileTable
                    // if the lastAccess is between From-Date and To-Date then we include the file
                    if (dtFromDate <= file.LastWriteTime || string.IsNullOrEmpty(pFromFileDateYyyymmdd))
                    {
-                      if (dtToDate >= file.LastWriteTime || string.IsNullOrEmpty(pToFileDateYyyymmdd))
+                      if (dtToDate >= file.LastWriteTime.Date || string.IsNullOrEmpty(pToFileDateYyyymmdd))
                       {
                          iFileEntryNo = iFileEntryNo + 1;
                          hFile.Add(new FileEintrag(iFileEntryNo, directoryInfo.FullName, 1, file.Name, file.Length, file.LastWriteTimeUtc));
@@ -629,67 +668,39 @@ namespace Cysaria.Tasman.Api.FileTable
 
           try
           {
-             // The buffer holds one chunk plus the length of the search text, so a match that
-             // starts near the end of a chunk is still read whole. For example, iChunkLength 10
-             // and "abc" give 13 chars per read.
-             int iLen = iChunkLength + sTextToReplace.Length;
-             Char[] caBuf = new Char[iLen];
-             int iPosition = 0;
+             // Chunks of iChunkLength characters are read one after the other. What could be the
+             // start of a match reaching into the next chunk (the last sTextToReplace.Length - 1
+             // characters) is held back, unless a complete match covers it; a held-back match is
+             // replaced with the next chunk. For example, "abcabc" in chunks of 4 with "abc"
+             // replaces "abc", then holds back "a" for "abc" of the next chunk.
+             Char[] caBuf = new Char[iChunkLength];
              int iReplaceLen = sTextToReplace.Length;
+             string sPending = string.Empty;
 
              StreamReader myFile = new StreamReader(sSourceFileName);
              StreamWriter newFile = new StreamWriter(sTargetFileName);
 
              while (true)
              {
-                myFile.DiscardBufferedData();
-                // Every pass discards the reader's buffer and seeks to iPosition again, so each
-                // chunk is read fresh from that offset.
-                myFile.BaseStream.Seek(iPosition, SeekOrigin.Begin);
-                int riteLen = myFile.ReadBlock(caBuf, 0, iLen);
-                
-                if (riteLen == 0) 
+                int riteLen = myFile.ReadBlock(caBuf, 0, iChunkLength);
+                sPending += _ConvertToString(caBuf, riteLen);
+
+                if (riteLen == 0)
+                {
+                   newFile.Write(sPending.Replace(sTextToReplace, sNewText));
                    break;
-
-                // Convert char array to string
-                String s0 = _ConvertToString(caBuf, riteLen);
-
-                // prüfe vor dem Replacen, ob NewText im ChunkLength enthalten ist
-                bool bIsPresent = false;
-                // The check runs only for full reads, looking for sNewText at or before char
-                // iChunkLength in the unreplaced chunk. LastIndexOf returns -1 or a match start,
-                // and a match at 0 does not count as found.
-                if (riteLen >= iChunkLength)
-                {
-                   bIsPresent = s0.LastIndexOf(sNewText, iChunkLength) > 0;
                 }
 
-                // replace
-                s0 = s0.Replace(sTextToReplace, sNewText);
+                int iCut = sPending.Length - Math.Min(sPending.Length, iReplaceLen - 1);
+                for (int iMatch = sPending.IndexOf(sTextToReplace, StringComparison.Ordinal);
+                     iMatch != -1 && iMatch < iCut;
+                     iMatch = sPending.IndexOf(sTextToReplace, iMatch + iReplaceLen, StringComparison.Ordinal))
+                {
+                   iCut = Math.Max(iCut, iMatch + iReplaceLen);
+                }
 
-                // Three ways to advance. If sNewText was found in the chunk, the whole replaced
-                // string is written and the position moves by the chars read. If the read was full
-                // but nothing was found, the last sTextToReplace.Length chars are held back and
-                // the position moves by iChunkLength only, so the overlap is read again. A short,
-                // final read is written whole.
-                if (bIsPresent)
-                {
-                   newFile.Write(s0);
-                   iPosition = iPosition + riteLen;
-                }
-                else if (riteLen >= iChunkLength)
-                {
-                   // For example, with iChunkLength 10 and "abc", a full read of 13 chars with no
-                   // replacement writes 10 chars. The next read starts 10 further on, so the 3
-                   // held-back chars are read again.
-                   newFile.Write(s0.Substring(0, s0.Length - iReplaceLen));
-                   iPosition = (iPosition + iChunkLength);
-                }
-                else
-                {
-                   newFile.Write(s0);
-                   iPosition = iPosition + iChunkLength;
-                }
+                newFile.Write(sPending.Substring(0, iCut).Replace(sTextToReplace, sNewText));
+                sPending = sPending.Substring(iCut);
              }
 
              // The readers are closed only on the normal path. Returning 0 here skips
@@ -2144,22 +2155,26 @@ namespace Cysaria.Tasman.Api.FileTable
           {
 
              Int64 olPosition = fileStream.Position;
+             // A non-zero iIndex is the position to read from.
+             if (iIndex != 0)
+                fileStream.Position = iIndex;
 
              if (textMode == PrinoniaTextMode.Binary)
              {
                 BinaryReader srStreamReader = new BinaryReader(fileStream);
                 byte[] baBuf = new byte[iCount];
-                iBytesRead = srStreamReader.Read(baBuf, iIndex, iCount);
-                // BitConverter.ToString covers the whole buffer of iCount bytes, not just
-                // iBytesRead. It returns text of the form "41-42", which is not the decoded bytes.
-                sValue = BitConverter.ToString(baBuf);
+                iBytesRead = srStreamReader.Read(baBuf, 0, iCount);
+                // Hex pairs of the bytes read, of the form "41-42", which is not the decoded bytes.
+                sValue = BitConverter.ToString(baBuf, 0, iBytesRead);
              }
              else
              {
-                StreamReader srStreamReader = new StreamReader(fileStream, GetSystemEncoding(encoding), false);
+                System.Text.Encoding textEncoding = GetSystemEncoding(encoding);
+                StreamReader srStreamReader = new StreamReader(fileStream, textEncoding, false);
                 Char[] caBuf = new Char[iCount];
-                iBytesRead = srStreamReader.Read(caBuf, iIndex, iCount);
+                int iCharsRead = srStreamReader.Read(caBuf, 0, iCount);
                 sValue = new string(caBuf);
+                iBytesRead = TextByteCount(fileStream, iIndex == 0 ? olPosition : iIndex, textEncoding, caBuf, iCharsRead);
              }
 
              // The stream is repositioned by hand because a text-mode StreamReader reads ahead
@@ -2269,6 +2284,8 @@ namespace Cysaria.Tasman.Api.FileTable
              fileStream.Position = olPosition;
              StreamReader srStreamReader = new StreamReader(fileStream, GetSystemEncoding(encoding), false);
              sValue = srStreamReader.ReadLine();
+             if (GetSystemEncoding(encoding).GetByteCount("\n") > 1)
+                olPositionDelta = WideLineLength(fileStream, olPosition, GetSystemEncoding(encoding), sValue);
              // The position is set from the measured delta, not from the StreamReader. For
              // example, a start of 40 and a delta of 12 leave the stream at 52.
              fileStream.Position = olPosition + olPositionDelta;
@@ -2339,8 +2356,8 @@ namespace Cysaria.Tasman.Api.FileTable
                 // The remaining length is cast to int for Read, so more than int.MaxValue bytes
                 // cannot be read in one call.
                 byte[] baBuf = new byte[lReadLen];
-                srStreamReader.Read(baBuf, 0, (int)lReadLen);
-                sValue = BitConverter.ToString(baBuf);
+                int iRead = srStreamReader.Read(baBuf, 0, (int)lReadLen);
+                sValue = BitConverter.ToString(baBuf, 0, iRead);
              }
              else
              {
@@ -2462,14 +2479,11 @@ namespace Cysaria.Tasman.Api.FileTable
           try
           {
              // Empty or null data gives an empty stream. Otherwise the bytes come from the given
-             // encoding without a preamble, and the position starts at 0.
-             if (string.IsNullOrEmpty(sData))
+             // encoding without a preamble, and the position stands at their end, where writes go.
+             memoryStream = new MemoryStream();
+             if (!string.IsNullOrEmpty(sData))
              {
-                memoryStream = new MemoryStream();
-             }
-             else
-             {
-                memoryStream = new MemoryStream(GetSystemEncoding((PrinoniaEncoding)iPrinoniaFileEncoding).GetBytes(sData));
+                memoryStream.Write(GetSystemEncoding((PrinoniaEncoding)iPrinoniaFileEncoding).GetBytes(sData));
              }
 
              return 0;
@@ -2497,7 +2511,7 @@ namespace Cysaria.Tasman.Api.FileTable
              return lRet;
 
          // # MUSS MIT ANGABE DES gewünschten ENCODING AUF AUSGABEDATEI AUFGERUFEN WERDEN
-         if (iPrinoniaFileEncoding <= 0)
+         if (iPrinoniaFileEncoding < 0)
              iPrinoniaFileEncoding = (int)encoding;
 
           if (memoryStream == null)
@@ -2848,20 +2862,24 @@ namespace Cysaria.Tasman.Api.FileTable
           try
           {
              Int64 olPosition = memoryStream.Position;
+             if (iIndex != 0)
+                memoryStream.Position = iIndex;
 
              if (textMode == PrinoniaTextMode.Binary)
              {
                 BinaryReader srStreamReader = new BinaryReader(memoryStream);
                 byte[] baBuf = new byte[iCount];
-                iBytesRead = srStreamReader.Read(baBuf, iIndex, iCount);
-                sValue = BitConverter.ToString(baBuf);
+                iBytesRead = srStreamReader.Read(baBuf, 0, iCount);
+                sValue = BitConverter.ToString(baBuf, 0, iBytesRead);
              }
              else
              {
-                StreamReader srStreamReader = new StreamReader(memoryStream, GetSystemEncoding(encoding), false);
+                System.Text.Encoding textEncoding = GetSystemEncoding(encoding);
+                StreamReader srStreamReader = new StreamReader(memoryStream, textEncoding, false);
                 Char[] caBuf = new Char[iCount];
-                iBytesRead = srStreamReader.Read(caBuf, iIndex, iCount);
+                int iCharsRead = srStreamReader.Read(caBuf, 0, iCount);
                 sValue = new string(caBuf);
+                iBytesRead = TextByteCount(memoryStream, iIndex == 0 ? olPosition : iIndex, textEncoding, caBuf, iCharsRead);
              }
 
              // Same repositioning as in PrinoniaFileRead: the StreamReader reads ahead, so Position is
@@ -2967,6 +2985,8 @@ namespace Cysaria.Tasman.Api.FileTable
              memoryStream.Position = olPosition;
              StreamReader srStreamReader = new StreamReader(memoryStream, GetSystemEncoding(encoding), false);
              sValue = srStreamReader.ReadLine();
+             if (GetSystemEncoding(encoding).GetByteCount("\n") > 1)
+                olPositionDelta = WideLineLength(memoryStream, olPosition, GetSystemEncoding(encoding), sValue);
              // The StreamReader buffers ahead, so the end position comes from the delta of the
              // first pass.
              memoryStream.Position = olPosition + olPositionDelta;
@@ -3035,8 +3055,8 @@ namespace Cysaria.Tasman.Api.FileTable
                 Int64 lReadLen = memoryStream.Length - memoryStream.Position;
                 // The remaining length is cast to int, as in PrinoniaFileReadToEnd.
                 byte[] baBuf = new byte[lReadLen];
-                srStreamReader.Read(baBuf, 0, (int)lReadLen);
-                sValue = BitConverter.ToString(baBuf);
+                int iRead = srStreamReader.Read(baBuf, 0, (int)lReadLen);
+                sValue = BitConverter.ToString(baBuf, 0, iRead);
              }
              else
              {
@@ -3144,8 +3164,8 @@ namespace Cysaria.Tasman.Api.FileTable
              case PrinoniaEncoding.Ascii7BitEncoding:
                 return System.Text.Encoding.ASCII;
              case PrinoniaEncoding.Ascii8BitEncoding:
-                // Code page 850 is used for 8-bit ASCII. These code pages may need a registered
-                // encoding provider on .NET 8, otherwise GetEncoding throws.
+                // Code page 850 is used for 8-bit ASCII; the code pages come from the provider
+                // registered in the static constructor.
                 return System.Text.Encoding.GetEncoding(850);
              case PrinoniaEncoding.UnicodeEncoding:
                 return System.Text.Encoding.Unicode;

@@ -5,7 +5,7 @@ using System.IO;
 
 namespace Cysaria.Tasman.Api.FileTable;
 
-public class PrinoniaFileTable
+public class PrinoniaFileTable : IDisposable
 {
     private bool isDisposed;
     //--- Defines
@@ -163,10 +163,9 @@ public class PrinoniaFileTable
     /// </summary>
     public void PrinoniaFileTableCleanup()
     {
-        // Clearing the error list too means error lookups return 0 or null until Init runs again.
+        // The error list stays, so errors after the cleanup keep their numbers.
         isInit = false;
         fileTable.Clear();
-        fehlerListe.Clear();
     }
 
     //**************************************************************
