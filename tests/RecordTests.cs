@@ -259,7 +259,7 @@ public class RecordTests
         TestServer.Start(TestServer.Writing);
         var companies = new SystemCompanies { Id = 3, Name = "Third" };
         companies.Insert();
-        Assert.Equal(0, companies.Count());
+        Assert.Equal(2, companies.Count());
 
         companies.Temporary();
         companies.Insert();
@@ -278,5 +278,129 @@ public class RecordTests
         cache[1].Add("B", 2);
         Assert.Same(cache[1], helper.Cache()[1]);
         Assert.Equal(0, cache[2].Count());
+    }
+
+    [Fact]
+    public void TriggerErrorArrivesUnwrapped()
+    {
+        TestServer.Start();
+        var ticket = new Ticket { No = "refused" };
+        Assert.Throws<ControllerValidationException>(() => ticket.Insert(true));
+    }
+
+    [Fact]
+    public void TemporaryModifyOrInsertStaysInTheTemporaryStore()
+    {
+        var ticket = Tickets(1);
+        ticket.Get("A");
+        ticket.Hours = 9;
+        ticket.ModifyOrInsert();
+        ticket.Init();
+        ticket.No = "B";
+        ticket.ModifyOrInsert();
+
+        Assert.Equal(2, ticket.Count());
+        ticket.Get("A");
+        Assert.Equal(9, ticket.Hours);
+    }
+
+    [Fact]
+    public void TemporaryModifyAllReachesEveryRowThatLeavesTheFilter()
+    {
+        var ticket = Tickets(1, 2, 3, 4, 5);
+        ticket.Filter("Hours", ">=3");
+        ticket.ModifyAll("Hours", 0);
+        ticket.Filter("Hours", "0");
+        Assert.Equal(["C", "D", "E"], Walk(ticket));
+    }
+
+    [Fact]
+    public void PropertyReferenceFollowsTheReference()
+    {
+        TestServer.Start(TestServer.Writing);
+        var customer = new Customer();
+        customer.Add(1, "Smith", "Berlin", 10m);
+        customer.Add(2, "Jackson", "Bremen", 20m);
+        var reference = new Helper().Reference(11);
+        reference.FindFirst();
+        var name = reference.GetProperty(2);
+        reference.Next();
+        Assert.Equal("Jackson", name.Value);
+    }
+
+    [Fact]
+    public void ReferenceGetsTheRowsOfATemporaryController()
+    {
+        var ticket = Tickets(1, 2, 3, 4, 5);
+        var reference = new Helper().Reference(11);
+        reference.GetTable(ticket);
+        Assert.Equal(5, reference.Count());
+    }
+
+    [Fact]
+    public void StoredAutoIncrementIsDrawn()
+    {
+        TestServer.Start(TestServer.Writing);
+        var order = new Order();
+        order.Add(1, 1, 5m);
+        order.Add(2, 1, 7m);
+        order.Get(2);
+        Assert.Equal(2, order.Line);
+    }
+
+    [Fact]
+    public void TemporaryRowIsModifiedTwiceWestOfUtc()
+    {
+        var zone = Environment.GetEnvironmentVariable("TZ");
+        Environment.SetEnvironmentVariable("TZ", "America/New_York");
+        TimeZoneInfo.ClearCachedData();
+        try
+        {
+            var ticket = Tickets(1);
+            ticket.Get("A");
+            ticket.Hours = 2;
+            ticket.Modify();
+            ticket.Hours = 3;
+            ticket.Modify();
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("TZ", zone);
+            TimeZoneInfo.ClearCachedData();
+        }
+    }
+
+    [Fact]
+    public void FileStoredAgainKeepsItsId()
+    {
+        TestServer.Start(TestServer.Writing);
+        var customer = new Customer();
+        customer.Add(1, "Miller", "Berlin", 10m);
+        var file = new File { Name = "contract.txt", Data = [1] };
+        customer.Store(file);
+        var id = file.Id;
+        file.Data = [2];
+        customer.Store(file);
+
+        var fetched = new File { Id = id };
+        Assert.True(customer.Fetch(fetched));
+        Assert.Equal([2], fetched.Data);
+        Assert.Equal(1, new SystemStorage().Count());
+    }
+
+    [Fact]
+    public void SystemTablesListWhatTheServerHolds()
+    {
+        TestServer.Start();
+        var objects = new SystemObjects();
+        objects.Filter("Name", "Customer");
+        objects.FindFirst();
+        var fields = new SystemAllFields();
+        fields.Filter("TableNo", "11");
+        var users = new SystemUsers();
+        users.FindFirst();
+
+        Assert.Equal(["Example Company", "Second Company"], new SystemCompanies().GetFilteredDataRows().Rows.Select(r => r[2]));
+        Assert.Equal((11, 6, "user"), (objects.Id, fields.Count(), users.Name));
     }
 }

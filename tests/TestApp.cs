@@ -79,7 +79,12 @@ public class Ticket : ModelController
     }
 
     public void OnValidateHours() => Triggers.Add("validate " + Hours);
-    public void OnInsert() => Triggers.Add("insert");
+    public void OnInsert()
+    {
+        Triggers.Add("insert");
+        if (No == "refused") Error("No insert of {0}", No);
+    }
+
     public void OnModify() => Triggers.Add("modify");
     public void OnDelete() => Triggers.Add("delete");
     public string OnRedactOwner() => "***";
@@ -91,6 +96,7 @@ public class Order : ModelController
     public int No { get => GetValue<int>(); set => SetValue(value); }
     public int CustomerNo { get => GetValue<int>(); set => SetValue(value); }
     public decimal Amount { get => GetValue<decimal>(); set => SetValue(value); }
+    public int Line { get => GetValue<int>(); set => SetValue(value); }
 
     public void Add(int no, int customerNo, decimal amount)
     {

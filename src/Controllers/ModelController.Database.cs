@@ -1421,9 +1421,19 @@ namespace Cysaria.Tasman.Api.Controllers
 
             DataRow dataRow = new DataRow {Items = Row.Items};
             Result<object, string> result;
-            // Either the create or the update permission is enough. Only with both missing does
-            // this fail.
-            if (!Model.IsAlwaysWritable && !HasPermission("Permission.Models.Create") && !HasPermission("Permission.Models.Update"))
+            // A temporary row is modified in, or inserted into, the temporary store, with the
+            // stored row's timestamp. Either the create or the update permission is enough for
+            // the database. Only with both missing does this fail.
+            if (IsTemporary())
+            {
+                var stored = temporaryModel.ReadSingleAction(dataRow, Model);
+                if (stored != null)
+                {
+                    dataRow[0] = stored[0];
+                }
+                result = stored == null ? temporaryModel.InsertAction(dataRow, Model) : temporaryModel.UpdateAction(dataRow, dataRow, Model);
+            }
+            else if (!Model.IsAlwaysWritable && !HasPermission("Permission.Models.Create") && !HasPermission("Permission.Models.Update"))
             {
                 result = Result<object, string>.Fail($"Missing permission for inserting and modifying data in model {Model.Id} {Model.Name}");
             }

@@ -35,7 +35,7 @@ namespace Cysaria.Tasman.Api.Controllers
 
         private ModelDataRow? reference;
         private ModelDataRow row;
-        private TemporaryModel temporaryModel;
+        internal TemporaryModel temporaryModel;
         private DataSet? currentDataSet;
         private int currentJoinedIndex;
         private int currentSetIndex;
@@ -1002,10 +1002,9 @@ namespace Cysaria.Tasman.Api.Controllers
         {
             // Looks up "OnValidate" + property name, e.g. OnValidateAmount. Only public methods
             // are found, and a missing method is skipped. An overload with the same name makes
-            // GetMethod throw AmbiguousMatchException. Exceptions from the trigger arrive wrapped
-            // in TargetInvocationException.
-            MethodInfo? method = GetType().GetMethod(ValidateMethod + propertyName);
-            method?.Invoke(this, Array.Empty<object>());
+            // GetMethod throw AmbiguousMatchException. Exceptions from the trigger arrive with
+            // their own type.
+            Invoke(ValidateMethod + propertyName);
         }
 
         /// <summary>
@@ -1013,8 +1012,7 @@ namespace Cysaria.Tasman.Api.Controllers
         /// </summary>
         private void CallOnInsert()
         {
-            MethodInfo? method = GetType().GetMethod(InsertMethod);
-            method?.Invoke(this, Array.Empty<object>());
+            Invoke(InsertMethod);
         }
         
         /// <summary>
@@ -1022,8 +1020,7 @@ namespace Cysaria.Tasman.Api.Controllers
         /// </summary>
         private void CallOnModify()
         {
-            MethodInfo? method = GetType().GetMethod(ModifyMethod);
-            method?.Invoke(this, Array.Empty<object>());
+            Invoke(ModifyMethod);
         }
         
         /// <summary>
@@ -1031,8 +1028,7 @@ namespace Cysaria.Tasman.Api.Controllers
         /// </summary>
         private void CallOnDelete()
         {
-            MethodInfo? method = GetType().GetMethod(DeleteMethod);
-            method?.Invoke(this, Array.Empty<object>());
+            Invoke(DeleteMethod);
         }
 
         /// <summary>

@@ -46,10 +46,13 @@ namespace Cysaria.Tasman.Api.Controllers
         public void GetTable(ModelController controller)
         {
             // Reset runs first so no state from this reference survives; the controller's row then
-            // replaces the fresh row Open built.
+            // replaces the fresh row Open built. A temporary controller's store is shared, so the
+            // reference works on its rows.
             Reset();
             ModelId = controller.ModelId;
-            Open(ModelId, controller.IsTemporary(), controller.CurrentCompany.Name);
+            Open(ModelId, false, controller.CurrentCompany.Name);
+            TemporaryId = controller.TemporaryId;
+            temporaryModel = controller.temporaryModel;
             if (controller.Row != null) 
                 Row = controller.Row;
             Copy(controller);

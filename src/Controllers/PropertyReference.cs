@@ -5,13 +5,11 @@ using Cysaria.Tasman.Api.ServerInterfaces;
 namespace Cysaria.Tasman.Api.Controllers
 {
     /// <summary>
-    /// Cursor over one model's properties; values are read from and written to a shared row keyed
-    /// by property id.
+    /// Cursor over one model's properties; values are read from and written to the reference's
+    /// current row, keyed by property id.
     /// </summary>
     public class PropertyReference
     {
-        private readonly ModelDataRow row;
-
         /// <summary>
         /// Always set by either constructor before use, or the constructor throws.
         /// </summary>
@@ -26,8 +24,8 @@ namespace Cysaria.Tasman.Api.Controllers
 
         public object Value
         {
-            get => row[Id];
-            set => row[Id] = value;
+            get => Model.Row[Id];
+            set => Model.Row[Id] = value;
         }
 
         public int Length => currentProperty.Length;
@@ -41,7 +39,6 @@ namespace Cysaria.Tasman.Api.Controllers
         public PropertyReference(ModelReference modelReference, ModelDataRow row, int index)
         {
             Model = modelReference;
-            this.row = row;
             this.index = index;
             GetPropertyByIndex();
         }
@@ -53,7 +50,6 @@ namespace Cysaria.Tasman.Api.Controllers
         public PropertyReference(ModelReference modelReference, int id, ModelDataRow row)
         {
             Model = modelReference;
-            this.row = row;
             GetPropertyById(id);
         }
 

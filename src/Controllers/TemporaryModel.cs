@@ -157,7 +157,7 @@ internal class TemporaryModel
             return dt;
         }
 
-        SeekCurrent(current, model, sortings, filterSqls);
+        SeekCurrent(current, model, sortings, filterSqls, 1);
         if (currentIndex + 1 >= FilteredDataRows.Count)
             return null;
 
@@ -175,7 +175,7 @@ internal class TemporaryModel
             return dt;
         }
 
-        SeekCurrent(current, model, sortings, filterSqls);
+        SeekCurrent(current, model, sortings, filterSqls, -1);
 
         if (currentIndex - 1 < 0)
             return null;
@@ -186,16 +186,24 @@ internal class TemporaryModel
 
     /// <summary>
     /// Moves the index onto the current row (given by its primary key items), so that stepping
-    /// starts from it as on the database. A row no longer in the filtered set keeps the index.
+    /// starts from it as on the database. For a row no longer in the filtered set, the index is
+    /// put where that row sorts, so that a step of +1 or -1 reaches the row after or before it.
     /// </summary>
-    private void SeekCurrent(DataRow current, Model model, List<Sorting> sortings, HashMap<string, string> filterSqls)
+    private void SeekCurrent(DataRow current, Model model, List<Sorting> sortings, HashMap<string, string> filterSqls, int step)
     {
         ApplyFilters(filterSqls, model);
         SortFilteredDataRows(model, sortings);
-        var key = GetPrimaryKeyValuesString(new ModelDataRow(current, (Assistant)null) { Model = model });
+        var currentRow = new ModelDataRow(current, (Assistant)null) { Model = model };
+        var key = GetPrimaryKeyValuesString(currentRow);
         var index = FilteredDataRows.FindIndex(row => GetPrimaryKeyValuesString(row) == key);
         if (index != -1)
+        {
             currentIndex = index;
+            return;
+        }
+
+        var after = FilteredDataRows.FindIndex(row => row.CompareTo(currentRow) > 0);
+        currentIndex = (after == -1 ? FilteredDataRows.Count : after) - (step > 0 ? 1 : 0);
     }
 
     public DataRow? ReadSingleAction(DataRow operation, Model model)

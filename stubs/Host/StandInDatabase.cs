@@ -31,13 +31,27 @@ public class StandInDatabase(StandInServer server) : IDatabaseInterface, ICalcul
     private readonly Dictionary<(int, string), List<DataRow>> tables = [];
     private readonly Dictionary<Guid, byte[]> files = [];
 
-    /// <summary>The stored rows of a model and company, in the order they were inserted.</summary>
+    /// <summary>
+    /// The stored rows of a model and company, in the order they were inserted; a table the server
+    /// maintains starts with its rows.
+    /// </summary>
     public List<DataRow> Table(Model model, Company company)
     {
         var key = (model.Id, company?.Name ?? string.Empty);
         if (!tables.TryGetValue(key, out var table))
         {
-            tables[key] = table = [];
+            tables[key] = table = server.MaintainedRows(model).Select(values =>
+            {
+                var row = new DataRow { { 0, server.GetTimestamp() }, { TechId, Guid.NewGuid() } };
+                foreach (var property in model.Properties)
+                {
+                    row.Add(property.Id, values.GetValueOrDefault(property.Name) is { } value
+                        ? DataTypes.Processor[property.Type].ConvertSetValue(value)
+                        : DataUtil.DefaultValue(property));
+                }
+
+                return row;
+            }).ToList();
         }
 
         return table;
@@ -161,7 +175,9 @@ public class StandInDatabase(StandInServer server) : IDatabaseInterface, ICalcul
         var stored = new DataRow { { 0, Stamp(row) }, { TechId, row.Items.Find(i => i.Id == TechId)?.Value is Guid g && g != Guid.Empty ? g : Guid.NewGuid() } };
         foreach (var property in model.Properties)
         {
-            stored.Add(property.Id, Value(row, property));
+            stored.Add(property.Id, property.AutoIncrement
+                ? DataTypes.Processor[property.Type].ConvertSetValue(server.DrawIncrement(model, property, company))
+                : Value(row, property));
         }
 
         table.Add(stored);
@@ -416,9 +432,14 @@ public class StandInDatabase(StandInServer server) : IDatabaseInterface, ICalcul
 
     #region IFileInterface
 
+    /// <summary>A new file gets a new id; a file stored before keeps its id and its bytes are replaced.</summary>
     public StorageResult Store(File file)
     {
-        file.Id = Guid.NewGuid();
+        if (file.Id == Guid.Empty)
+        {
+            file.Id = Guid.NewGuid();
+        }
+
         files[file.Id] = file.Data;
         return new StorageResult { Success = true, Id = file.Id, FileName = file.Name };
     }

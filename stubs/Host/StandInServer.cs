@@ -32,7 +32,7 @@ public partial class StandInServer : IBaseInterface, ISessionInterface, ILookUpI
     private readonly Queue<Func<Task>> taskQueue = new();
     private readonly List<Action> undoLog = [];
     private bool runningTasks;
-    private long timestamp = DateTime.UtcNow.Ticks;
+    private long timestamp = DateTime.Now.Ticks;
 
     public List<string> LogLines { get; } = [];
     public List<string> ErrorLogLines { get; } = [];
@@ -418,6 +418,27 @@ public partial class StandInServer : IBaseInterface, ISessionInterface, ILookUpI
         var key = $"{model.Id}/{model.Name}/{property.Id}/{company?.Name}";
         return increments[key] = increments.GetValueOrDefault(key) + 1;
     }
+
+    /// <summary>
+    /// The rows of a table the server maintains (SystemCompanies, SystemObjects, SystemAllFields,
+    /// SystemUsers), by property name, from what the stand-in holds; none for any other model.
+    /// </summary>
+    internal IEnumerable<Dictionary<string, object>> MaintainedRows(Model model) =>
+        model == SystemModel.SystemCompanies ? companies.Select(c => new Dictionary<string, object> { ["Id"] = c.Id, ["Name"] = c.Name })
+        : model == SystemModel.SystemUsers ? [new Dictionary<string, object> { ["Name"] = UserId }]
+        : model == SystemModel.SystemObjects ? models.Select(m => new Dictionary<string, object>
+        {
+            ["Type"] = "Model", ["Id"] = m.Id, ["Company"] = string.Empty, ["Name"] = m.Name, ["Localization"] = m.Localization,
+            ["Version"] = m.Version, ["LastEdited"] = m.LastEdited, ["IsCompanyInstance"] = m.IsCompanyInstance
+        })
+        : model == SystemModel.SystemAllFields ? models.SelectMany(m => m.Properties.Select(p => new Dictionary<string, object>
+        {
+            ["TableNo"] = m.Id, ["No"] = p.Id, ["TableName"] = m.Name, ["FieldName"] = p.Name, ["Type"] = p.Type,
+            ["Len"] = p.Length, ["Class"] = p.Class, ["Enabled"] = true, ["Type_Name"] = p.Type.ToString(),
+            ["Field_Caption"] = p.Localization, ["RelationTableNo"] = p.Links?.FirstOrDefault()?.ModelId,
+            ["RelationFieldNo"] = p.Links?.FirstOrDefault()?.PropertyId, ["IsSearchable"] = p.IsSearchable
+        }))
+        : [];
 
     #endregion
 
