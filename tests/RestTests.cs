@@ -128,4 +128,46 @@ public class RestTests
         Assert.Throws<ControllerException>(() => call.Call("slow"));
         listener.Close();
     }
+
+    [Fact]
+    public void PathParametersArriveUnescaped()
+    {
+        var (client, _) = StartRest();
+        client.DefaultRequestHeaders.Add("ApiToken", "secret");
+        Assert.Equal("Hello New York", Json(client.GetAsync("shop/greet/New%20York").Result).GetProperty("text").GetString());
+    }
+
+    [Fact]
+    public void PostedNumberIsStoredAsItIsInTheSessionLanguage()
+    {
+        var port = FreePort();
+        TestServer.Start(new StandInSettings { RestPort = port, Language = "de-DE" }, TestServer.Writing);
+        try
+        {
+            var client = new HttpClient { BaseAddress = new Uri($"http://127.0.0.1:{port}/") };
+            client.PostAsync("41", JsonContent("""{"items":[{"id":1,"value":2},{"id":4,"value":12.5}]}""")).Wait();
+            var customer = new Customer();
+            customer.Get(2);
+            Assert.Equal(12.5m, customer.Balance);
+        }
+        finally
+        {
+            TestServer.Start();
+        }
+    }
+
+    [Fact]
+    public void ReadAccessServesNoPost()
+    {
+        var (client, _) = StartRest();
+        Assert.Equal(HttpStatusCode.NotFound, client.PostAsync("42", JsonContent("""{"items":[{"id":1,"value":2}]}""")).Result.StatusCode);
+        Assert.Equal(HttpStatusCode.OK, client.GetAsync("42").Result.StatusCode);
+    }
+
+    [Fact]
+    public void WebCallToABadAddressIsAControllerException()
+    {
+        TestServer.Start();
+        Assert.Throws<ControllerException>(() => new Helper().Text("no address"));
+    }
 }

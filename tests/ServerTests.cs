@@ -1,6 +1,9 @@
 using Cysaria.Tasman.Api.Controllers;
 using Cysaria.Tasman.Api.DataModel;
 using Cysaria.Tasman.Api.Exceptions;
+using Cysaria.Tasman.Api.Logic;
+using Cysaria.Tasman.Api.Util;
+using Host;
 
 namespace Tests;
 
@@ -197,5 +200,38 @@ public class ServerTests
 
         Assert.Equal(42m, result.Rows[0][1]);
         Assert.Equal("open", result.Rows[0][2]);
+    }
+
+    [Fact]
+    public void SessionLanguageReachesBackgroundJobsAndNames()
+    {
+        TestServer.Start(new StandInSettings { Language = "de-DE" });
+        try
+        {
+            string text = null;
+            new Helper().StartBackgroundJob(() => text = "DEU=Ja;ENU=Yes".Localize()).Wait();
+            Assert.Equal(("Ja", "März"), (text, TasmanDateTime.MonthText(new DateTime(2024, 3, 1))));
+        }
+        finally
+        {
+            TestServer.Start();
+        }
+    }
+
+    [Fact]
+    public void StartedConversationIsTheActiveOne()
+    {
+        TestServer.Start();
+        var bot = new SupportBot();
+        bot.StartConversation("Refunds");
+        Assert.Equal("Refunds", bot.Status.ActiveConversation.Name);
+    }
+
+    [Fact]
+    public void PressedButtonReachesTheTile()
+    {
+        var server = TestServer.Start();
+        server.TileAction(new TileInstance { TileId = 31 }, "Print");
+        Assert.Equal("Print", ActionsTile.Pressed);
     }
 }

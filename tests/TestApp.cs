@@ -150,11 +150,26 @@ public class OpenItemsTile : CountTileController
     public override CountTileResult OnUpdate() => new() { Count = Factor * 7, Text = "open" };
 }
 
+[Tile(31)]
+public class ActionsTile : ButtonsTileController
+{
+    public static string Pressed;
+
+    public override void OnStart() { }
+
+    public override void OnAction(string buttonName) => Pressed = buttonName;
+
+    public override ButtonsTileResult OnUpdate() => new();
+}
+
 [View(40)]
 public class CustomerCard : Customer;
 
 [View(41)]
 public class CustomerList : Customer;
+
+[View(42)]
+public class CustomerReadOnly : Customer;
 
 [RestApi("shop")]
 public class ShopApi : RestController

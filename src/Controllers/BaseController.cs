@@ -902,7 +902,7 @@ namespace Cysaria.Tasman.Api.Controllers
         {
             // The base is the address's scheme and host; its path and query become the endpoint,
             // so the address is requested as given.
-            var uri = new Uri(address);
+            var uri = WebCallUri(address);
             var webCall = new WebCallByte(uri.GetLeftPart(UriPartial.Authority));
 
             // At most one header is sent, and only when headerName is given. A null headerValue is
@@ -918,7 +918,7 @@ namespace Cysaria.Tasman.Api.Controllers
         protected string WebCallString(string address, HttpMethod method = null, string data = null,
             string headerName = null, string headerValue = null)
         {
-            var uri = new Uri(address);
+            var uri = WebCallUri(address);
             var webCall = new WebCallString(uri.GetLeftPart(UriPartial.Authority));
 
             if (headerName != null)
@@ -932,7 +932,7 @@ namespace Cysaria.Tasman.Api.Controllers
         protected T WebCallJson<T>(string address, HttpMethod method = null, object data = null,
             string headerName = null, string headerValue = null)
         {
-            var uri = new Uri(address);
+            var uri = WebCallUri(address);
             var webCall = new WebCallJson(uri.GetLeftPart(UriPartial.Authority));
 
             if (headerName != null)
@@ -941,6 +941,22 @@ namespace Cysaria.Tasman.Api.Controllers
             }
 
             return webCall.Call<T>(uri.PathAndQuery, method, data);
+        }
+
+        /// <summary>
+        /// The address of a web-call helper; a bad one is reported as ControllerException, as the
+        /// web-call classes report it.
+        /// </summary>
+        private static Uri WebCallUri(string address)
+        {
+            try
+            {
+                return new Uri(address);
+            }
+            catch (UriFormatException error)
+            {
+                throw new ControllerException(error.Message, error);
+            }
         }
 
         /// <summary>

@@ -41,6 +41,7 @@ public class StandInAction(StandInServer server, StandInSettings settings) : IAc
     public Dictionary<string, byte[]> Streamed { get; } = [];
 
     public bool EmailIsAvailable => !string.IsNullOrEmpty(settings.MailPickupFolder);
+    /// <summary>The live conversation, which StartConversation sets.</summary>
     public ChatStatus ChatStatus { get; } = new();
 
     public void ShowView(ModelController viewController) => Shown.Add((nameof(ShowView), viewController));
@@ -55,8 +56,17 @@ public class StandInAction(StandInServer server, StandInSettings settings) : IAc
     public void SendMessage(string message, bool waitForInput = false, params string[] options) =>
         Shown.Add((nameof(SendMessage), message));
 
-    public void StartConversation(string conversationName) => Shown.Add((nameof(StartConversation), conversationName));
-    public void StartConversation(Conversation conversation) => Shown.Add((nameof(StartConversation), conversation));
+    public void StartConversation(string conversationName)
+    {
+        ChatStatus.ActiveConversation = new Conversation { Name = conversationName };
+        Shown.Add((nameof(StartConversation), conversationName));
+    }
+
+    public void StartConversation(Conversation conversation)
+    {
+        ChatStatus.ActiveConversation = conversation;
+        Shown.Add((nameof(StartConversation), conversation));
+    }
 
     public void StreamFile(string fileName, Action<System.IO.Stream> streamAction)
     {

@@ -57,29 +57,51 @@ public sealed class StandInRest : IDisposable
             var model = server.Model(view.ModelId);
             ModelController Controller() => (ModelController)Activator.CreateInstance(server.GetViewTypeById(view.Id))!;
             var uri = "/" + view.Id;
-            Endpoints.Add(new RestEndpoint
+            // "Read" serves GET, "Write" serves POST, "ReadWrite" both.
+            if (view.RestAccess.Contains("Read"))
             {
-                EndpointUri = uri, Method = HttpMethod.Get, SecurityLevel = view.RestSecurityLevel, Model = model, View = view,
-                ExecuteGet = _ => Controller().GetFilteredDataRows().Rows.Select(r => RestDataRow.Project(r, model)).ToList()
-            });
-            Endpoints.Add(new RestEndpoint
-            {
-                EndpointUri = uri, Method = HttpMethod.Post, SecurityLevel = view.RestSecurityLevel, Model = model, View = view,
-                RequestType = typeof(RestDataRow),
-                ExecutePost = (_, body) =>
+                Endpoints.Add(new RestEndpoint
                 {
-                    var controller = Controller();
-                    controller.AcceptDataRow(((RestDataRow)body).Deproject(model));
-                    controller.Insert();
-                    return RestDataRow.Parse(controller);
-                }
-            });
+                    EndpointUri = uri, Method = HttpMethod.Get, SecurityLevel = view.RestSecurityLevel, Model = model, View = view,
+                    ExecuteGet = _ => Controller().GetFilteredDataRows().Rows.Select(r => RestDataRow.Project(r, model)).ToList()
+                });
+            }
+
+            if (view.RestAccess.Contains("Write"))
+            {
+                Endpoints.Add(new RestEndpoint
+                {
+                    EndpointUri = uri, Method = HttpMethod.Post, SecurityLevel = view.RestSecurityLevel, Model = model, View = view,
+                    RequestType = typeof(RestDataRow),
+                    ExecutePost = (_, body) =>
+                    {
+                        var row = (RestDataRow)body;
+                        row.Items.ForEach(item => item.Value = Plain(item.Value));
+                        var controller = Controller();
+                        controller.AcceptDataRow(row.Deproject(model));
+                        controller.Insert();
+                        return RestDataRow.Parse(controller);
+                    }
+                });
+            }
         }
 
         listener.Prefixes.Add($"http://127.0.0.1:{settings.RestPort}/");
         listener.Start();
         Task.Run(Serve);
     }
+
+    /// <summary>A posted JSON value as the plain value (number, text, boolean) that AcceptDataRow converts.</summary>
+    private static object Plain(object value) => value is JsonElement json
+        ? json.ValueKind switch
+        {
+            JsonValueKind.Number => json.GetDecimal(),
+            JsonValueKind.String => json.GetString(),
+            JsonValueKind.True or JsonValueKind.False => json.GetBoolean(),
+            JsonValueKind.Null => null,
+            _ => json.GetRawText()
+        }
+        : value;
 
     private static RestEndpoint Endpoint(Type type, MethodInfo method, string uri, EndpointAttribute endpoint)
     {
@@ -126,7 +148,7 @@ public sealed class StandInRest : IDisposable
 
     private void Handle(HttpListenerContext context)
     {
-        CultureStore.DeclareUserLanguage(language);
+        StandInServer.DeclareLanguage(language);
         var path = context.Request.Url!.AbsolutePath.TrimEnd('/');
         var endpoint = Endpoints
             .Where(e => e.Method.Method == context.Request.HttpMethod && (path == e.EndpointUri || path.StartsWith(e.EndpointUri + "/")))
@@ -137,7 +159,8 @@ public sealed class StandInRest : IDisposable
             return;
         }
 
-        var parameters = path[endpoint.EndpointUri.Length..].Split('/', StringSplitOptions.RemoveEmptyEntries);
+        var parameters = path[endpoint.EndpointUri.Length..].Split('/', StringSplitOptions.RemoveEmptyEntries)
+            .Select(Uri.UnescapeDataString).ToArray();
         try
         {
             var check = new RestRequest(context, parameters, null);

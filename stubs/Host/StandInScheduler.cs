@@ -1,4 +1,5 @@
 // Stand-in of the application server's scheduler: runs named tasks on System.Threading timers.
+using System.Globalization;
 using Cysaria.Tasman.Api.DataModel;
 using Cysaria.Tasman.Api.Logic;
 using Cysaria.Tasman.Api.ServerInterfaces;
@@ -6,7 +7,8 @@ using Task = System.Threading.Tasks.Task;
 
 namespace Host;
 
-public class StandInScheduler : IScheduler
+/// <summary>Runs each task in the session's language.</summary>
+public class StandInScheduler(CultureInfo language) : IScheduler
 {
     private static readonly TimeSpan Day = TimeSpan.FromDays(1);
     private readonly Dictionary<string, Timer> timers = [];
@@ -110,6 +112,7 @@ public class StandInScheduler : IScheduler
         {
             timers[name] = new Timer(_ =>
             {
+                StandInServer.DeclareLanguage(language);
                 if (period == null)
                 {
                     StopTask(name);

@@ -10,6 +10,7 @@ using Cysaria.Tasman.Api.Controllers;
 using Cysaria.Tasman.Api.Controllers.Rest;
 using Cysaria.Tasman.Api.DataModel;
 using Cysaria.Tasman.Api.Exceptions;
+using Cysaria.Tasman.Api.Logic;
 using Cysaria.Tasman.Api.ServerInterfaces;
 using Cysaria.Tasman.Api.SystemModels;
 using Cysaria.Tasman.Api.Util;
@@ -66,7 +67,8 @@ public partial class StandInServer : IBaseInterface, ISessionInterface, ILookUpI
     {
         var server = new StandInServer(definitionsFolder, settings ?? new StandInSettings());
         StandInDataType.RegisterAll();
-        CultureStore.DeclareUserLanguage(CultureInfo.GetCultureInfo(server.settings.Language));
+        DeclareLanguage(server.Language);
+        Global.Instance.Globallanguage = Global.LanguageFromString(server.Language.ThreeLetterWindowsLanguageName);
         Server.Base = server;
         Server.Session = server;
         Server.LookUp = server;
@@ -82,7 +84,7 @@ public partial class StandInServer : IBaseInterface, ISessionInterface, ILookUpI
         Server.Transaction = server;
         Server.DatabaseUtil = server;
         Server.Filter = new StandInFilter();
-        Server.Scheduler = new StandInScheduler();
+        Server.Scheduler = new StandInScheduler(server.Language);
         server.StartParts();
         server.StartRest();
         server.Begin();
@@ -95,6 +97,18 @@ public partial class StandInServer : IBaseInterface, ISessionInterface, ILookUpI
         }
 
         return server;
+    }
+
+    private CultureInfo Language => CultureInfo.GetCultureInfo(settings.Language);
+
+    /// <summary>
+    /// Declares the session's language for this thread, its culture and the library's CultureStore
+    /// alike, as the server runs the application's code in it on every thread it starts.
+    /// </summary>
+    internal static void DeclareLanguage(CultureInfo language)
+    {
+        CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = language;
+        CultureStore.DeclareUserLanguage(language);
     }
 
     /// <summary>Parts 2 and 3 of the stand-in hook in here, and the REST host.</summary>
@@ -377,7 +391,12 @@ public partial class StandInServer : IBaseInterface, ISessionInterface, ILookUpI
     public Task CreateBackground(string name, Action code)
     {
         Tasks.Add(name);
-        return Task.Run(code);
+        var language = Language;
+        return Task.Run(() =>
+        {
+            DeclareLanguage(language);
+            code();
+        });
     }
 
     #endregion
@@ -448,9 +467,10 @@ public partial class StandInServer : IBaseInterface, ISessionInterface, ILookUpI
     public DataSet UpdateTile(TileInstance instance) =>
         ((ITileResult)CallTile(instance, "OnUpdate")).GetDataSet();
 
-    public void TileAction(TileInstance instance) => CallTile(instance, "OnAction");
+    /// <summary>Presses the tile: a list tile gets the pressed row, a buttons tile the button's name.</summary>
+    public void TileAction(TileInstance instance, params object[] pressed) => CallTile(instance, "OnAction", pressed);
 
-    private object CallTile(TileInstance instance, string methodName)
+    private object CallTile(TileInstance instance, string methodName, params object[] arguments)
     {
         var tile = Tiles.Find(t => t.Id == instance.TileId) ?? throw new ControllerException($"No tile {instance.TileId}");
         var type = FindType<TileController, TileAttribute>(a => a.Id == tile.Id)
@@ -463,7 +483,7 @@ public partial class StandInServer : IBaseInterface, ISessionInterface, ILookUpI
         try
         {
             controller.OnStart();
-            return type.GetMethod(methodName)!.Invoke(controller, []);
+            return type.GetMethod(methodName)!.Invoke(controller, arguments);
         }
         catch (TargetInvocationException e)
         {
