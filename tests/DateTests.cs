@@ -120,4 +120,34 @@ public class DateTests
         TestServer.Start();
         Assert.Equal(new DateTime(2024, 3, 6), new Helper().Formula("<+1T>", new DateTime(2024, 3, 5)));
     }
+
+    [Fact]
+    public void WeekdayStepsGoToTheNextOrPreviousSuchDay()
+    {
+        TestServer.Start();
+        var wednesday = new Date(6, 3, 2024);
+        Assert.Equal(("08.03.2024", "11.03.2024", "10.03.2024"), (Calc("+5WD", wednesday), Calc("+1WD", wednesday), Calc("+7WD", wednesday)));
+        Assert.Equal("01.03.2024", Calc("-5WD", wednesday));
+        Assert.Equal(new DateTime(2024, 3, 8), new Helper().Formula("<+5WT>", new DateTime(2024, 3, 6)));
+    }
+
+    [Fact]
+    public void CurrentQuarterGoesToItsEndOrStart()
+    {
+        Assert.Equal("31.03.2024", Calc("CQ", new Date(15, 2, 2024)));
+        Assert.Equal("01.10.2024", Calc("-CQ", new Date(15, 11, 2024)));
+    }
+
+    [Fact]
+    public void DigitAfterCIsRejectedInTheFirstTerm()
+    {
+        Assert.Throws<ArgumentException>(() => Calc("C1M", March5));
+    }
+
+    [Fact]
+    public void RelativeDayBackIsTheStartOfTheDay()
+    {
+        var expression = new DateExpression(0, DateUnit.Day, true, DateOperation.Subtract);
+        Assert.Equal(new DateTime(2024, 3, 15), expression.Apply(new DateTime(2024, 3, 15, 10, 30, 0)));
+    }
 }

@@ -204,4 +204,31 @@ public class HelperTests
         Assert.Contains("Parameter amount: 5", trace);
         Assert.Contains("done", trace);
     }
+
+    [Fact]
+    public void DirectedRoundingOfNegativeNumbersFollowsTheNumberLine()
+    {
+        Assert.Equal(-8m, Numeric.Round(-7.3m, 1m, "<"));
+        Assert.Equal(-1.3m, Numeric.Round(-1.21m, 0.1m, "<"));
+        Assert.Equal(-1200m, Numeric.Round(-1234m, 50m, ">"));
+    }
+
+    [Fact]
+    public void CompressArrayMovesNullsOfAnyTypeToTheEnd()
+    {
+        TestServer.Start();
+        Box first = new(), second = new();
+        Box[] boxes = [first, null, second];
+        new Helper().CompressArray(boxes);
+        Assert.Equal([first, second, null], boxes);
+    }
+
+    [Fact]
+    public void ResetArrayGivesNullableDatesTheMinimumDate()
+    {
+        TestServer.Start();
+        var dates = new DateTime?[2];
+        new Helper().Reset(dates);
+        Assert.Equal(BaseController.MinDate, dates[1]);
+    }
 }

@@ -25,12 +25,12 @@ namespace Cysaria.Tasman.Api.Logic
             for (int i = 0; i < array.Length; i++)
             {
                 if (array[i] == null) array[i] = defaultValue;
-                if (!array[i].Equals(defaultValue))
+                if (!Equals(array[i], defaultValue))
                 {
                     for (int j = i; j > 0; j--)
                     {
                         var prev = j - 1;
-                        if (!array[prev].Equals(defaultValue)) break;
+                        if (!Equals(array[prev], defaultValue)) break;
                         var tmp = array[prev];
                         array[prev] = array[j];
                         array[j] = tmp;

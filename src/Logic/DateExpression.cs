@@ -59,7 +59,7 @@ namespace Cysaria.Tasman.Api.Logic
 
             if (IsRelative && Unit == DateUnit.Day && Operation == DateOperation.Subtract)
             {
-                return cal.AddMonths(reference, -1);
+                return reference.Date;
             }
             else if (IsRelative && Unit == DateUnit.Week && Operation == DateOperation.Add)
             {

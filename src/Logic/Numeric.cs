@@ -72,6 +72,12 @@ public static class Numeric
     {
         var tmp = number >= 0.0M ? +1 : -1;
         number *= tmp;
+        // The rounding below works on the magnitude, so for a negative number "<" (towards minus
+        // infinity) and ">" (towards plus infinity) swap.
+        if (tmp < 0)
+        {
+            direction = direction == "<" ? ">" : direction == ">" ? "<" : direction;
+        }
         // For a precision with other digits, the magnitude is snapped to a multiple: 7.3 with
         // precision 0.5 gives lower 7.0 and upper 7.5, and "=" picks 7.5.
         if (TasmanString.DelChr(precision.ToString(), "====", "0.,1") != string.Empty)
@@ -117,8 +123,6 @@ public static class Numeric
                 }
             }
         }
-        // Because the sign is removed before rounding, "<" and ">" act on the magnitude, so for
-        // negative inputs they round toward and away from zero.
         if (precision == 0.0M || precision == 1.0M)
         {
             if (direction == "<")

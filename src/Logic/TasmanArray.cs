@@ -60,11 +60,11 @@ public static class TasmanArray
         {
             objValue = (T)Convert.ChangeType(string.Empty, typeof(T));
         }
-        if (typeof(DateTime).IsAssignableFrom(typeof(T)))
+        if (typeof(DateTime).IsAssignableFrom(Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T)))
         {
             // DateTime and Nullable DateTime receive BaseController.MinDate so a reset array
             // matches the application's "no date" value.
-            objValue = (T)Convert.ChangeType(BaseController.MinDate, typeof(T));
+            objValue = (T)(object)BaseController.MinDate;
         }
         return objValue;
     }

@@ -294,7 +294,8 @@ namespace Cysaria.Tasman.Api.Logic
                 }
                 if (!flag2 && !flag3 && Array.IndexOf(array3, value) != -1)
                 {
-                    string value3 = ((num != 0) ? TasmanString.CopyStr(list[num], TasmanString.StrLen(list[num]), 1) : value);
+                    // The character before the digit in the current term, the first term too.
+                    string value3 = TasmanString.CopyStr(list[num], TasmanString.StrLen(list[num]), 1);
                     if (Array.IndexOf(array3, value3) != -1)
                     {
                         List<string> list7 = list;
@@ -404,11 +405,14 @@ namespace Cysaria.Tasman.Api.Logic
                     case 2:
                         {
                             int num7 = TasmanDateTime.Wochentag(result, result2, result3);
-                            // Days to move so that the weekday matches the given number. The
-                            // result lies in 1..7 and never 0, so asking for the current weekday
-                            // moves a full week. For example, from weekday 3 with target 5 this
-                            // gives 7 - (5 - 3) = 2.
-                            num6 = ((num7 <= result4) ? (7 - (result4 - num7)) : (num7 - result4));
+                            // Days to move so that the weekday matches the given number: forward
+                            // to the next such weekday for "+", back to the previous one for "-".
+                            // The result lies in 1..7 and never 0, so asking for the current
+                            // weekday moves a full week. For example, from weekday 3 with target 5
+                            // this gives 5 - 3 = 2 forward and 7 - (5 - 3) = 5 back.
+                            num6 = (value7 == "-")
+                                ? ((num7 <= result4) ? (7 - (result4 - num7)) : (num7 - result4))
+                                : ((num7 < result4) ? (result4 - num7) : (7 - (num7 - result4)));
                             break;
                         }
                     case 3:
@@ -461,8 +465,11 @@ namespace Cysaria.Tasman.Api.Logic
                         {
                             throw new ArgumentException("Function _CALCDATE returns: NUMBER must be lower or equal to 4 by calculating Q!");
                         }
+                        // "+0Q" jumps to the last day of the current quarter and "-0Q" to its
+                        // first day.
                         if (result4 == 0)
                         {
+                            result2 = (result2 - 1) / 3 * 3 + ((!(value7 == "-")) ? 3 : 1);
                             result = ((!(value7 == "-")) ? DaysInMonth(result2, result3) : 1);
                         }
                         else
