@@ -294,4 +294,61 @@ public class FileTests : IDisposable
         Assert.Equal((7, "Miller", 12.5m), (target.No, target.Name, target.Balance));
         Assert.False(read.Next(target.Row));
     }
+
+    [Fact]
+    public void ReadingPastTheLastLineGivesAnEmptyLine()
+    {
+        var path = Write("bom.txt", Encoding.UTF8.GetPreamble());
+        Assert.Equal(0, file.PrinoniaFileOpen(path, (int)PrinoniaFileMode.Open, (int)PrinoniaFileAccess.Read, Utf8, Text));
+        string value = null;
+        var read = 0;
+        Assert.False(file.PrinoniaFileEof());
+        Assert.Equal((0, ""), (file.PrinoniaFileReadLine(ref value, ref read), value));
+        Assert.True(file.PrinoniaFileEof());
+        file.PrinoniaFileClose();
+
+        file.PrinoniaMemStrmCreate("eins\n", Utf8, Text);
+        file.PrinoniaMemStrmSeek(0, (int)PrinoniaSeekOrgin.Begin);
+        file.PrinoniaMemStrmReadLine(ref value, ref read);
+        Assert.Equal((0, ""), (file.PrinoniaMemStrmReadLine(ref value, ref read), value));
+    }
+
+    [Fact]
+    public void LoneCarriageReturnEndsALine()
+    {
+        var path = Write("cr.txt", Encoding.UTF8.GetBytes("eins\rzwei\ndrei"));
+        Assert.Equal(0, file.PrinoniaFileOpen(path, (int)PrinoniaFileMode.Open, (int)PrinoniaFileAccess.Read, Utf8, Text));
+        Assert.Equal(["eins", "zwei", "drei"], ReadLines(3));
+    }
+
+    [Fact]
+    public void MemoryStreamWritesAppendAfterARead()
+    {
+        file.PrinoniaMemStrmCreate("eins\nzwei\n", Utf8, Text);
+        file.PrinoniaMemStrmSeek(0, (int)PrinoniaSeekOrgin.Begin);
+        string value = null;
+        var read = 0;
+        file.PrinoniaMemStrmReadLine(ref value, ref read);
+        file.PrinoniaMemStrmWriteLine("drei");
+        file.PrinoniaMemStrmSeek(0, (int)PrinoniaSeekOrgin.Begin);
+        file.PrinoniaMemStrmReadToEnd(ref value, ref read);
+        Assert.Equal("eins\nzwei\ndrei\n", value);
+    }
+
+    [Fact]
+    public void CopyOverwritesAnExistingTargetOnlyWhenAsked()
+    {
+        var source = Write("a.txt", [7]);
+        var target = Write("b.txt", [1]);
+        Assert.Equal(80201, file.PrinoniaCopyFile(source, target, 0));
+        Assert.Equal([1], IOFile.ReadAllBytes(target));
+        Assert.Equal(0, file.PrinoniaCopyFile(source, target, 1));
+        Assert.Equal([7], IOFile.ReadAllBytes(target));
+    }
+
+    [Fact]
+    public void UnknownCodePageIsAParameterError()
+    {
+        Assert.Equal(80897, file.PrinoniaSetUserDefinedEncoding(12345));
+    }
 }

@@ -1269,16 +1269,16 @@ namespace Cysaria.Tasman.Api.FileTable
           string pSourceFileName = sSourceFileName;
           string pTargetFileName = sTargetFileName;
 
-          // The target is deleted before File.Copy, outside the try block. This makes iOverwrite
-          // affect only a file that appears in between. Exceptions from this delete are not mapped
-          // to error codes.
-          if (File.Exists(pTargetFileName))
-             File.Delete(pTargetFileName);
+          // Only an explicit 1 overwrites an existing target.
+          if (iOverwrite != 1 && File.Exists(pTargetFileName))
+          {
+             UndoImpersonation();
+             return FehlerGetIDByCode("ADAFILE_FILE_EXISTS");
+          }
 
           try
           {
-             // Any iOverwrite other than 0 means overwrite, not only 1.
-             File.Copy(pSourceFileName, pTargetFileName, (iOverwrite == 0 ? false : true));
+             File.Copy(pSourceFileName, pTargetFileName, iOverwrite == 1);
              // Success returns without UndoImpersonation, unlike the error paths.
              return 0;
           }
@@ -1456,6 +1456,10 @@ namespace Cysaria.Tasman.Api.FileTable
              return 0;
           }
           catch (ArgumentException)
+          {
+             return FehlerGetIDByCode("ADAFILE_PARAMETER");
+          }
+          catch (NotSupportedException)
           {
              return FehlerGetIDByCode("ADAFILE_PARAMETER");
           }
@@ -2283,7 +2287,8 @@ namespace Cysaria.Tasman.Api.FileTable
              Int64 olPositionDelta = LineReader.CurrentPosition;
              fileStream.Position = olPosition;
              StreamReader srStreamReader = new StreamReader(fileStream, GetSystemEncoding(encoding), false);
-             sValue = srStreamReader.ReadLine();
+             // With no line left, an empty line is read and the stream stays at its end.
+             sValue = srStreamReader.ReadLine() ?? string.Empty;
              if (GetSystemEncoding(encoding).GetByteCount("\n") > 1)
                 olPositionDelta = WideLineLength(fileStream, olPosition, GetSystemEncoding(encoding), sValue);
              // The position is set from the measured delta, not from the StreamReader. For
@@ -2650,6 +2655,8 @@ namespace Cysaria.Tasman.Api.FileTable
 
           try
           {
+             // Both modes write at the current end of the stream.
+             memoryStream.Position = memoryStream.Length;
              if (textMode == PrinoniaTextMode.Binary)
              {
                 byte[] b = GetSystemEncoding(encoding).GetBytes(sValue);
@@ -2659,8 +2666,6 @@ namespace Cysaria.Tasman.Api.FileTable
              }
              else
              {
-                // Text-mode writes append at the current position, which need not be the end, and
-                // they overwrite bytes there.
                 StreamWriter swStreamWriter = new StreamWriter(memoryStream, GetSystemEncoding(encoding));
                 swStreamWriter.Write(sValue);
                 swStreamWriter.Flush();
@@ -2724,6 +2729,7 @@ namespace Cysaria.Tasman.Api.FileTable
 
           try
           {
+             memoryStream.Position = memoryStream.Length;
              StreamWriter swStreamWriter = new StreamWriter(memoryStream, GetSystemEncoding(encoding));
              swStreamWriter.WriteLine(sValue);
              swStreamWriter.Flush();
@@ -2984,7 +2990,7 @@ namespace Cysaria.Tasman.Api.FileTable
              Int64 olPositionDelta = LineReader.CurrentPosition;
              memoryStream.Position = olPosition;
              StreamReader srStreamReader = new StreamReader(memoryStream, GetSystemEncoding(encoding), false);
-             sValue = srStreamReader.ReadLine();
+             sValue = srStreamReader.ReadLine() ?? string.Empty;
              if (GetSystemEncoding(encoding).GetByteCount("\n") > 1)
                 olPositionDelta = WideLineLength(memoryStream, olPosition, GetSystemEncoding(encoding), sValue);
              // The StreamReader buffers ahead, so the end position comes from the delta of the

@@ -145,18 +145,34 @@ public class PrinoniaStreamLineReader : IDisposable
                 // the next line.
                 this.currentPosition++;
 
-                // A NUL byte ends a line just like '\n'. A '\r' is dropped wherever it occurs, not
-                // only before '\n'.
+                // A NUL byte ends a line just like '\n'. A '\r' ends it too, together with a '\n'
+                // right after it, as a StreamReader ends its lines.
                 if (buff == 0 || buff == '\n')
                 {
                     found = true;
                     break;
                 }
 
-                if (buff != '\r')
+                if (buff == '\r')
                 {
-                    result.Append(buff);
+                    if (this.read <= 0)
+                    {
+                        this.index = 0;
+                        this.read = this.@base.Read(this.bff, 0, BUFFER_LENGTH);
+                    }
+
+                    if (this.read > 0 && this.bff[this.index] == '\n')
+                    {
+                        this.read--;
+                        this.index++;
+                        this.currentPosition++;
+                    }
+
+                    found = true;
+                    break;
                 }
+
+                result.Append(buff);
             }
         }
 
