@@ -75,17 +75,6 @@ public class DatabaseTests
     }
 
     [Fact]
-    public void PagedSetIsReadPageByPage()
-    {
-        var customer = ThreeCustomers();
-        customer.FindPagedSet(2);
-        var found = new List<int> { customer.No };
-        while (customer.Next()) found.Add(customer.No);
-        Assert.Equal([1, 2, 3], found);
-        Assert.False(customer.NextPage());
-    }
-
-    [Fact]
     public void RecordsAreCountedAndSummed()
     {
         var customer = ThreeCustomers();

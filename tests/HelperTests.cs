@@ -38,7 +38,7 @@ public class HelperTests
         Assert.Equal("A10", TasmanString.IncreaseNumberInText("A9"));
         Assert.Equal("two", TasmanString.SelectStr(2, "one,two,three"));
         Assert.Equal("x-y", TasmanString.ConvertStr("x_y", "_", "-"));
-        Assert.Equal(TasmanString.StrChecksum("1234", "1313"), TasmanString.StrChecksum("1234", "1313", 10));
+        Assert.Equal(8, TasmanString.StrChecksum("1234", "1313"));
     }
 
     [Fact]

@@ -22,7 +22,7 @@ public class ServerTests
         Assert.Equal(7, counter.CodeId);
         Assert.Equal(1, counter.Counted);
         Assert.True(TestAppController.Loads > 0);
-        Assert.Same(server.AppController, Assert.IsType<TestAppController>(server.AppController));
+        Assert.IsType<TestAppController>(server.AppController);
     }
 
     [Fact]

@@ -282,7 +282,7 @@ public class FilterSet
     public List<string> GetFilterSqlsWithNickName(string nickName)
     {
         // Rebuilds SQL from the stored text so the nickname can be applied. The cached fragments
-        // are not used. Like GetFilterSqls, only Code-class properties are included.
+        // are not used. Like GetFilterSqls, only Data-class properties are included.
         var sqlFilters = new List<string>();
         foreach (var (propName, filter) in codeFilters)
         {
@@ -309,7 +309,7 @@ public class FilterSet
     /// <returns>A list of filter strings as sql</returns>
     public List<string> GetFilterSqls()
     {
-        // Reads the cached SQL rather than rebuilding it. Only properties of class Code are
+        // Reads the cached SQL rather than rebuilding it. Only properties of class Data are
         // returned, code group first, then user group.
         var sqlFilters = new List<string>();
         foreach (var (propName, sqlFilter) in codeFilterSqlCache)
@@ -506,7 +506,7 @@ public class FilterSet
     {
         var result = new HashMap<string, string>();
 
-        // Only Code-class properties are included, code group first.
+        // Only Data-class properties are included, code group first.
         foreach (var (propName, filter) in codeFilters)
         {
             var prop = Controller.GetProperty(propName);
@@ -603,7 +603,7 @@ public class FilterSet
 
     internal HashMap<string, string> GetCurrentFilters()
     {
-        // Any group other than CodeGenerated uses the user maps.
+        // Any group other than Code uses the user maps.
         return currentFilterGroups == FilterGroups.Code ? codeFilters : userFilters;
     }
 
@@ -676,7 +676,7 @@ public class FilterSet
     public void RemoveFilter(int propertyId)
     {
         // Unlike ClearFilter, this leaves a Filter-class property's row value as it is. A group
-        // that is neither CodeGenerated nor User removes nothing.
+        // that is neither Code nor User removes nothing.
         var prop = Controller.GetProperty(propertyId);
         switch (currentFilterGroups)
         {

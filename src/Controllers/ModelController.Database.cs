@@ -1564,7 +1564,7 @@ namespace Cysaria.Tasman.Api.Controllers
                 var toProperty = GetProperty(dataItem.Id);
                 var fromProperty = fromModel.GetProperty(fromDataItem.Id);
                 // Skipped are type mismatches, primary keys when initPrimaryKeyProperties is true,
-                // targets shorter than the source, and any property whose class is not Normal on
+                // targets shorter than the source, and any property whose class is not Data on
                 // either side.
                 if (toProperty.Type != fromProperty.Type ||
                     ModelUtil.IsPrimaryKey(Model, toProperty) && initPrimaryKeyProperties ||

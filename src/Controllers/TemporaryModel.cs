@@ -428,8 +428,7 @@ internal class TemporaryModel
         decimal sum = 0;
         foreach (var dr in FilteredDataRows)
         {
-            // The cast unboxes, so each value must be a boxed decimal. Null or another numeric
-            // type throws InvalidCastException.
+            // Convert.ToDecimal takes a value of any numeric type; null adds 0.
             sum = Convert.ToDecimal(dr[propertyName]) + sum;
         }
 

@@ -149,8 +149,8 @@ public class PrinoniaFileTable : IDisposable
         // Init only takes effect once; repeated calls keep the current table and still return 0.
         if (!isInit)
         {
-            // FehlerListeInit returns early when the list is not empty, so this only refills it
-            // after Cleanup has cleared it.
+            // FehlerListeInit returns early when the list is not empty. The constructor has filled
+            // it and Cleanup keeps it, so this adds nothing.
             FehlerListeInit();
             isInit = true;
         }
