@@ -1427,11 +1427,15 @@ namespace Cysaria.Tasman.Api.Controllers
             if (IsTemporary())
             {
                 var stored = temporaryModel.ReadSingleAction(dataRow, Model);
-                if (stored != null)
+                if (stored == null)
+                {
+                    result = temporaryModel.InsertAction(dataRow, Model);
+                }
+                else
                 {
                     dataRow[0] = stored[0];
+                    result = temporaryModel.UpdateAction(dataRow, dataRow, Model);
                 }
-                result = stored == null ? temporaryModel.InsertAction(dataRow, Model) : temporaryModel.UpdateAction(dataRow, dataRow, Model);
             }
             else if (!Model.IsAlwaysWritable && !HasPermission("Permission.Models.Create") && !HasPermission("Permission.Models.Update"))
             {

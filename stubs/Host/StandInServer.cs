@@ -438,6 +438,10 @@ public partial class StandInServer : IBaseInterface, ISessionInterface, ILookUpI
         return increments[key] = increments.GetValueOrDefault(key) + 1;
     }
 
+    #endregion
+
+    #region Tables the server maintains
+
     /// <summary>
     /// The rows of a table the server maintains (SystemCompanies, SystemObjects, SystemAllFields,
     /// SystemUsers), by property name, from what the stand-in holds; none for any other model.
