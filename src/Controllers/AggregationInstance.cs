@@ -49,7 +49,7 @@ namespace Cysaria.Tasman.Api.Controllers {
         
         /// <summary>
         /// Unset names yield a new instance of T, which needs a parameterless constructor; for
-        /// object they yield null.
+        /// string they yield string.Empty, for object null.
         /// </summary>
         public T GetProperty<T>([CallerMemberName] string name = null) {
             return (T)properties.Get(name, typeof(T));

@@ -2280,7 +2280,7 @@ namespace Cysaria.Tasman.Api.FileTable
              // Two passes are made over the line. PrinoniaStreamLineReader first measures how far the
              // line reaches in the stream. The stream is then rewound and a StreamReader decodes
              // the text. Because the StreamReader reads ahead, the final position comes from the
-             // first pass.
+             // first pass, or from WideLineLength where a line end takes more than one byte.
              Int64 olPosition = fileStream.Position;
              PrinoniaStreamLineReader LineReader = new PrinoniaStreamLineReader(fileStream);
              LineReader.ReadLine();
@@ -2296,7 +2296,7 @@ namespace Cysaria.Tasman.Api.FileTable
              fileStream.Position = olPosition + olPositionDelta;
 
              SafeRefStr(ref sValue);
-             // iBytesRead is the delta measured by the line reader, not the length of sValue.
+             // iBytesRead is the measured delta, not the length of sValue.
              iBytesRead = (int)olPositionDelta;
 
              return 0;
@@ -2983,7 +2983,8 @@ namespace Cysaria.Tasman.Api.FileTable
           try
           {
              // Same two-pass scheme as PrinoniaFileReadLine: measure with PrinoniaStreamLineReader, rewind,
-             // decode with StreamReader, then set the position from the measured delta.
+             // decode with StreamReader, then set the position from the measured delta (from
+             // WideLineLength where a line end takes more than one byte).
              Int64 olPosition = memoryStream.Position;
              PrinoniaStreamLineReader LineReader = new PrinoniaStreamLineReader(memoryStream);
              LineReader.ReadLine();
@@ -2993,8 +2994,7 @@ namespace Cysaria.Tasman.Api.FileTable
              sValue = srStreamReader.ReadLine() ?? string.Empty;
              if (GetSystemEncoding(encoding).GetByteCount("\n") > 1)
                 olPositionDelta = WideLineLength(memoryStream, olPosition, GetSystemEncoding(encoding), sValue);
-             // The StreamReader buffers ahead, so the end position comes from the delta of the
-             // first pass.
+             // The StreamReader buffers ahead, so the end position comes from the measured delta.
              memoryStream.Position = olPosition + olPositionDelta;
 
              SafeRefStr(ref sValue);
@@ -3278,8 +3278,8 @@ namespace Cysaria.Tasman.Api.FileTable
 
        private int FehlerGetIDByCode(string pFehlerCode)
        {
-          // When the code is missing or the list is empty, Find returns the default entry, and the
-          // number is 0. This is the same value as success.
+          // When the code is missing, Find returns the default entry, and the number is 0. This is
+          // the same value as success.
           return fehlerListe.Find(delegate(FehlerEintrag searchItem) { return searchItem.FehlerCode == pFehlerCode; }).FehlerNr;
        }
 
@@ -3320,8 +3320,8 @@ namespace Cysaria.Tasman.Api.FileTable
        // A derived class should not be able to override this method.
        public void Dispose()
        {
-          // Dispose runs the cleanup, so the streams close and the tables empty. Further calls do
-          // nothing because of isDisposed.
+          // Dispose runs the cleanup, so the streams close and the file table empties; the error
+          // list stays. Further calls do nothing because of isDisposed.
           Dispose(true);
           // Take yourself off the Finalization queue 
           // to prevent finalization code for this object

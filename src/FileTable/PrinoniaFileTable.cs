@@ -572,8 +572,7 @@ public class PrinoniaFileTable : IDisposable
     private int FehlerGetIDByCode(string pFehlerCode)
     {
         // Find returns a default entry for an unknown code, so this yields 0, the same value the
-        // callers use for success. After Cleanup has cleared the list every code maps to 0 until
-        // Init runs again.
+        // callers use for success. Cleanup keeps the list, so the codes keep their numbers.
         return fehlerListe.Find(fe => fe.FehlerCode == pFehlerCode).FehlerNr;
     }
 
@@ -584,8 +583,7 @@ public class PrinoniaFileTable : IDisposable
     /// <returns></returns>
     public string FehlerGetTextByID(int pFehlerNr)
     {
-        // An unknown number, or any number after Cleanup, gives a default entry whose FehlerText
-        // is null.
+        // An unknown number gives a default entry whose FehlerText is null.
         return fehlerListe.Find(fe => fe.FehlerNr == pFehlerNr).FehlerText;
     }
 

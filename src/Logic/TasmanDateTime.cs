@@ -374,8 +374,8 @@ namespace Cysaria.Tasman.Api.Logic
                 string value7 = TasmanString.CopyStr(item, 0, 1);
                 string text = "";
                 string text2 = "";
-                // Collects the digits of the term into text. The unit letter is taken as the last
-                // token seen, and the "D" of "WD" is skipped so that text2 stays "W".
+                // Collects the digits of the term into text. The unit is taken as the last token
+                // seen, with "WD" read as one unit.
                 for (num5 = 0; num5 < TasmanString.StrLen(item); num5++)
                 {
                     text2 = TasmanString.CopyStr(item, num5 + 1, 1);
