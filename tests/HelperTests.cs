@@ -33,6 +33,7 @@ public class HelperTests
     {
         Assert.Equal(3, TasmanString.StrPos("abcde", "cd"));
         Assert.Equal("bc", TasmanString.CopyStr("abc", 2, 10));
+        Assert.Equal("", TasmanString.CopyStr("abc", 5, 2));
         Assert.Equal("ab***", TasmanString.PadStr("ab", 5, "*"));
         Assert.Equal("abc", TasmanString.DelChr("  abc  ", "<>", " "));
         Assert.Equal("A10", TasmanString.IncreaseNumberInText("A9"));
@@ -79,6 +80,16 @@ public class HelperTests
         public Box[] Children;
         public List<Box> More = [];
         public string Name;
+        public Box Parent;
+        public Box() { }
+        public Box(string label) => Label = label;
+        public string Label { get; }
+    }
+
+    public class Crate : Box
+    {
+        public Crate() { }
+        public Crate(string label) : base(label) { }
     }
 
     [Fact]
@@ -88,6 +99,11 @@ public class HelperTests
         var copy = Global.DeepCopy(box);
         Assert.Equal(("a", "b"), (copy.Children[0].Name, copy.More[0].Name));
         Assert.NotSame(box.Children[0], copy.Children[0]);
+        var crate = new Crate("lid") { Children = [new Box()] };
+        crate.Children[0].Parent = crate;
+        var crateCopy = Global.DeepCopy(crate);
+        Assert.Equal("lid", crateCopy.Label);
+        Assert.Same(crateCopy, crateCopy.Children[0].Parent);
     }
 
     [Fact]
@@ -105,8 +121,8 @@ public class HelperTests
         Assert.Equal("two", FileHandling.ReadTextFileSingleLine(text, 1));
 
         var fixedWidth = Path.Combine(folder, "a.dat");
-        FileHandling.WriteTextFile(fixedWidth, "AB123\nCD456");
-        Assert.Equal(["CD", "456"], FileHandling.ReadFixedWidthFile(fixedWidth, true, 2, 3)[1]);
+        FileHandling.WriteTextFile(fixedWidth, "AB123\nCD4");
+        Assert.Equal(["CD", "4"], FileHandling.ReadFixedWidthFile(fixedWidth, true, 2, 3)[1]);
         Directory.Delete(folder, true);
     }
 

@@ -103,10 +103,10 @@ namespace Cysaria.Tasman.Api.Logic
                     for (int j = 0; j < columndata.Length - 1; j++)
                     {
                         int cellLength = columndata[j + 1] - columndata[j];
-                        string cellContent = allFileLines[i].Substring(columndata[j], cellLength);
+                        string cellContent = TasmanString.CopyStr(allFileLines[i], columndata[j] + 1, cellLength);
                         line[j] = cellContent.Trim();
                     }
-                    string lastcell = allFileLines[i].Substring(columndata[columndata.Length - 1]);
+                    string lastcell = TasmanString.CopyStr(allFileLines[i], columndata[columndata.Length - 1] + 1, int.MaxValue);
                     line[^1] = lastcell.Trim();
                     ret[i] = line;
                 }
@@ -218,8 +218,8 @@ namespace Cysaria.Tasman.Api.Logic
 
         private static string RetrieveFromBegin(ref string input, int length)
         {
-            string ret = input.Substring(0, length);
-            input = input.Remove(0, length);
+            string ret = TasmanString.CopyStr(input, 1, length);
+            input = input.Remove(0, ret.Length);
             return ret;
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 
 namespace Cysaria.Tasman.Api.Logic;
@@ -94,7 +95,7 @@ public sealed class Global
         // Only the top-level object is checked for null; null fields further down are skipped
         // during the copy.
         if (obj == null) throw new ArgumentNullException("obj");
-        return (T)Process(obj);
+        return (T)Process(obj, new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
     }
 
     /// <summary>
@@ -138,9 +139,10 @@ public sealed class Global
 
     /// <summary>
     /// Value types and strings are returned as they are; boxed structs are not walked field by
-    /// field, so reference fields inside a struct stay shared.
+    /// field, so reference fields inside a struct stay shared. An object met again is given its
+    /// first copy, so cycles and shared children keep their shape.
     /// </summary>
-    private static object Process(object obj)
+    private static object Process(object obj, Dictionary<object, object> copies)
     {
         if (obj == null) return null;
         var type = obj.GetType();
@@ -148,33 +150,35 @@ public sealed class Global
         {
             return obj;
         }
+        if (copies.TryGetValue(obj, out var copy)) return copy;
         if (type.IsArray)
         {
             var typebase = type.GetElementType();
             var array = obj as Array;
             var copiedArray = Array.CreateInstance(typebase, array.Length);
+            copies[obj] = copiedArray;
             for (var i = 0; i < array.Length; i++)
             {
-                copiedArray.SetValue(Process(array.GetValue(i)), i);
+                copiedArray.SetValue(Process(array.GetValue(i), copies), i);
             }
             return Convert.ChangeType(copiedArray, obj.GetType());
         }
         if (type.IsClass)
         {
-            // This needs a public parameterless constructor; only fields declared on the runtime
-            // type are read, so private fields of base classes are not copied.
+            // This needs a public parameterless constructor; the fields of the runtime type and
+            // of each base class are read, private ones included.
             var newObj = Activator.CreateInstance(obj.GetType());
-            var fieldInfos = type.GetFields(
+            copies[obj] = newObj;
+            for (var declaringType = type; declaringType != null; declaringType = declaringType.BaseType)
+            foreach (var field in declaringType.GetFields(
                 System.Reflection.BindingFlags.Public |
                 System.Reflection.BindingFlags.NonPublic |
-                System.Reflection.BindingFlags.Instance);
-            foreach (var field in fieldInfos)
+                System.Reflection.BindingFlags.Instance |
+                System.Reflection.BindingFlags.DeclaredOnly))
             {
                 var fieldValue = field.GetValue(obj);
                 if (fieldValue == null) continue;
-                // Each field is copied recursively with no record of visited objects, so an object
-                // graph with a cycle recurses without end.
-                field.SetValue(newObj, Process(fieldValue));
+                field.SetValue(newObj, Process(fieldValue, copies));
             }
 
             return newObj;

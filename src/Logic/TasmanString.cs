@@ -88,6 +88,10 @@ public static class TasmanString
         if (pos > 0)
             pos--;
 
+        // A position past the end gives the empty string.
+        if (pos > str.Length)
+            return string.Empty;
+
         // Length is clipped to the end of the string, so CopyStr("abc",2,10) gives "bc".
         if (length > (str.Length - pos))
             length = str.Length - pos;
@@ -303,7 +307,7 @@ public static class TasmanString
             {
                 if (str[i] == fromchars[k])
                 {
-                    newstr = newstr + tochars[k];
+                    newstr = (found ? newstr.Remove(newstr.Length - 1) : newstr) + tochars[k];
                     found = true;
                 }
             }
