@@ -42,6 +42,7 @@ public class DatabaseTests
         var customer = new Customer();
         var error = Assert.Throws<ControllerException>(() => customer.Add(1, "Miller", "Berlin", 10m));
         Assert.Contains("Missing permission for inserting", error.Message);
+        Assert.False(customer.TryModifyOrInsert());
         Assert.Equal(0, customer.Count());
     }
 

@@ -62,6 +62,7 @@ public class HelperTests
         Assert.NotEqual("salary", secret);
         Assert.Equal("salary", helper.Decrypt(secret, "pass"));
         Assert.ThrowsAny<Exception>(() => helper.Decrypt(secret, "wrong"));
+        Assert.Equal(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator + "14", helper.Places(3.146m, 2));
     }
 
     [Fact]

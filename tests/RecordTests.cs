@@ -138,7 +138,10 @@ public class RecordTests
         Assert.Throws<TestPropertyException>(() => ticket.TestProperty("Hours"));
         ticket.Hours = 2;
         ticket.TestProperty("Hours");
+        Assert.Throws<TestPropertyException>(() => ticket.TestProperty("Hours", Size.Large));
     }
+
+    private enum Size : byte { Large = 5 }
 
     [Fact]
     public void TableFilterAppliesValueFiltersAndOrderButNotUnresolvedOnes()
@@ -151,6 +154,11 @@ public class RecordTests
             OrderBys = [new OrderBy { Properties = "Field3" }]
         }, true);
         Assert.Equal(["B", "C", "A"], Walk(ticket));
+
+        ticket.Reset();
+        ticket.Row["Title"] = null;
+        ticket.ApplyTableFilter(new TableFilter { Filters = [new Filter { PropertyId = 2, Type = FilterType.Property, Value = "2" }] }, true);
+        Assert.Equal(4, Walk(ticket).Count);
     }
 
     [Fact]
@@ -225,6 +233,10 @@ public class RecordTests
         var clone = customer.Clone<Customer>();
         var transferred = new Customer { No = 9 };
         transferred.TransferProperties(customer);
+        List<ModelDataRow> rows = [customer.Row.Clone(), transferred.Row.Clone(), copy.Row.Clone()];
+        rows[0][1] = null;
+        rows.Sort();
+        Assert.Equal([null, 1, 9], rows.Select(row => row[1]));
 
         Assert.Equal(("Miller", "Miller"), (copy.Name, clone.Name));
         Assert.Equal(customer.TechId, copy.TechId);
@@ -297,7 +309,9 @@ public class RecordTests
         ticket.ModifyOrInsert();
         ticket.Init();
         ticket.No = "B";
+        ticket.Row["TechId"] = Guid.Empty;
         ticket.ModifyOrInsert();
+        ticket.GetByTechId(ticket.TechId);
 
         Assert.Equal(2, ticket.Count());
         ticket.Get("A");
@@ -362,6 +376,11 @@ public class RecordTests
             ticket.Modify();
             ticket.Hours = 3;
             ticket.Modify();
+            var reference = new Helper().Reference(13);
+            reference.GetTable(ticket);
+            reference.Get("A");
+            ticket.Modify();
+            Assert.False(reference.TryModify());
         }
         finally
         {

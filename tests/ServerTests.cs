@@ -9,6 +9,8 @@ namespace Tests;
 
 public class ServerTests
 {
+    private enum Pack : byte { Two = 2, Nine = 9 }
+
     [Fact]
     public void ControllerRunsWithTheModelItIsHanded()
     {
@@ -58,7 +60,12 @@ public class ServerTests
 
         item.Filter("Qty", 2, 7);
         item.Sort("Qty");
+        item.FilterSet.CloneFilters().Descending();
         Assert.Equal(["B", "A", "D"], Walk(item));
+
+        item.Reset();
+        item.Filter("Qty", Pack.Two, Pack.Nine);
+        Assert.Equal(["B", "C"], Walk(item));
 
         item.Reset();
         item.Filter("Name", "*dakota|*wyo*");

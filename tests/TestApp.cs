@@ -249,6 +249,7 @@ public class Helper : Controller
     public void Undo() => Rollback();
     public string Encrypt(string text, string passphrase) => EncryptString(text, passphrase);
     public string Decrypt(string text, string passphrase) => DecryptString(text, passphrase);
+    public string Places(decimal number, int places) => DecimalPlacesNoRounding(number, places);
     public void Reset<T>(T[] array) => ResetArray(array);
     public DateTime Formula(string formula, DateTime date) => CalcDate(formula, date);
     public Ticket Scratch() => GetTemporary<Ticket>();

@@ -2118,13 +2118,13 @@ namespace Cysaria.Tasman.Api.Controllers
         protected string DecimalPlacesNoRounding(Decimal d, int decimalPlaces)
         {
             // The integer part is cut off before formatting and leading zeros are trimmed. 3.14159
-            // with two places gives ".14", with the culture's decimal separator. Negative input
-            // keeps its sign, as in "-0.14", because the trim stops at '-'.
+            // and 3.146 with two places give ".14", with the culture's decimal separator. Negative
+            // input keeps its sign, as in "-0.14", because the trim stops at '-'.
             Decimal i = Math.Truncate(d);
             d = d - (decimal)i;
-            d = d * Power(10, decimalPlaces + 1);
+            d = d * Power(10, decimalPlaces);
             d = Math.Truncate(d);
-            d = d / Power(10, decimalPlaces + 1);
+            d = d / Power(10, decimalPlaces);
 
             var z = string.Format("{0:N" + Math.Abs(decimalPlaces) + "}", d);
             return z.TrimStart('0');

@@ -263,10 +263,9 @@ public class FilterSet
         }
 
         var enumValueIndexes = new List<int>();
-        // The boxed value is cast straight to int, so only enums whose underlying type is int pass
-        // this cast. Values join as "2|5".
+        // The value of the underlying type is converted to int. Values join as "2|5".
         foreach (var enumValue in enumValues)
-            enumValueIndexes.Add((int)Convert.ChangeType(enumValue, enumValue.GetTypeCode()));
+            enumValueIndexes.Add(Convert.ToInt32(Convert.ChangeType(enumValue, enumValue.GetTypeCode())));
 
         var prop = Controller.GetProperty(propertyName);
         var filter = string.Join("|", enumValueIndexes);
@@ -353,9 +352,9 @@ public class FilterSet
         foreach (var (key, value) in unit.FilterSet.userFilters)
             userFilters.Add(key, value);
 
-        // Sorting entries are added by reference, so both sets hold the same Sorting objects.
+        // Sorting entries are copied, so a later Ascending or Descending leaves the other set as it is.
         foreach (var sort in unit.FilterSet.sorting)
-            sorting.Add(sort);
+            sorting.Add(new Sorting { Id = sort.Id, Name = sort.Name, Ascending = sort.Ascending });
     }
 
     public void SetKeyFilter()
@@ -552,7 +551,7 @@ public class FilterSet
     public FilterSet CloneFilters()
     {
         // The clone starts with the User group and ascending order, whatever this set uses.
-        // Sorting objects are shared by reference.
+        // Sorting objects are copied.
         var filterSet = new FilterSet(Controller);
         foreach (var (key, value) in codeFilters)
             filterSet.codeFilters.Add(key, value);
@@ -567,7 +566,7 @@ public class FilterSet
             filterSet.userFilterSqlCache.Add(key, value);
 
         foreach (var sort in sorting)
-            filterSet.sorting.Add(sort);
+            filterSet.sorting.Add(new Sorting { Id = sort.Id, Name = sort.Name, Ascending = sort.Ascending });
 
         return filterSet;
     }
@@ -596,9 +595,9 @@ public class FilterSet
         foreach (var (key, value) in filterSet.userFilterSqlCache)
             userFilterSqlCache.Add(key, value);
 
-        // Sorting objects are shared with the source set by reference.
+        // Sorting objects are copied from the source set.
         foreach (var sort in filterSet.sorting)
-            sorting.Add(sort);
+            sorting.Add(new Sorting { Id = sort.Id, Name = sort.Name, Ascending = sort.Ascending });
     }
 
     internal HashMap<string, string> GetCurrentFilters()

@@ -1422,8 +1422,9 @@ namespace Cysaria.Tasman.Api.Controllers
             DataRow dataRow = new DataRow {Items = Row.Items};
             Result<object, string> result;
             // A temporary row is modified in, or inserted into, the temporary store, with the
-            // stored row's timestamp. Either the create or the update permission is enough for
-            // the database. Only with both missing does this fail.
+            // stored row's timestamp. With both the create and the update permission the database
+            // does either; with only one of them, only a modify or only an insert is done, and
+            // with both missing this fails.
             if (IsTemporary())
             {
                 var stored = temporaryModel.ReadSingleAction(dataRow, Model);
@@ -1440,6 +1441,14 @@ namespace Cysaria.Tasman.Api.Controllers
             else if (!Model.IsAlwaysWritable && !HasPermission("Permission.Models.Create") && !HasPermission("Permission.Models.Update"))
             {
                 result = Result<object, string>.Fail($"Missing permission for inserting and modifying data in model {Model.Id} {Model.Name}");
+            }
+            else if (!Model.IsAlwaysWritable && !HasPermission("Permission.Models.Create"))
+            {
+                return SilentModify();
+            }
+            else if (!Model.IsAlwaysWritable && !HasPermission("Permission.Models.Update"))
+            {
+                return SilentInsert();
             }
             else
             {

@@ -346,11 +346,11 @@ namespace Cysaria.Tasman.Api.Controllers
         /// <param name="value">The value to test against the value in the property.</param>
         public void TestProperty(string propertyName, object? value = null)
         {
-            // Enum arguments are compared by their underlying value cast to int, because rows
+            // Enum arguments are compared by their underlying value converted to int, because rows
             // store them as numbers.
             if (value != null && value.GetType().IsEnum)
             {
-                value = (int)Convert.ChangeType(value, ((Enum)value).GetTypeCode());
+                value = Convert.ToInt32(Convert.ChangeType(value, ((Enum)value).GetTypeCode()));
             }
             
             if (Row[propertyName] == null)
@@ -1065,7 +1065,7 @@ namespace Cysaria.Tasman.Api.Controllers
             }
             else
             {
-                return value?.Value.ToString() ?? String.Empty;
+                return value?.Value?.ToString() ?? String.Empty;
             }
         }
 

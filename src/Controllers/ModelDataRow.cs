@@ -132,8 +132,8 @@ namespace Cysaria.Tasman.Api.Controllers
 			}
 
 			// The configured ordering ids are compared in turn, and the first non-zero result
-			// decides.
-			foreach (int propertyId in parentTemporaryModel.Orderings)
+			// decides. A row outside a temporary model is ordered by its primary key.
+			foreach (int propertyId in parentTemporaryModel?.Orderings ?? Model.PrimaryKeys.Select(key => key.Id))
 			{
 				int propertyComparison = CompareProperty(other, propertyId);
 				if (propertyComparison != 0)
@@ -170,6 +170,16 @@ namespace Cysaria.Tasman.Api.Controllers
 				}
 			}
 			return true;
+		}
+
+		public override int GetHashCode()
+		{
+			var hash = new HashCode();
+			foreach (int propertyId in Model.PrimaryKeys.Select(key => key.Id))
+			{
+				hash.Add(this[propertyId]);
+			}
+			return hash.ToHashCode();
 		}
 
 		public static DataSet ToDataSet(List<ModelDataRow> rows)
@@ -267,7 +277,8 @@ namespace Cysaria.Tasman.Api.Controllers
 
 		private int CompareProperty(ModelDataRow other, int propertyId)
 		{
-			// A null value on the other row sorts this row after it.
+			// A null value on the other row sorts this row after it, and a null value on this row
+			// before it.
 			if (other?[propertyId] == null)
 			{
 				return 1;
@@ -284,6 +295,7 @@ namespace Cysaria.Tasman.Api.Controllers
 				case DateTime dt: return dt.CompareTo(other[propertyId]);
 				case Guid g: return g.CompareTo(other[propertyId]);
 				case bool b: return b.CompareTo(other[propertyId]);
+				case null: return -1;
 				default: 
 					throw new NotImplementedException("The type " + this[propertyId].GetType().Name + " is not supported for sorting");
 			}

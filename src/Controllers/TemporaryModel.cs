@@ -59,9 +59,8 @@ internal class TemporaryModel
         if (!ascending && !ignoreAscending)
         {
             ignoreAscending = true;
-            var dt = ReadLastAction(model, sortings, filterSqls);
-            ignoreAscending = false;
-            return dt;
+            try { return ReadLastAction(model, sortings, filterSqls); }
+            finally { ignoreAscending = false; }
         }
 
         ApplyFilters(filterSqls, model);
@@ -102,9 +101,8 @@ internal class TemporaryModel
         if (!ascending && !ignoreAscending)
         {
             ignoreAscending = true;
-            var dt = ReadFirstAction(model, sortings, filterSqls);
-            ignoreAscending = false;
-            return dt;
+            try { return ReadFirstAction(model, sortings, filterSqls); }
+            finally { ignoreAscending = false; }
         }
 
         ApplyFilters(filterSqls, model);
@@ -152,9 +150,8 @@ internal class TemporaryModel
         if (!ascending && !ignoreAscending)
         {
             ignoreAscending = true;
-            var dt = ReadPreviousAction(current, model, sortings, filterSqls);
-            ignoreAscending = false;
-            return dt;
+            try { return ReadPreviousAction(current, model, sortings, filterSqls); }
+            finally { ignoreAscending = false; }
         }
 
         SeekCurrent(current, model, sortings, filterSqls, 1);
@@ -170,9 +167,8 @@ internal class TemporaryModel
         if (!ascending && !ignoreAscending)
         {
             ignoreAscending = true;
-            var dt = ReadNextAction(current, model, sortings, filterSqls);
-            ignoreAscending = false;
-            return dt;
+            try { return ReadNextAction(current, model, sortings, filterSqls); }
+            finally { ignoreAscending = false; }
         }
 
         SeekCurrent(current, model, sortings, filterSqls, -1);
@@ -243,12 +239,14 @@ internal class TemporaryModel
             newRow[item.Id] = item.Value;
         }
 
-        // A missing TechId throws ControllerException; an empty one is replaced by a new Guid
-        // before it is indexed.
+        // A missing TechId throws ControllerException; an empty one is replaced by a new Guid,
+        // which the stored row and the caller's row take too.
         var techId = GetTechId(newDataRow);
         if (techId == Guid.Empty)
         {
             techId = Guid.NewGuid();
+            newDataRow[ModelController.TechIdProperty.Id] = techId;
+            newRow[ModelController.TechIdProperty.Id] = techId;
         }
 
         DataRows.Add(newRow);
@@ -308,8 +306,9 @@ internal class TemporaryModel
 
         foreach (var item in operation)
         {
-            // Ids 0 and int.MaxValue are never copied onto the stored row.
-            if (item.Id > 0 && item.Id != int.MaxValue)
+            // Id int.MaxValue is never copied onto the stored row; Id 0 brings the timestamp that
+            // CheckConcurrency refreshed.
+            if (item.Id >= 0 && item.Id != int.MaxValue)
                 row[item.Id] = item.Value;
         }
 
@@ -505,8 +504,8 @@ internal class TemporaryModel
         if (modelTimestamp > operationTimestamp)
             return Result<object, string>.Fail("Current temporary row has been modified by another user.");
 
-        // Only the caller's operation row gets the new tick value; the stored row is not touched
-        // here.
+        // The caller's operation row gets the new tick value; UpdateAction copies it onto the
+        // stored row.
         RefreshTimestamp(operation);
         return Result<object, string>.Okay();
     }
