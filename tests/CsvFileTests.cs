@@ -22,5 +22,9 @@ public class CsvFileTests
         Assert.Equal("plain", csv.Content[1][1]);
         Assert.False(csv.IsValid());
         Assert.Equal(["C", "1", "2"], csv.CorruptedLines[4].Items);
+
+        var headerOnly = CsvFile.FromFile(new File { Name = "h.csv", Data = Encoding.UTF8.GetBytes("Name;Note") });
+        Assert.Equal(["Name", "Note"], headerOnly.Header.Items);
+        Assert.Equal(0, headerOnly.LinesCount);
     }
 }

@@ -1,6 +1,7 @@
 using Cysaria.Tasman.Api.Controllers;
 using Cysaria.Tasman.Api.DataModel;
 using Cysaria.Tasman.Api.Exceptions;
+using Cysaria.Tasman.Api.Util;
 
 namespace Tests;
 
@@ -55,6 +56,11 @@ public class DatabaseTests
         Assert.Equal([3, 1], customer.Walk());
         customer.Descending();
         Assert.Equal([1, 3], customer.Walk());
+
+        var row = new Customer().Row.ToDataRow();
+        customer.Filter("No", "3");
+        DataUtil.AutoFillPrimaryKeyValues(row, customer.Model, customer);
+        Assert.Equal(3, row[1]);
     }
 
     [Fact]

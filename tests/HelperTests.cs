@@ -187,6 +187,12 @@ public class HelperTests
         Assert.Throws<HashMapException>(() => map.Add("a", 2));
         map.AddOrReplace("a", 3);
         Assert.Equal((3, 0, 1), (map["a"], map.GetOrDefault("b"), map.Count));
+        var version = map.Version;
+        map.GetOrAdd("c", 4);
+        Assert.NotEqual(version, map.Version);
+        var joined = new HashMap<JoinedPrimaryKey, string>();
+        joined.Add(new JoinedPrimaryKey { Items = [new DataItem(1, 0), new DataItem(2, 529)] }, "first");
+        Assert.False(joined.ContainsKey(new JoinedPrimaryKey { Items = [new DataItem(1, 1), new DataItem(2, 0)] }));
     }
 
     [Fact]
@@ -196,6 +202,8 @@ public class HelperTests
         Assert.Equal(7, MenuUtil.ScanMenu(menu, item => item.TargetId == 7).TargetId);
         var model = new Model { Properties = [new Property(1, "No", DataType.Code), new Property(2, "Name", DataType.Text)] };
         Assert.Equal(["Name", "No"], TableFilterUtil.CreateSorting(new OrderBy { Properties = "Field2,Field1" }, model));
+        model.Localization = "ENU=Article";
+        Assert.Equal("Article", new View().GetEvaluatedTitle(model, new DataRow(1, "A1")));
     }
 
     [Fact]

@@ -188,6 +188,11 @@ public class RecordTests
 
         files.GetByTechId(listed[2].Item2);
         Assert.Equal("a.txt", files.Name);
+
+        files.Reset();
+        files.Filter("Path", folder + System.IO.Path.DirectorySeparatorChar);
+        files.FindFirst();
+        Assert.Equal("a.txt", files.Name);
         Directory.Delete(folder, true);
     }
 

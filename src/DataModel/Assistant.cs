@@ -69,10 +69,10 @@ namespace Cysaria.Tasman.Api.DataModel
         /// <param name="actionId">The action identifier.</param>
         public ViewButton GetButton(int actionId)
         {
-            // Steps must be non-null here, because it has no initializer. Steps are searched in
+            // Steps has no initializer; with none, no button is found. Steps are searched in
             // list order and the first step returning a button wins, so an action id repeated in a
             // later step is shadowed.
-            foreach (var step in this.Steps)
+            foreach (var step in this.Steps ?? [])
             {
                 var result = step.GetButton(actionId);
                 if (result != null)

@@ -92,14 +92,13 @@ public class CsvFile : File
     }
 
     /// <summary>
-    /// The header is prepended to whatever Data already holds. Calling SetHeader twice puts two
-    /// header lines in Data, although Header keeps only the last.
+    /// Data is built again from the new header and Content, so a header set earlier is replaced.
     /// </summary>
     public void SetHeader(params string[] header)
     {
         Header.Clear();
         Header.Items.AddRange(header);
-        AddHeaderToData();
+        Build();
     }
 
     public void AddLine(params string[] cells)
@@ -457,10 +456,18 @@ public class CsvFile : File
             currentLine.AddCharacter(wordIndex, current);
         }
 
-        // if there was no line feed at the end, add the last line
+        // if there was no line feed at the end, add the last line, or the header if it is the
+        // only line
         if (current != LineFeed)
         {
-            AddLine(currentLine, lineIndex);
+            if (lineIndex == 0 && !omitHeader)
+            {
+                Header.Items.AddRange(currentLine.Items);
+            }
+            else
+            {
+                AddLine(currentLine, lineIndex);
+            }
         }
     }
 

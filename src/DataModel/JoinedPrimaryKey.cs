@@ -29,7 +29,8 @@ public class JoinedPrimaryKey
   {
     if (obj is JoinedPrimaryKey other)
     {
-      return this.GetHashCode() == other.GetHashCode();
+      return this.Items.Count == other.Items.Count &&
+             this.Items.Zip(other.Items).All(pair => pair.First.Id == pair.Second.Id && Equals(pair.First.Value, pair.Second.Value));
     }
     
     return base.Equals(obj);

@@ -40,6 +40,7 @@ public class MenuHelpText : INotifyPropertyChanged
             helpTextVisibilityStandard = value;
             helpTextVisibility = value;
             OnPropertyChanged();
+            OnPropertyChanged(nameof(HelpTextVisibility));
         }
     }
     

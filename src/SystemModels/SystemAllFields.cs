@@ -227,12 +227,12 @@ public class SystemAllFields : ModelController
     /// <inheritdoc />
     public override bool TryInsert( bool runTrigger = false )
     {
-        // A refused insert does not throw, so this still returns true. Only an exception from the
-        // base insert gives false, after its text is logged.
+        // A refused insert does not throw, so a non-temporary instance gives false. An exception
+        // from the base insert gives false too, after its text is logged.
         try
         {
             Insert( runTrigger );
-            return true;
+            return IsTemporary();
         }
         catch ( Exception e )
         {
@@ -258,11 +258,11 @@ public class SystemAllFields : ModelController
     /// <inheritdoc />
     public override bool TryModify( bool runTrigger = false )
     {
-        // As with TryInsert, a refused modify returns true, because Modify only logs the refusal.
+        // As with TryInsert, a refused modify returns false, because Modify only logs the refusal.
         try
         {
             Modify( runTrigger );
-            return true;
+            return IsTemporary();
         }
         catch ( Exception e )
         {

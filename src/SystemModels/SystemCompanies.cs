@@ -69,12 +69,12 @@ public class SystemCompanies : ModelController
     /// <inheritdoc />
     public override bool TryInsert( bool runTrigger = false )
     {
-        // A refused insert does not throw, so this returns true. Only a base exception gives
-        // false.
+        // A refused insert does not throw, so a non-temporary instance gives false, as does a
+        // base exception.
         try
         {
             Insert( runTrigger );
-            return true;
+            return IsTemporary();
         }
         catch ( Exception e )
         {
@@ -99,11 +99,11 @@ public class SystemCompanies : ModelController
     /// <inheritdoc />
     public override bool TryModify( bool runTrigger = false )
     {
-        // Returns true even when Modify refused the change, because the refusal is only logged.
+        // Returns false when Modify refused the change, which it only logs.
         try
         {
             Modify( runTrigger );
-            return true;
+            return IsTemporary();
         }
         catch ( Exception e )
         {

@@ -220,10 +220,10 @@ public class SystemFile : Controllers.ModelController
             throw new ControllerException( $"Path set in path filter does not exist" );
 
         // Only the direct entries of the folder are listed, not subfolders. Path is set to the
-        // parent folder, so it equals the filter only when the filter has no trailing separator.
+        // path filter as given, so the records match it.
         foreach ( var file in Directory.EnumerateFileSystemEntries( GetFilter( nameof( Path ) ) ) )
         {
-            Path = System.IO.Path.GetDirectoryName( file );
+            Path = GetFilter( nameof( Path ) );
             IsAFile = !File.GetAttributes( file ).HasFlag( FileAttributes.Directory );
             Name = System.IO.Path.GetFileName( file );
             // Folders get size 0, and files get their byte length.

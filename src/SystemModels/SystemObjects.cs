@@ -110,11 +110,11 @@ public class SystemObjects : ModelController
     /// <inheritdoc />
     public override bool TryInsert( bool runTrigger = false )
     {
-        // Returns true when Insert only logged a refusal. False means the base insert threw.
+        // Returns false when Insert only logged a refusal, or when the base insert threw.
         try
         {
             Insert( runTrigger );
-            return true;
+            return IsTemporary();
         }
         catch ( Exception e )
         {
@@ -139,11 +139,11 @@ public class SystemObjects : ModelController
     /// <inheritdoc />
     public override bool TryModify( bool runTrigger = false )
     {
-        // A refused modify still returns true, because Modify does not throw.
+        // A refused modify returns false, although Modify does not throw.
         try
         {
             Modify( runTrigger );
-            return true;
+            return IsTemporary();
         }
         catch ( Exception e )
         {

@@ -65,11 +65,11 @@ public class SystemUsers : ModelController
     /// <inheritdoc />
     public override bool TryInsert( bool runTrigger = false )
     {
-        // Returns true when Insert only logged a refusal.
+        // Returns false when Insert only logged a refusal.
         try
         {
             Insert( runTrigger );
-            return true;
+            return IsTemporary();
         }
         catch ( Exception e )
         {
@@ -94,11 +94,11 @@ public class SystemUsers : ModelController
     /// <inheritdoc />
     public override bool TryModify( bool runTrigger = false )
     {
-        // A refused modify still returns true.
+        // A refused modify returns false.
         try
         {
             Modify( runTrigger );
-            return true;
+            return IsTemporary();
         }
         catch ( Exception e )
         {

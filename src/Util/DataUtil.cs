@@ -394,7 +394,7 @@ namespace Cysaria.Tasman.Api.Util
                     // Only keys that have a filter value are filled, and only when the item is
                     // still at its default. Non-numeric filter text makes int.Parse or long.Parse
                     // throw.
-                    if (item != null && item.Value == DefaultValue(primary))
+                    if (item != null && Equals(item.Value, DefaultValue(primary)))
 
                     {
 

@@ -110,8 +110,8 @@ public class HashMap<TKey, TValue> : IEnumerable<KeyValue<TKey, TValue>> {
     public TValue GetOrAdd(TKey key, TValue defaultValue) {
         lock (this.Lock) {
             if (this.map.ContainsKey(key)) return this.map[key];
-            // The default is stored without a Version increment, unlike the other add methods.
             this.map.Add(key, defaultValue);
+            this.Version++;
             return defaultValue;
         }
     }

@@ -51,8 +51,7 @@ namespace Cysaria.Tasman.Api.Util
 
             if (!string.IsNullOrWhiteSpace(model.Localization))
             {
-                // The localized value is discarded, so this call has no effect on the title.
-                model.Localization.Localize();
+                return model.Localization.Localize();
             }
 
             return ConstructPrimaryKeyTitle(model, row);
