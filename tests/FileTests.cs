@@ -116,19 +116,26 @@ public class FileTests : IDisposable
         Assert.Equal(80897, file.PrinoniaFillFileTableV2(folder, "", "20241340", 0, ref count));
         Assert.Equal(0, file.PrinoniaFillFileTableV2(folder, "20240601", "20240601", 0, ref count));
         Assert.Equal(1, count);
+        Assert.Equal(0, file.PrinoniaFillFileTableV2(folder, "20240605", "20240605", 0, ref count));
+        string path = "", name = "", access = "";
+        int isFile = 0, size = 0;
+        Assert.Equal(0, file.PrinoniaGetFileTableEntry(2, ref path, ref isFile, ref name, ref size, ref access));
+        Assert.Equal("b.txt", name);
+        Assert.Equal(80129, file.PrinoniaGetFileTableEntry(3, ref path, ref isFile, ref name, ref size, ref access));
 
         using var table = new PrinoniaFileTable();
+        Assert.Equal(80129, table.PrinoniaFileTableTable(Path.Combine(folder, "missing"), 0, ref count));
+        Assert.Equal(0, table.PrinoniaFileTableTable(folder, 0, ref count));
         Assert.Equal(0, table.PrinoniaFileTableTable(folder, 0, ref count));
         var entries = new List<(string, int, int)>();
         for (var no = 1; no <= count; no++)
         {
-            string path = "", name = "", access = "";
-            int isFile = 0, size = 0;
             Assert.Equal(0, table.PrinoniaFileTableTableEntry(no, ref path, ref isFile, ref name, ref size, ref access));
             entries.Add((name, isFile, size));
         }
 
-        Assert.Equal([("a.txt", 1, 2), ("b.txt", 1, 1)], entries.Order());
+        Assert.Equal([("a.txt", 1, 2), ("a.txt", 1, 2), ("b.txt", 1, 1), ("b.txt", 1, 1)], entries.Order());
+        Assert.Equal(80129, table.PrinoniaFileTableTableEntry(count + 1, ref path, ref isFile, ref name, ref size, ref access));
     }
 
     [Fact]
@@ -261,6 +268,8 @@ public class FileTests : IDisposable
         Assert.Equal("ab", reader.ReadLine());
         Assert.Equal(4, reader.CurrentPosition);
         Assert.Equal(3, reader.GetCount(10));
+        Assert.Equal(3, reader.GetCount(1));
+        Assert.Equal(4, reader.CurrentPosition);
         Assert.True(reader.GoToLine(2));
         Assert.Equal("ef", reader.ReadLine());
     }

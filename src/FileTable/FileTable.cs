@@ -93,6 +93,11 @@ public class FileTable
         // At least one Path filter is required, because it decides which folders are read.
         if (filters.FindIndex(filter => filter.Field == FileTableFilterType.Path) == -1) { throw new MissingFileTablePathFilterException(); }
 
+        // An earlier search's entries and current entry are dropped, so a search that finds
+        // nothing leaves none.
+        entries.Clear();
+        Next();
+
         List<FileTableEntry> results = new();
 
         //Gather all entries for each folder

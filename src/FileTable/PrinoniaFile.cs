@@ -411,9 +411,8 @@ namespace Cysaria.Tasman.Api.FileTable
           }
 
           pCount = 0;
-          // Numbering restarts at 1 on every call, but the table is not cleared. After two fills,
-          // numbers repeat, and Find returns the first, older entry.
-          int iFileEntryNo = 0;
+          // The table is not cleared, so numbering goes on from the rows already stored.
+          int iFileEntryNo = hFile.Count;
 
           try
           {
@@ -499,9 +498,9 @@ namespace Cysaria.Tasman.Api.FileTable
           if (!isInit)
              PrinoniaFileInit();
 
-          // Numbering restarts at 1 while earlier rows remain, as in PrinoniaFillFileTableV2.
+          // Numbering goes on from the rows already stored, as in PrinoniaFillFileTableV2.
           pCount = 0;
-          int iFileEntryNo = 0;
+          int iFileEntryNo = hFile.Count;
 
           try
           {
@@ -567,7 +566,9 @@ namespace Cysaria.Tasman.Api.FileTable
           if (!isInit)
              return FehlerGetIDByCode("ADAFILE_NOT_INIT");
 
-          // seach entry in filetable
+          // seach entry in filetable; an unknown number gives the no-data error
+          if (!hFile.Exists(delegate(FileEintrag searchItem) { return searchItem.FileNr == pFileNr; }))
+             return FehlerGetIDByCode("ADAFILE_NO_DATA");
           FileEintrag fe = hFile.Find(delegate(FileEintrag searchItem) { return searchItem.FileNr == pFileNr; });
 
           pPath = fe.FilePath;
@@ -1372,8 +1373,9 @@ namespace Cysaria.Tasman.Api.FileTable
           string pTargetFileName = sTargetFileName;
 
           // The target is deleted outside the try block, so its exceptions propagate. File.Move is
-          // then called with no overwrite.
-          if (File.Exists(pTargetFileName))
+          // then called with no overwrite. A target that differs from the source only in letter
+          // case may be the source itself, so it is not deleted.
+          if (File.Exists(pTargetFileName) && !string.Equals(Path.GetFullPath(pSourceFileName), Path.GetFullPath(pTargetFileName), StringComparison.OrdinalIgnoreCase))
              File.Delete(pTargetFileName);
 
           try

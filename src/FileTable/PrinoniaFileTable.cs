@@ -383,9 +383,10 @@ public class PrinoniaFileTable : IDisposable
             PrinoniaFileTableInit();
         }
 
-        // The output count is reset before any work so an exception path leaves it at 0.
+        // The output count is reset before any work so an exception path leaves it at 0. Numbers
+        // go on from the entries already stored, so they stay unique until Cleanup.
         pCount = 0;
-        var fileTableCounter = 0;
+        var fileTableCounter = fileTable.Count;
 
         try
         {
@@ -394,9 +395,6 @@ public class PrinoniaFileTable : IDisposable
 
             foreach (var si in subDirectory)
             {
-                // The counter is local and starts at 0 on every call, but fileTable is never
-                // cleared here, so a second call adds entries whose numbers repeat those already
-                // stored. Find then returns the first, older match for that number.
                 fileTableCounter++;
                 if (pUseUtc == 0)
                 {
@@ -413,7 +411,7 @@ public class PrinoniaFileTable : IDisposable
             }
 
             // Subfolders are numbered first and files after them, so for 2 subfolders and 3 files
-            // the folders get 1 and 2 and the files get 3 to 5.
+            // the folders of an empty table get 1 and 2 and the files get 3 to 5.
             var fi = directoryInfo.GetFiles();
 
             foreach (var files in fi)
@@ -447,6 +445,26 @@ public class PrinoniaFileTable : IDisposable
         catch (ObjectDisposedException)
         {
             return FehlerGetIDByCode("PrinoniaFileTable_NULL_POINTER");
+        }
+        catch (ArgumentException)
+        {
+            return FehlerGetIDByCode("PrinoniaFileTable_NULL_POINTER");
+        }
+        catch (DirectoryNotFoundException)
+        {
+            return FehlerGetIDByCode("PrinoniaFileTable_NO_DATA");
+        }
+        catch (PathTooLongException)
+        {
+            return FehlerGetIDByCode("PrinoniaFileTable_PATH_TO_LONG");
+        }
+        catch (UnauthorizedAccessException)
+        {
+            return FehlerGetIDByCode("PrinoniaFileTable_FILE_RIGHTS");
+        }
+        catch (System.Security.SecurityException)
+        {
+            return FehlerGetIDByCode("PrinoniaFileTable_FILE_RIGHTS");
         }
     }
 
@@ -496,9 +514,13 @@ public class PrinoniaFileTable : IDisposable
             return FehlerGetIDByCode("PrinoniaFileTable_NOT_INIT");
         }
 
-        // List.Find returns default(FileTableEintrag) when no entry matches, so an unknown number
-        // yields null path and name, IsAFile 0, size 0 and DateTime.MinValue as text, while the
-        // method still returns 0. Numbers start at 1, so 0 never matches a filled entry.
+        // An unknown number gives the no-data error. Numbers start at 1, so 0 never matches a
+        // filled entry.
+        if (!fileTable.Exists(fe => fe.FileNr == pFileNr))
+        {
+            return FehlerGetIDByCode("PrinoniaFileTable_NO_DATA");
+        }
+
         var liste = fileTable.Find(fe => fe.FileNr == pFileNr);
         pPath = liste.FilePath;
         pIsAFile = liste.FileIsAFile;

@@ -95,6 +95,7 @@ public class PrinoniaStreamLineReader : IDisposable
         // returned count against goToLine, as GoToLine does.
         this.currentLine = goToLine;
         this.@base.Seek(pos, SeekOrigin.Begin);
+        this.currentPosition = pos;
 
         return count;
     }
