@@ -242,6 +242,10 @@ public class RecordTests
         rows[0][1] = null;
         rows.Sort();
         Assert.Equal([null, 1, 9], rows.Select(row => row[1]));
+        List<ModelDataRow> loose = [new ModelDataRow(new DataRow(1, 2)), new ModelDataRow(new DataRow(1, 1))];
+        loose.Sort();
+        Assert.Equal([1, 2], loose.Select(row => row[1]));
+        Assert.Contains(new ModelDataRow(new DataRow(1, 2)), loose.ToHashSet());
 
         Assert.Equal(("Miller", "Miller"), (copy.Name, clone.Name));
         Assert.Equal(customer.TechId, copy.TechId);

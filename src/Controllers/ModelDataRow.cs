@@ -46,6 +46,11 @@ namespace Cysaria.Tasman.Api.Controllers
 		internal Tile Tile { get; set; }
 
 		/// <summary>
+		/// The model's primary key ids, or for a row without a model the ids of all its items.
+		/// </summary>
+		private IEnumerable<int> KeyIds => Model?.PrimaryKeys.Select(key => key.Id) ?? Items.Select(item => item.Id);
+
+		/// <summary>
 		/// For internal use by ModelController only!
 		/// </summary>
 		internal ModelDataRow(Model model, long timestamp, TemporaryModel parentModel)
@@ -132,8 +137,8 @@ namespace Cysaria.Tasman.Api.Controllers
 			}
 
 			// The configured ordering ids are compared in turn, and the first non-zero result
-			// decides. A row outside a temporary model is ordered by its primary key.
-			foreach (int propertyId in parentTemporaryModel?.Orderings ?? Model.PrimaryKeys.Select(key => key.Id))
+			// decides. A row outside a temporary model is ordered by its key ids.
+			foreach (int propertyId in parentTemporaryModel?.Orderings ?? KeyIds)
 			{
 				int propertyComparison = CompareProperty(other, propertyId);
 				if (propertyComparison != 0)
@@ -157,12 +162,12 @@ namespace Cysaria.Tasman.Api.Controllers
 
 		public bool Equals([AllowNull] ModelDataRow other)
 		{
-			// Rows of different models are never equal. Only primary key values are compared.
-			if(other == null || Model.Id != other.Model.Id)
+			// Rows of different models are never equal. Only the values of the key ids are compared.
+			if(other == null || Model?.Id != other.Model?.Id)
 			{
 				return false;
 			}
-			foreach(int propertyId in Model.PrimaryKeys.Select(key => key.Id))
+			foreach(int propertyId in KeyIds)
 			{
 				if (!this[propertyId].Equals(other[propertyId]))
 				{
@@ -175,7 +180,7 @@ namespace Cysaria.Tasman.Api.Controllers
 		public override int GetHashCode()
 		{
 			var hash = new HashCode();
-			foreach (int propertyId in Model.PrimaryKeys.Select(key => key.Id))
+			foreach (int propertyId in KeyIds)
 			{
 				hash.Add(this[propertyId]);
 			}
