@@ -251,8 +251,7 @@ internal class TemporaryModel
 
         DataRows.Add(newRow);
         techIdIndex.Add(techId);
-        var val = GetPrimaryKeyValuesString(newRow);
-        primaryKeyIndex.Add(val);
+        primaryKeyIndex.Add(GetPrimaryKeyValuesString(newRow));
         return Result<object, string>.Okay();
     }
 
@@ -296,9 +295,9 @@ internal class TemporaryModel
                                                $"Identifying fields an values:\n{values.TrimEnd(Environment.NewLine.ToCharArray())}").Localize());
         }
 
-        var resultO = CheckConcurrency(operation, row);
-        if (!resultO.Success)
-            return Result<object, string>.Fail(resultO.Error);
+        var concurrency = CheckConcurrency(operation, row);
+        if (!concurrency.Success)
+            return Result<object, string>.Fail(concurrency.Error);
 
         // The index is found under the old key before any values change. The key string is rebuilt
         // afterwards because primary key columns may be among the updated items.
@@ -312,8 +311,7 @@ internal class TemporaryModel
                 row[item.Id] = item.Value;
         }
 
-        var val = GetPrimaryKeyValuesString(row);
-        primaryKeyIndex[rowIndex] = val;
+        primaryKeyIndex[rowIndex] = GetPrimaryKeyValuesString(row);
         return Result<object, string>.Okay();
     }
 
@@ -392,9 +390,9 @@ internal class TemporaryModel
                                                $"Identifying fields an values:\n{values.TrimEnd(Environment.NewLine.ToCharArray())}").Localize());
         }
 
-        var resultO = CheckConcurrency(operation, row);
-        if (!resultO.Success)
-            return Result<object, string>.Fail(resultO.Error);
+        var concurrency = CheckConcurrency(operation, row);
+        if (!concurrency.Success)
+            return Result<object, string>.Fail(concurrency.Error);
 
         var rowIndex = primaryKeyIndex.IndexOf(GetPrimaryKeyValuesString(row));
         // A row found by key but whose key string no longer matches is treated as already gone.
@@ -472,10 +470,8 @@ internal class TemporaryModel
         {
             errorMessage += " Filters: ";
             var filterValues = new List<string>();
-            foreach (var (key, value) in currentFilters)
+            foreach (var (propertyName, filterValue) in currentFilters)
             {
-                var propertyName = key;
-                var filterValue = value;
                 filterValues.Add($"({propertyName}: {filterValue})");
             }
 
@@ -515,20 +511,20 @@ internal class TemporaryModel
         long result = 0L;
         switch (obj)
         {
-            case string objS:
+            case string text:
                 {
                     // long.Parse throws FormatException on a non-numeric string.
-                    result = long.Parse(objS);
+                    result = long.Parse(text);
                     break;
                 }
-            case long objL:
+            case long longValue:
                 {
-                    result = objL;
+                    result = longValue;
                     break;
                 }
-            case int objInt:
+            case int intValue:
                 {
-                    result = objInt;
+                    result = intValue;
                     break;
                 }
         }
@@ -545,7 +541,7 @@ internal class TemporaryModel
 
         // The verbatim @"\\" puts two backslash characters between key values. Primary keys 5 and
         // "A" give the key string 5, two backslashes, A.
-        var concatenated = string.Join(@"\\", items.Select(x =>
+        return string.Join(@"\\", items.Select(x =>
         {
             // A BigInteger key is narrowed to long so it yields the same string as a long key with
             // the same value. The explicit cast throws OverflowException outside the long range.
@@ -554,7 +550,6 @@ internal class TemporaryModel
 
             return x.Value;
         }));
-        return !string.IsNullOrEmpty(concatenated) ? concatenated : string.Empty;
     }
 
     private ModelDataRow? FindDataRow(DataRow operation, Model model)
@@ -575,16 +570,16 @@ internal class TemporaryModel
 
         // Sort columns come first, then any primary keys not already listed, so key values break
         // ties. Sortings [3] with keys [1, 3] give Orderings [3, 1].
-        var tempList = sortings.Select(dataItem => dataItem.Id).ToList();
+        var orderings = sortings.Select(sorting => sorting.Id).ToList();
         foreach (var modelPrimary in model.PrimaryKeys)
         {
-            if (!tempList.Contains(modelPrimary.Id))
+            if (!orderings.Contains(modelPrimary.Id))
             {
-                tempList.Add(modelPrimary.Id);
+                orderings.Add(modelPrimary.Id);
             }
         }
 
-        Orderings = tempList;
+        Orderings = orderings;
 
         ascending = !sortings.Exists(x => !x.Ascending);
         // Sort() with no comparer relies on ModelDataRow's own comparison; Orderings is assigned
@@ -596,10 +591,8 @@ internal class TemporaryModel
     {
         var result = new HashMap<int, string>();
 
-        foreach (var (key, value) in filters)
+        foreach (var (propertyName, filterValue) in filters)
         {
-            var propertyName = key;
-            var filterValue = value;
             // "techid" matches in any letter case and maps to the shared TechId property. Any
             // other unknown name throws MissingFieldException.
             if (propertyName.ToLower() == "techid")
@@ -624,10 +617,8 @@ internal class TemporaryModel
         if (newFilters.Count != currentFilters.Count)
             return true;
 
-        foreach (var (key, value) in newFilters)
+        foreach (var (propertyName, filterValue) in newFilters)
         {
-            var propertyName = key;
-            var filterValue = value;
             if (!currentFilters.ContainsKey(propertyName))
                 return true;
 
@@ -655,10 +646,8 @@ internal class TemporaryModel
         foreach (var dataRow in DataRows)
         {
             var shouldAdd = true;
-            foreach (var (key, value) in filterMap)
+            foreach (var (fieldId, filter) in filterMap)
             {
-                var fieldId = key;
-                var filter = value;
                 if (!filter.Split(FilterSet.AndSeparator).All(part => Server.Filter.Test(part, dataRow[fieldId])))
                     shouldAdd = false;
             }
