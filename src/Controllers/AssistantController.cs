@@ -79,7 +79,7 @@ namespace Cysaria.Tasman.Api.Controllers {
             // Whole numbers can be stored as long; a long of 5 asked for as BigInteger comes back
             // as BigInteger 5 instead of failing the cast.
             if (result is long && typeof(T) == typeof(BigInteger)) {
-                return (T)Convert.ChangeType(new BigInteger((long)(object)result), typeof(T));
+                return (T)Convert.ChangeType(new BigInteger((long)result), typeof(T));
             }
             return (T)result;
         }

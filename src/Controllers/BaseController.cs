@@ -35,13 +35,13 @@ namespace Cysaria.Tasman.Api.Controllers
         /// This is the lowest value of the SQL Server datetime type, and also the base day for the
         /// time-only values built by Time.
         /// </summary>
-        internal static readonly DateTime SqlMinDateTime = new(1753, 1, 1);
+        internal static readonly DateTime SqlMinDateTime = new(SQL_MIN_YEAR, 1, 1);
 
         private static readonly DateTime SqlMaxDateTime = new(9999, 12, 31, 23, 59, 59, 999);
         /// <summary>
         /// The latest time of day on the base day, exposed as MaxTime.
         /// </summary>
-        private static readonly DateTime SqlMaxTime = new(1753, 1, 1, 23, 59, 59, 999);
+        private static readonly DateTime SqlMaxTime = new(SQL_MIN_YEAR, 1, 1, 23, 59, 59, 999);
         private const int SQL_MIN_YEAR = 1753;
         private List<Model> models;
 
@@ -746,8 +746,7 @@ namespace Cysaria.Tasman.Api.Controllers
 
         protected T CreateTemporary<T>() where T : ModelController, new()
         {
-            var temp = this.InternalCreate<T>(true);
-            return temp;
+            return this.InternalCreate<T>(true);
         }
 
         [Obsolete("CreateUsingPreviousRow is deprecated. Please use default object construction (new) instead.")]
@@ -1531,7 +1530,7 @@ namespace Cysaria.Tasman.Api.Controllers
 
         #endregion
 
-        #region 'Global Functions
+        #region 'Global' Functions
 
         protected void ResetArray<T>(T[] array)
         {
@@ -2120,14 +2119,13 @@ namespace Cysaria.Tasman.Api.Controllers
             // The integer part is cut off before formatting and leading zeros are trimmed. 3.14159
             // and 3.146 with two places give ".14", with the culture's decimal separator. Negative
             // input keeps its sign, as in "-0.14", because the trim stops at '-'.
-            Decimal i = Math.Truncate(d);
-            d = d - (decimal)i;
+            Decimal integerPart = Math.Truncate(d);
+            d = d - integerPart;
             d = d * Power(10, decimalPlaces);
             d = Math.Truncate(d);
             d = d / Power(10, decimalPlaces);
 
-            var z = string.Format("{0:N" + Math.Abs(decimalPlaces) + "}", d);
-            return z.TrimStart('0');
+            return string.Format("{0:N" + Math.Abs(decimalPlaces) + "}", d).TrimStart('0');
         }
         #endregion
 

@@ -23,7 +23,7 @@ public class FilterSet
     private readonly HashMap<string, string> userFilters = new();
     private readonly HashMap<string, string> userFilterSqlCache = new();
     private bool ascending = true;
-    private FilterGroups currentFilterGroups = FilterGroups.User;
+    private FilterGroups currentFilterGroup = FilterGroups.User;
 
     /// <summary>
     /// Constructs a new instance of the FilterSet
@@ -423,7 +423,7 @@ public class FilterSet
     /// <param name="groups"></param>
     public void FilterGroup(FilterGroups groups)
     {
-        currentFilterGroups = groups;
+        currentFilterGroup = groups;
     }
 
     /// <summary>
@@ -489,7 +489,7 @@ public class FilterSet
     {
         var filters = new List<string>();
         // Current group only, joined as "State: *Dakota;Id: 5".
-        foreach (var (property, filter) in currentFilterGroups == FilterGroups.Code ? codeFilters : userFilters)
+        foreach (var (property, filter) in currentFilterGroup == FilterGroups.Code ? codeFilters : userFilters)
             filters.Add(property + ": " + filter);
 
         return string.Join(';', filters);
@@ -498,7 +498,7 @@ public class FilterSet
     public bool HasFilters()
     {
         // Current group only. HasFilter() with no name checks both groups.
-        return currentFilterGroups == FilterGroups.Code ? codeFilters.Count > 0 : userFilters.Count > 0;
+        return currentFilterGroup == FilterGroups.Code ? codeFilters.Count > 0 : userFilters.Count > 0;
     }
 
     public HashMap<string, string> GetFilterDictionary()
@@ -532,12 +532,12 @@ public class FilterSet
     {
         // Sorting is cleared whichever group is selected.
         sorting.Clear();
-        if (currentFilterGroups == FilterGroups.User)
+        if (currentFilterGroup == FilterGroups.User)
         {
             userFilters.Clear();
             userFilterSqlCache.Clear();
         }
-        else if (currentFilterGroups == FilterGroups.Code)
+        else if (currentFilterGroup == FilterGroups.Code)
         {
             codeFilters.Clear();
             codeFilterSqlCache.Clear();
@@ -603,17 +603,17 @@ public class FilterSet
     internal HashMap<string, string> GetCurrentFilters()
     {
         // Any group other than Code uses the user maps.
-        return currentFilterGroups == FilterGroups.Code ? codeFilters : userFilters;
+        return currentFilterGroup == FilterGroups.Code ? codeFilters : userFilters;
     }
 
     internal HashMap<string, string> GetCurrentFilterCache()
     {
-        return currentFilterGroups == FilterGroups.Code ? codeFilterSqlCache : userFilterSqlCache;
+        return currentFilterGroup == FilterGroups.Code ? codeFilterSqlCache : userFilterSqlCache;
     }
 
     internal FilterGroups GetFilterGroup()
     {
-        return currentFilterGroups;
+        return currentFilterGroup;
     }
 
     /// <summary>
@@ -677,7 +677,7 @@ public class FilterSet
         // Unlike ClearFilter, this leaves a Filter-class property's row value as it is. A group
         // that is neither Code nor User removes nothing.
         var prop = Controller.GetProperty(propertyId);
-        switch (currentFilterGroups)
+        switch (currentFilterGroup)
         {
             case FilterGroups.Code:
                 codeFilters.Remove(prop.Name);

@@ -1245,11 +1245,11 @@ namespace Cysaria.Tasman.Api.Controllers
             {
                 CallOnInsert();
             }
-            var temporaryModel = Model.IsOnlyTemporary || IsTemporary();
-            Server.Event.OnGlobalInsert(Row.ToDataRow(), Model, CurrentCompany, false, temporaryModel);
+            var isTemporary = Model.IsOnlyTemporary || IsTemporary();
+            Server.Event.OnGlobalInsert(Row.ToDataRow(), Model, CurrentCompany, false, isTemporary);
             // During a bulk insert the row is only queued, so no write or permission check happens
             // here.
-            if (!temporaryModel && this.isBulkInsert)
+            if (!isTemporary && this.isBulkInsert)
             {
                 this.StoreBulkInsertStatement();
                 return;
@@ -1318,8 +1318,8 @@ namespace Cysaria.Tasman.Api.Controllers
             {
                 CallOnInsert();
             }
-            var temporaryModel = Model.IsOnlyTemporary || IsTemporary();
-            Server.Event.OnGlobalInsert(Row.ToDataRow(), Model, CurrentCompany,false, temporaryModel);
+            var isTemporary = Model.IsOnlyTemporary || IsTemporary();
+            Server.Event.OnGlobalInsert(Row.ToDataRow(), Model, CurrentCompany,false, isTemporary);
             return SilentInsert().Success;
         }
 
@@ -1352,11 +1352,11 @@ namespace Cysaria.Tasman.Api.Controllers
             DataRow dataRow = new DataRow(this.Row.Items);
             // The reference is passed along with the new values, so the update works with the
             // values last read or saved.
-            DataRow dataRowX = new DataRow(this.Reference.Items);
+            DataRow referenceDataRow = new DataRow(this.Reference.Items);
             Result<object, string> result;
             if (IsTemporary())
             {
-                result = temporaryModel.UpdateAction(dataRow, dataRowX, Model);
+                result = temporaryModel.UpdateAction(dataRow, referenceDataRow, Model);
             }
             else
             {
@@ -1366,7 +1366,7 @@ namespace Cysaria.Tasman.Api.Controllers
                 }
                 else
                 {
-                    result = Server.Database.Update(dataRow, dataRowX, Model, CurrentCompany, projection, TemporaryId);
+                    result = Server.Database.Update(dataRow, referenceDataRow, Model, CurrentCompany, projection, TemporaryId);
                 }
             }
             if (!result.Success)

@@ -723,12 +723,12 @@ namespace Cysaria.Tasman.Api.Controllers
             {
                 if (propertyType == DataType.Date)
                 {
-                    filterString += " 00:00:00";
+                    filterString += " " + Midnight;
                 }
                 
                 if (propertyType == DataType.Month)
                 {
-                    filterString = filterString.Insert(0, "01.") + " 00:00:00";
+                    filterString = filterString.Insert(0, "01.") + " " + Midnight;
                 }
                 
                 if (!DateTime.TryParse(filterString, UserCulture, System.Globalization.DateTimeStyles.None, out parsedDate))

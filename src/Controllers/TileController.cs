@@ -63,11 +63,11 @@ public abstract class TileController : BaseController
         }
         // A long stored in the row is widened to BigInteger when that is the requested type; any
         // other mismatch fails in the cast below.
-        if(value is long yValue)
+        if(value is long longValue)
         {
             if(typeof(T) == typeof(BigInteger))
             {
-                return (T)Convert.ChangeType(new BigInteger(yValue), typeof(T));
+                return (T)Convert.ChangeType(new BigInteger(longValue), typeof(T));
             }
         }
         // This is a direct unboxing cast, so the stored type must match T exactly; an int stored

@@ -46,8 +46,8 @@ public class WebCallByte : BaseWebCall
             // NotFound: <body>".
             if(!httpResponse.IsSuccessStatusCode)
             {
-                var content2 = httpResponse.Content.ReadAsStringAsync().Result;
-                throw new ControllerException($"{(int)httpResponse.StatusCode} {httpResponse.StatusCode}: {content2}");
+                var body = httpResponse.Content.ReadAsStringAsync().Result;
+                throw new ControllerException($"{(int)httpResponse.StatusCode} {httpResponse.StatusCode}: {body}");
             }
 
             return CreateResult(httpResponse);

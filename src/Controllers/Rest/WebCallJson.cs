@@ -58,8 +58,8 @@ public class WebCallJson : BaseWebCall
             // BadRequest: <body>".
             if(!httpResponse.IsSuccessStatusCode)
             {
-                var content2 = httpResponse.Content.ReadAsStringAsync().Result;
-                throw new ControllerException($"{(int)httpResponse.StatusCode} {httpResponse.StatusCode}: {content2}");
+                var body = httpResponse.Content.ReadAsStringAsync().Result;
+                throw new ControllerException($"{(int)httpResponse.StatusCode} {httpResponse.StatusCode}: {body}");
             }
             var result = httpResponse.Content.ReadAsStringAsync().Result;
             // An empty response body returns default(T), null for reference types, instead of

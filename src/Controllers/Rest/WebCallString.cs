@@ -48,8 +48,8 @@ public class WebCallString : BaseWebCall
             // InternalServerError: <body>".
             if(!httpResponse.IsSuccessStatusCode)
             {
-                var content2 = httpResponse.Content.ReadAsStringAsync().Result;
-                throw new ControllerException($"{(int)httpResponse.StatusCode} {httpResponse.StatusCode}: {content2}");
+                var body = httpResponse.Content.ReadAsStringAsync().Result;
+                throw new ControllerException($"{(int)httpResponse.StatusCode} {httpResponse.StatusCode}: {body}");
             }
 
             return CreateResult(httpResponse);
