@@ -24,34 +24,35 @@ namespace Cysaria.Tasman.Api.Logic
             string lastday = "31";
             for (int d = 0; d <= 9; d++)
             {
-                int currentValue = d * 1000;
+                int year = d * 1000;
                 // The loop variable d is reused by every nested loop. The digit found at each
-                // level is first saved in d2, d3 and d4, because the inner loop overwrites d.
-                if (TasmanDateTime.ANZTAGE_SEIT_NULL("1", "1", currentValue.ToString()) <= daysSinceYearZero && daysSinceYearZero <= TasmanDateTime.ANZTAGE_SEIT_NULL(lastday, "12", (currentValue + 999).ToString()))
+                // level is first saved in thousands, hundreds and tens, because the inner loop
+                // overwrites d.
+                if (TasmanDateTime.ANZTAGE_SEIT_NULL("1", "1", year.ToString()) <= daysSinceYearZero && daysSinceYearZero <= TasmanDateTime.ANZTAGE_SEIT_NULL(lastday, "12", (year + 999).ToString()))
                 {
-                    int d2 = d;
+                    int thousands = d;
                     for (d = 0; d <= 9; d++)
                     {
-                        currentValue = d2 * 1000 + d * 100;
-                        if (TasmanDateTime.ANZTAGE_SEIT_NULL("1", "1", currentValue.ToString()) <= daysSinceYearZero && daysSinceYearZero <= TasmanDateTime.ANZTAGE_SEIT_NULL(lastday, "12", (currentValue + 99).ToString()))
+                        year = thousands * 1000 + d * 100;
+                        if (TasmanDateTime.ANZTAGE_SEIT_NULL("1", "1", year.ToString()) <= daysSinceYearZero && daysSinceYearZero <= TasmanDateTime.ANZTAGE_SEIT_NULL(lastday, "12", (year + 99).ToString()))
                         {
-                            int d3 = d;
+                            int hundreds = d;
                             for (d = 0; d <= 9; d++)
                             {
-                                currentValue = d2 * 1000 + d3 * 100 + d * 10;
-                                if (TasmanDateTime.ANZTAGE_SEIT_NULL("1", "1", currentValue.ToString()) <= daysSinceYearZero && daysSinceYearZero <= TasmanDateTime.ANZTAGE_SEIT_NULL(lastday, "12", (currentValue + 9).ToString()))
+                                year = thousands * 1000 + hundreds * 100 + d * 10;
+                                if (TasmanDateTime.ANZTAGE_SEIT_NULL("1", "1", year.ToString()) <= daysSinceYearZero && daysSinceYearZero <= TasmanDateTime.ANZTAGE_SEIT_NULL(lastday, "12", (year + 9).ToString()))
                                 {
-                                    int d4 = d;
+                                    int tens = d;
                                     for (d = 0; d <= 9; d++)
                                     {
-                                        currentValue = d2 * 1000 + d3 * 100 + d4 * 10 + d;
+                                        year = thousands * 1000 + hundreds * 100 + tens * 10 + d;
                                         // At the unit level the range is a single year, so both
-                                        // bounds use currentValue.
-                                        if (TasmanDateTime.ANZTAGE_SEIT_NULL("1", "1", currentValue.ToString()) <= daysSinceYearZero && daysSinceYearZero <= TasmanDateTime.ANZTAGE_SEIT_NULL(lastday, "12", currentValue.ToString()))
+                                        // bounds use year.
+                                        if (TasmanDateTime.ANZTAGE_SEIT_NULL("1", "1", year.ToString()) <= daysSinceYearZero && daysSinceYearZero <= TasmanDateTime.ANZTAGE_SEIT_NULL(lastday, "12", year.ToString()))
                                         {
                                             for (d = 1; d <= 12; d++)
                                             {
-                                                if (d == 2 && TasmanDateTime.IST_SCHALTJAHR(currentValue))
+                                                if (d == 2 && TasmanDateTime.IST_SCHALTJAHR(year))
                                                 {
                                                     // February's length is patched before lastday is
                                                     // taken from the table, so the bracket for February
@@ -59,34 +60,34 @@ namespace Cysaria.Tasman.Api.Logic
                                                     daysPerMonth[2] = 29;
                                                 }
                                                 lastday = daysPerMonth[d].ToString();
-                                                if (TasmanDateTime.ANZTAGE_SEIT_NULL("1", d.ToString(), currentValue.ToString()) <= daysSinceYearZero && daysSinceYearZero <= TasmanDateTime.ANZTAGE_SEIT_NULL(lastday, d.ToString(), currentValue.ToString()))
+                                                if (TasmanDateTime.ANZTAGE_SEIT_NULL("1", d.ToString(), year.ToString()) <= daysSinceYearZero && daysSinceYearZero <= TasmanDateTime.ANZTAGE_SEIT_NULL(lastday, d.ToString(), year.ToString()))
                                                 {
-                                                    int d5 = d;
-                                                    for (d = 1; d <= daysPerMonth[d5]; d++)
+                                                    int month = d;
+                                                    for (d = 1; d <= daysPerMonth[month]; d++)
                                                     {
                                                         // This compares exact day counts. The first matching
                                                         // day returns immediately, so the outer loops never
                                                         // resume with d already altered.
-                                                        if (TasmanDateTime.ANZTAGE_SEIT_NULL(d, d5, currentValue) == daysSinceYearZero)
+                                                        if (TasmanDateTime.ANZTAGE_SEIT_NULL(d, month, year) == daysSinceYearZero)
                                                         {
-                                                            string str = d.ToString();
+                                                            string dayText = d.ToString();
                                                             if (d <= 9)
                                                             {
-                                                                str = "0" + d.ToString();
+                                                                dayText = "0" + d.ToString();
                                                             }
-                                                            string str2 = d5.ToString();
-                                                            if (d5 <= 9)
+                                                            string monthText = month.ToString();
+                                                            if (month <= 9)
                                                             {
-                                                                str2 = "0" + d5.ToString();
+                                                                monthText = "0" + month.ToString();
                                                             }
                                                             // The year is left-padded to four digits: 5 becomes
                                                             // "0005", 45 becomes "0045" and 345 becomes "0345".
                                                             // Four-digit years pass through unchanged.
-                                                            string str3 = ((TasmanString.StrLen(currentValue.ToString()) == 3) ? ("0" + currentValue.ToString()) : ((TasmanString.StrLen(currentValue.ToString()) != 2) ? ((TasmanString.StrLen(currentValue.ToString()) != 1) ? currentValue.ToString() : ("000" + currentValue.ToString())) : ("00" + currentValue.ToString())));
+                                                            string yearText = ((TasmanString.StrLen(year.ToString()) == 3) ? ("0" + year.ToString()) : ((TasmanString.StrLen(year.ToString()) != 2) ? ((TasmanString.StrLen(year.ToString()) != 1) ? year.ToString() : ("000" + year.ToString())) : ("00" + year.ToString())));
                                                             // This builds the text in DDMMYYYY order, for
                                                             // example "05032024" for 5 March 2024, which is the
                                                             // layout the other parsers read.
-                                                            dateText = str + str2 + str3;
+                                                            dateText = dayText + monthText + yearText;
                                                             return new Date(dateText);
                                                         }
                                                     }
@@ -140,13 +141,13 @@ namespace Cysaria.Tasman.Api.Logic
             }
             // Parse failures are ignored and leave zero. Hours come from the unpadded 24-hour
             // format, and minutes and seconds from their two-digit forms.
-            int.TryParse(TasmanDateTime.FormatTime(time, "<Hours24>"), out int result);
-            int.TryParse(TasmanDateTime.FormatTime(time, "<Minutes,2>"), out int result2);
-            int.TryParse(TasmanDateTime.FormatTime(time, "<Seconds,2>"), out int result3);
+            int.TryParse(TasmanDateTime.FormatTime(time, "<Hours24>"), out int hours);
+            int.TryParse(TasmanDateTime.FormatTime(time, "<Minutes,2>"), out int minutes);
+            int.TryParse(TasmanDateTime.FormatTime(time, "<Seconds,2>"), out int seconds);
             // Three characters from position 7 of the time text become the millisecond argument,
             // which DateTime limits to 0..999.
-            int.TryParse(TasmanString.CopyStr(time.ToString(), 7, 3), out int result4);
-            return new DateTime(TasmanDateTime.Date2Dmy(date, 3), TasmanDateTime.Date2Dmy(date, 2), TasmanDateTime.Date2Dmy(date, 1), result, result2, result3, result4);
+            int.TryParse(TasmanString.CopyStr(time.ToString(), 7, 3), out int milliseconds);
+            return new DateTime(TasmanDateTime.Date2Dmy(date, 3), TasmanDateTime.Date2Dmy(date, 2), TasmanDateTime.Date2Dmy(date, 1), hours, minutes, seconds, milliseconds);
         }
 
         public static string Timestamp()
@@ -190,7 +191,7 @@ namespace Cysaria.Tasman.Api.Logic
 
         /// <summary>
         /// Applies a date expression such as "+3D", "-2WD" or "+1M-1D" to date, with an empty date
-        /// meaning today. The first pass splits the expression into signed terms and sets flag on
+        /// meaning today. The first pass splits the expression into signed terms and sets invalid on
         /// any syntax error. The second pass applies each term in order, so every later term starts
         /// from the previous result.
         /// </summary>
@@ -203,351 +204,333 @@ namespace Cysaria.Tasman.Api.Logic
             // The empty string is included in every token table so that CopyStr returning "" past
             // the end matches a table. Index 0 is also kept unused, which lets the switch below
             // start at 1 for "D".
-            string[] array = new string[] { "", "+", "-" };
-            string[] array2 = new string[] { "", "D", "WD", "W", "M", "Q", "Y" };
-            string[] array3 = new string[] { "", "0", "1", "2", "3", "4", "5", "6", "7", "8", "9" };
-            string[] array4 = new string[] { "", "C" };
-            List<string> list = new List<string> { "" };
-            // num is the index of the current term in list. num2, num3 and num4 record the
-            // positions of the last sign, "C" and unit letter, and are used to reject adjacent
-            // repeats.
-            int num = 0;
-            bool flag = false;
-            int num2 = 0;
-            int num3 = 0;
-            int num4 = 0;
-            int num5;
-            for (num5 = 0; num5 < TasmanString.StrLen(dateExpression); num5++)
+            string[] signs = new string[] { "", "+", "-" };
+            string[] units = new string[] { "", "D", "WD", "W", "M", "Q", "Y" };
+            string[] digits = new string[] { "", "0", "1", "2", "3", "4", "5", "6", "7", "8", "9" };
+            string[] currentMarks = new string[] { "", "C" };
+            List<string> terms = new List<string> { "" };
+            // termIndex is the index of the current term in terms. lastSign, lastCurrentMark and
+            // lastUnit record the positions of the last sign, "C" and unit letter, and are used to
+            // reject adjacent repeats.
+            int termIndex = 0;
+            bool invalid = false;
+            int lastSign = 0;
+            int lastCurrentMark = 0;
+            int lastUnit = 0;
+            int position;
+            for (position = 0; position < TasmanString.StrLen(dateExpression); position++)
             {
-                bool flag2 = false;
-                bool flag3 = false;
-                bool flag4 = false;
-                bool flag5 = false;
-                string value = TasmanString.CopyStr(dateExpression, num5 + 1, 1);
-                if (Array.IndexOf(array, value) != -1)
+                bool isSign = false;
+                bool isUnit = false;
+                bool isDigit = false;
+                bool isCurrentMark = false;
+                string character = TasmanString.CopyStr(dateExpression, position + 1, 1);
+                if (Array.IndexOf(signs, character) != -1)
                 {
-                    // A sign directly after another sign, as in "+-3D", is an error. Because num2
+                    // A sign directly after another sign, as in "+-3D", is an error. Because lastSign
                     // starts at 0, a sign at position 1 after an unsigned first character is also
                     // rejected.
-                    if (num2 + 1 == num5)
+                    if (lastSign + 1 == position)
                     {
-                        flag = true;
+                        invalid = true;
                     }
                     // Every sign after position 0 opens a new term, so "+1M-1D" becomes the two
                     // terms "+1M" and "-1D".
-                    if (num5 != 0)
+                    if (position != 0)
                     {
-                        num++;
-                        list.Add("");
+                        termIndex++;
+                        terms.Add("");
                     }
-                    if (num5 == 0)
+                    if (position == 0)
                     {
-                        List<string> list2 = list;
-                        int index = num;
-                        list2[index] += value;
+                        terms[termIndex] += character;
                     }
                     else
                     {
-                        List<string> list3 = list;
-                        int index2 = num;
-                        list3[index2] += value;
+                        terms[termIndex] += character;
                     }
-                    flag2 = true;
-                    num2 = num5;
+                    isSign = true;
+                    lastSign = position;
                 }
-                if (!flag2 && Array.IndexOf(array2, value) != -1)
+                if (!isSign && Array.IndexOf(units, character) != -1)
                 {
                     // A unit letter right after another unit letter is allowed only as the "D" of
                     // "WD". Any other pair, such as "DD" or "MW", is an error.
-                    if (num4 + 1 == num5 && TasmanString.CopyStr(list[num], TasmanString.StrLen(list[num]), 1) != "W" && num4 != 0)
+                    if (lastUnit + 1 == position && TasmanString.CopyStr(terms[termIndex], TasmanString.StrLen(terms[termIndex]), 1) != "W" && lastUnit != 0)
                     {
-                        flag = true;
+                        invalid = true;
                     }
-                    if (num4 + 1 == num5 && value != "D" && num4 != 0)
+                    if (lastUnit + 1 == position && character != "D" && lastUnit != 0)
                     {
-                        flag = true;
+                        invalid = true;
                     }
-                    // value2 is used only in a branch that can never be taken, because this block
-                    // already requires value to be a unit letter. All three branches append the
-                    // letter.
-                    string value2 = ((num != 0) ? TasmanString.CopyStr(list[num], TasmanString.StrLen(list[num]), 1) : value);
-                    if (Array.IndexOf(array2, value) != -1)
+                    // lastCharacter is used only in a branch that can never be taken, because this
+                    // block already requires character to be a unit letter. All three branches
+                    // append the letter.
+                    string lastCharacter = ((termIndex != 0) ? TasmanString.CopyStr(terms[termIndex], TasmanString.StrLen(terms[termIndex]), 1) : character);
+                    if (Array.IndexOf(units, character) != -1)
                     {
-                        List<string> list4 = list;
-                        int index3 = num;
-                        list4[index3] += value;
+                        terms[termIndex] += character;
                     }
-                    else if (Array.IndexOf(array4, value2) != -1)
+                    else if (Array.IndexOf(currentMarks, lastCharacter) != -1)
                     {
-                        List<string> list5 = list;
-                        int index4 = num;
-                        list5[index4] += value;
+                        terms[termIndex] += character;
                     }
                     else
                     {
-                        List<string> list6 = list;
-                        int index5 = num;
-                        list6[index5] += value;
+                        terms[termIndex] += character;
                     }
-                    flag3 = true;
-                    num4 = num5;
+                    isUnit = true;
+                    lastUnit = position;
                 }
-                if (!flag2 && !flag3 && Array.IndexOf(array3, value) != -1)
+                if (!isSign && !isUnit && Array.IndexOf(digits, character) != -1)
                 {
                     // The character before the digit in the current term, the first term too.
-                    string value3 = TasmanString.CopyStr(list[num], TasmanString.StrLen(list[num]), 1);
-                    if (Array.IndexOf(array3, value3) != -1)
+                    string previousCharacter = TasmanString.CopyStr(terms[termIndex], TasmanString.StrLen(terms[termIndex]), 1);
+                    if (Array.IndexOf(digits, previousCharacter) != -1)
                     {
-                        List<string> list7 = list;
-                        int index6 = num;
-                        list7[index6] += value;
+                        terms[termIndex] += character;
                     }
-                    else if (Array.IndexOf(array4, value3) != -1)
+                    else if (Array.IndexOf(currentMarks, previousCharacter) != -1)
                     {
                         // A digit that follows "C" marks the expression as invalid.
-                        flag = true;
+                        invalid = true;
                     }
                     else
                     {
-                        List<string> list8 = list;
-                        int index7 = num;
-                        list8[index7] += value;
+                        terms[termIndex] += character;
                     }
-                    flag4 = true;
+                    isDigit = true;
                 }
-                if (!flag2 && !flag3 && !flag4 && Array.IndexOf(array4, value) != -1)
+                if (!isSign && !isUnit && !isDigit && Array.IndexOf(currentMarks, character) != -1)
                 {
-                    if (num3 + 1 == num5 && num3 != 0)
+                    if (lastCurrentMark + 1 == position && lastCurrentMark != 0)
                     {
-                        flag = true;
+                        invalid = true;
                     }
-                    flag5 = true;
-                    if (num5 == 0)
+                    isCurrentMark = true;
+                    if (position == 0)
                     {
-                        List<string> list9 = list;
-                        int index8 = num;
-                        list9[index8] += value;
+                        terms[termIndex] += character;
                     }
                     else
                     {
-                        List<string> list10 = list;
-                        int index9 = num;
-                        list10[index9] += value;
+                        terms[termIndex] += character;
                     }
-                    num3 = num5;
+                    lastCurrentMark = position;
                 }
                 // An expression without a leading sign gets an implicit "+", so "3D" is treated as
                 // "+3D".
-                if (num5 == 0 && !flag2)
+                if (position == 0 && !isSign)
                 {
-                    list[num] = "+" + list[num];
+                    terms[termIndex] = "+" + terms[termIndex];
                 }
                 // A trailing sign with nothing after it, such as "3D+", is invalid.
-                if (num5 == TasmanString.StrLen(dateExpression) - 1 && flag2)
+                if (position == TasmanString.StrLen(dateExpression) - 1 && isSign)
                 {
-                    flag = true;
+                    invalid = true;
                 }
                 // Any character that is not a sign, unit, digit or "C" invalidates the whole
                 // expression.
-                if (!flag2 && !flag3 && !flag4 && !flag5)
+                if (!isSign && !isUnit && !isDigit && !isCurrentMark)
                 {
-                    flag = true;
+                    invalid = true;
                 }
             }
-            if (flag)
+            if (invalid)
             {
                 throw new ArgumentException("Function _Calcdate returns: DateExpression is not correct!");
             }
             // Month lengths; February has 29 days in the leap years of the month's own year.
-            int[] array5 = new int[] { 0, 31, 28, 31, 30, 31, 30, 31, 31, 30, 31, 30, 31 };
-            int DaysInMonth(int month, int year) => month == 2 && TasmanDateTime.IST_SCHALTJAHR(year) ? 29 : array5[month];
-            foreach (string item in list)
+            int[] daysPerMonth = new int[] { 0, 31, 28, 31, 30, 31, 30, 31, 31, 30, 31, 30, 31 };
+            int DaysInMonth(int month, int year) => month == 2 && TasmanDateTime.IST_SCHALTJAHR(year) ? 29 : daysPerMonth[month];
+            foreach (string term in terms)
             {
                 // Day, month and year are re-read from the running date for each term. These
                 // positions (1, 3, 5) assume the DDMMYYYY layout that ReCalc produces.
-                string value4 = TasmanString.DelChr(TasmanString.CopyStr(date.ToString(), 1, 2), "<", "0");
-                string value5 = TasmanString.DelChr(TasmanString.CopyStr(date.ToString(), 3, 2), "<", "0");
-                string value6 = TasmanString.DelChr(TasmanString.CopyStr(date.ToString(), 5, 4), "<", "0");
-                int.TryParse(value4, out int result);
-                int.TryParse(value5, out int result2);
-                int.TryParse(value6, out int result3);
-                string value7 = TasmanString.CopyStr(item, 0, 1);
-                string text = "";
-                string text2 = "";
-                // Collects the digits of the term into text. The unit is taken as the last token
-                // seen, with "WD" read as one unit.
-                for (num5 = 0; num5 < TasmanString.StrLen(item); num5++)
+                string dayText = TasmanString.DelChr(TasmanString.CopyStr(date.ToString(), 1, 2), "<", "0");
+                string monthText = TasmanString.DelChr(TasmanString.CopyStr(date.ToString(), 3, 2), "<", "0");
+                string yearText = TasmanString.DelChr(TasmanString.CopyStr(date.ToString(), 5, 4), "<", "0");
+                int.TryParse(dayText, out int day);
+                int.TryParse(monthText, out int month);
+                int.TryParse(yearText, out int year);
+                string sign = TasmanString.CopyStr(term, 0, 1);
+                string amountText = "";
+                string unit = "";
+                // Collects the digits of the term into amountText. The unit is taken as the last
+                // token seen, with "WD" read as one unit.
+                for (position = 0; position < TasmanString.StrLen(term); position++)
                 {
-                    text2 = TasmanString.CopyStr(item, num5 + 1, 1);
-                    if (Array.IndexOf(array3, text2) != -1)
+                    unit = TasmanString.CopyStr(term, position + 1, 1);
+                    if (Array.IndexOf(digits, unit) != -1)
                     {
-                        text += text2;
+                        amountText += unit;
                     }
                     // A "D" after "W" makes the unit "WD", and the index is advanced past it.
-                    if (Array.IndexOf(array2, text2) != -1 && text2 == "W" && TasmanString.CopyStr(item, num5 + 2, 1) == "D")
+                    if (Array.IndexOf(units, unit) != -1 && unit == "W" && TasmanString.CopyStr(term, position + 2, 1) == "D")
                     {
-                        text2 = "WD";
-                        num5++;
+                        unit = "WD";
+                        position++;
                     }
                 }
                 // A unit with no number counts as 0, and 0 has special meaning for M, Q and Y.
-                if (text == "")
+                if (amountText == "")
                 {
-                    text = "0";
+                    amountText = "0";
                 }
-                int.TryParse(text, out int result4);
-                int num6 = 0;
-                switch (Array.IndexOf(array2, text2))
+                int.TryParse(amountText, out int amount);
+                int dayShift = 0;
+                switch (Array.IndexOf(units, unit))
                 {
                     case 1:
-                        num6 = result4;
+                        dayShift = amount;
                         break;
                     case 2:
                         {
-                            int num7 = TasmanDateTime.Wochentag(result, result2, result3);
+                            int weekday = TasmanDateTime.Wochentag(day, month, year);
                             // Days to move so that the weekday matches the given number: forward
                             // to the next such weekday for "+", back to the previous one for "-".
                             // The result lies in 1..7 and never 0, so asking for the current
                             // weekday moves a full week. For example, from weekday 3 with target 5
                             // this gives 5 - 3 = 2 forward and 7 - (5 - 3) = 5 back.
-                            num6 = (value7 == "-")
-                                ? ((num7 <= result4) ? (7 - (result4 - num7)) : (num7 - result4))
-                                : ((num7 < result4) ? (result4 - num7) : (7 - (num7 - result4)));
+                            dayShift = (sign == "-")
+                                ? ((weekday <= amount) ? (7 - (amount - weekday)) : (weekday - amount))
+                                : ((weekday < amount) ? (amount - weekday) : (7 - (weekday - amount)));
                             break;
                         }
                     case 3:
-                        num6 = result4 * 7;
+                        dayShift = amount * 7;
                         break;
                     case 4:
-                        if (result4 > 12)
+                        if (amount > 12)
                         {
                             throw new ArgumentException("Function _CALCDATE returns: NUMBER must be lower or equal to 12 when calculating M!");
                         }
                         // "+0M" jumps to the last day of the current month and "-0M" to the first
-                        // day. The day count num6 stays 0.
-                        if (result4 == 0)
+                        // day. The day count dayShift stays 0.
+                        if (amount == 0)
                         {
-                            result = ((!(value7 == "-")) ? DaysInMonth(result2, result3) : 1);
+                            day = ((sign != "-") ? DaysInMonth(month, year) : 1);
                             break;
                         }
-                        if (value7 == "-")
+                        if (sign == "-")
                         {
-                            result2 -= result4;
+                            month -= amount;
                         }
                         else
                         {
-                            result2 += result4;
+                            month += amount;
                         }
                         // Month wrap for shifts of at most 12, so only one year carry is needed.
                         // For example, month 2 minus 3 gives -1, which becomes 12 - 1 = 11 of the
                         // previous year. Month 0 becomes 12.
-                        if (result2 < 1)
+                        if (month < 1)
                         {
-                            result2 = 12 - Numeric.Abs(result2);
-                            result3--;
+                            month = 12 - Numeric.Abs(month);
+                            year--;
                         }
-                        if (result2 > 12)
+                        if (month > 12)
                         {
-                            result2 = Numeric.Abs(result2) - 12;
-                            result3++;
+                            month = Numeric.Abs(month) - 12;
+                            year++;
                         }
                         // The day is clamped to the new month's length, so 31 January plus 1 month
                         // becomes 28 or 29 February of the target year.
-                        if (result > DaysInMonth(result2, result3))
+                        if (day > DaysInMonth(month, year))
                         {
-                            result = DaysInMonth(result2, result3);
+                            day = DaysInMonth(month, year);
                         }
                         break;
                     case 5:
                         // At most 4 quarters, which is 12 months, so the single-carry wrap below
                         // still holds.
-                        if (result4 > 4)
+                        if (amount > 4)
                         {
                             throw new ArgumentException("Function _CALCDATE returns: NUMBER must be lower or equal to 4 by calculating Q!");
                         }
                         // "+0Q" jumps to the last day of the current quarter and "-0Q" to its
                         // first day.
-                        if (result4 == 0)
+                        if (amount == 0)
                         {
-                            result2 = (result2 - 1) / 3 * 3 + ((!(value7 == "-")) ? 3 : 1);
-                            result = ((!(value7 == "-")) ? DaysInMonth(result2, result3) : 1);
+                            month = (month - 1) / 3 * 3 + ((sign != "-") ? 3 : 1);
+                            day = ((sign != "-") ? DaysInMonth(month, year) : 1);
                         }
                         else
                         {
-                            if (value7 == "-")
+                            if (sign == "-")
                             {
-                                result2 -= result4 * 3;
+                                month -= amount * 3;
                             }
                             else
                             {
-                                result2 += result4 * 3;
+                                month += amount * 3;
                             }
-                            if (result2 < 1)
+                            if (month < 1)
                             {
-                                result2 = 12 - Numeric.Abs(result2);
-                                result3--;
+                                month = 12 - Numeric.Abs(month);
+                                year--;
                             }
-                            if (result2 > 12)
+                            if (month > 12)
                             {
-                                result2 = Numeric.Abs(result2) - 12;
-                                result3++;
+                                month = Numeric.Abs(month) - 12;
+                                year++;
                             }
-                            if (result > DaysInMonth(result2, result3))
+                            if (day > DaysInMonth(month, year))
                             {
-                                result = DaysInMonth(result2, result3);
+                                day = DaysInMonth(month, year);
                             }
                         }
                         break;
                     case 6:
-                        if (result4 > 9999)
+                        if (amount > 9999)
                         {
                             throw new ArgumentException("Function _CALCDATE returns: NUMBER must be lower or equal to 9999 by calculating Y!");
                         }
                         // "+0Y" jumps to 31 December and "-0Y" to 1 January of the same year.
-                        if (result4 == 0)
+                        if (amount == 0)
                         {
-                            if (value7 == "-")
+                            if (sign == "-")
                             {
-                                result = 1;
-                                result2 = 1;
+                                day = 1;
+                                month = 1;
                             }
                             else
                             {
-                                result = 31;
-                                result2 = 12;
+                                day = 31;
+                                month = 12;
                             }
                         }
                         else
                         {
-                            if (value7 == "-")
+                            if (sign == "-")
                             {
-                                result3 -= result4;
+                                year -= amount;
                             }
                             else
                             {
-                                result3 += result4;
+                                year += amount;
                             }
                             // Years wrap within 0..9999 instead of failing. For example, year 3
                             // minus 5 gives -2, which becomes 9997.
-                            if (result3 < 0)
+                            if (year < 0)
                             {
-                                result3 = 9999 - Numeric.Abs(result3);
+                                year = 9999 - Numeric.Abs(year);
                             }
-                            if (result3 > 9999)
+                            if (year > 9999)
                             {
-                                result3 = Numeric.Abs(result3) - 9999;
+                                year = Numeric.Abs(year) - 9999;
                             }
-                            if (result > DaysInMonth(result2, result3))
+                            if (day > DaysInMonth(month, year))
                             {
-                                result = DaysInMonth(result2, result3);
+                                day = DaysInMonth(month, year);
                             }
                         }
                         break;
                 }
-                // The shifted day, month and year become a day count. The count is moved by num6
+                // The shifted day, month and year become a day count. The count is moved by dayShift
                 // against the sign and then turned back into a date through the slow
                 // digit-by-digit search.
-                date = ((!(value7 == "-")) ? TasmanDateTime.ReCalc(TasmanDateTime.ANZTAGE_SEIT_NULL(result, result2, result3) + num6) : TasmanDateTime.ReCalc(TasmanDateTime.ANZTAGE_SEIT_NULL(result, result2, result3) - num6));
+                date = ((sign != "-") ? TasmanDateTime.ReCalc(TasmanDateTime.ANZTAGE_SEIT_NULL(day, month, year) + dayShift) : TasmanDateTime.ReCalc(TasmanDateTime.ANZTAGE_SEIT_NULL(day, month, year) - dayShift));
             }
             return date;
         }
@@ -598,64 +581,65 @@ namespace Cysaria.Tasman.Api.Logic
         /// </summary>
         public static int Date2Dwy(Date date, int what)
         {
-            string[] array = new string[] { "", "1", "2", "3" };
-            if (Array.IndexOf(array, what.ToString()) == -1)
+            string[] whatValues = new string[] { "", "1", "2", "3" };
+            if (Array.IndexOf(whatValues, what.ToString()) == -1)
             {
                 throw new ArgumentException("Function DATE2DMY returns: what can only be 1,2 or 3!");
             }
             // Reads the day, month and year from positions 1, 3 and 5 of the date text.
-            string text = TasmanString.DelChr(TasmanString.CopyStr(date.ToString(), 1, 2), "<", "0");
-            string text2 = TasmanString.DelChr(TasmanString.CopyStr(date.ToString(), 3, 2), "<", "0");
-            string text3 = TasmanString.DelChr(TasmanString.CopyStr(date.ToString(), 5, 4), "<", "0");
-            int.TryParse(text, out int result);
-            int.TryParse(text2, out int result2);
-            int.TryParse(text3, out int result3);
-            int num = TasmanDateTime.Wochentag(text, text2, text3);
-            // num2 is how many days 4 January lies after the start of its week. num3 is therefore
-            // the day count of the first day of week 1.
-            int num2 = TasmanDateTime.Wochentag("04", "01", text3) - 1;
-            int num3 = TasmanDateTime.ANZTAGE_SEIT_NULL("04", "01", text3) - num2;
-            int n = TasmanDateTime.ANZTAGE_SEIT_NULL(text, text2, text3);
-            int num5;
-            // For dates before 4 January, the distance is taken the other way round, num3 - n
-            // instead of n - num3, so the integer division does not start from a negative value.
-            if (result < 4 && result2 == 1)
+            string dayText = TasmanString.DelChr(TasmanString.CopyStr(date.ToString(), 1, 2), "<", "0");
+            string monthText = TasmanString.DelChr(TasmanString.CopyStr(date.ToString(), 3, 2), "<", "0");
+            string yearText = TasmanString.DelChr(TasmanString.CopyStr(date.ToString(), 5, 4), "<", "0");
+            int.TryParse(dayText, out int day);
+            int.TryParse(monthText, out int month);
+            int.TryParse(yearText, out int year);
+            int weekday = TasmanDateTime.Wochentag(dayText, monthText, yearText);
+            // january4Offset is how many days 4 January lies after the start of its week.
+            // week1Start is therefore the day count of the first day of week 1.
+            int january4Offset = TasmanDateTime.Wochentag("04", "01", yearText) - 1;
+            int week1Start = TasmanDateTime.ANZTAGE_SEIT_NULL("04", "01", yearText) - january4Offset;
+            int dayCount = TasmanDateTime.ANZTAGE_SEIT_NULL(dayText, monthText, yearText);
+            int week;
+            // For dates before 4 January, the distance is taken the other way round,
+            // week1Start - dayCount instead of dayCount - week1Start, so the integer division does
+            // not start from a negative value.
+            if (day < 4 && month == 1)
             {
-                num5 = Numeric.Div(num3 - n, 7) + 1;
+                week = Numeric.Div(week1Start - dayCount, 7) + 1;
             }
             else
             {
-                num5 = Numeric.Div(n - num3, 7) + 1;
+                week = Numeric.Div(dayCount - week1Start, 7) + 1;
             }
 
             // 1 to 3 January can fall before week 1. In that case the date belongs to the last
             // week of the previous year, which is recomputed from that year's 31 December.
-            if (result2 == 1 && result < 4)
+            if (month == 1 && day < 4)
             {
-                int num6 = 4 - result;
-                if (num2 < num6)
+                int daysBeforeJanuary4 = 4 - day;
+                if (january4Offset < daysBeforeJanuary4)
                 {
-                    result3--;
-                    num2 = TasmanDateTime.Wochentag("04", "01", result3.ToString()) - 1;
-                    num3 = TasmanDateTime.ANZTAGE_SEIT_NULL("04", "01", result3.ToString()) - num2;
-                    num5 = Numeric.Div(TasmanDateTime.ANZTAGE_SEIT_NULL("31", "12", result3.ToString()) - num3, 7) + 1;
+                    year--;
+                    january4Offset = TasmanDateTime.Wochentag("04", "01", year.ToString()) - 1;
+                    week1Start = TasmanDateTime.ANZTAGE_SEIT_NULL("04", "01", year.ToString()) - january4Offset;
+                    week = Numeric.Div(TasmanDateTime.ANZTAGE_SEIT_NULL("31", "12", year.ToString()) - week1Start, 7) + 1;
                 }
             }
             // Late December dates in the first weekdays (weekday 3 or lower), when 4 January of
             // next year falls on weekday 5 or later, belong to week 1 of the next year.
-            if (result2 == 12 && result > 28 && TasmanDateTime.Wochentag("04", "01", (result3 + 1).ToString()) >= 5 && num <= 3)
+            if (month == 12 && day > 28 && TasmanDateTime.Wochentag("04", "01", (year + 1).ToString()) >= 5 && weekday <= 3)
             {
-                num5 = 1;
-                result3++;
+                week = 1;
+                year++;
             }
-            switch (Array.IndexOf(array, what.ToString()))
+            switch (Array.IndexOf(whatValues, what.ToString()))
             {
                 case 1:
-                    return num;
+                    return weekday;
                 case 2:
-                    return num5;
+                    return week;
                 case 3:
-                    return result3;
+                    return year;
                 default:
                     return 0;
             }
@@ -669,7 +653,7 @@ namespace Cysaria.Tasman.Api.Logic
         /// <summary>
         /// Expands the named &lt;Standard,n&gt; and &lt;US Standard,n&gt; shortcuts first. The
         /// expression is then split into literal runs and &lt;...&gt; tags, and each tag is looked
-        /// up in array by its position. Unknown tags throw an exception.
+        /// up in tags by its position. Unknown tags throw an exception.
         /// </summary>
         public static string FormatDate(Date date, string formatexpr)
         {
@@ -697,127 +681,127 @@ namespace Cysaria.Tasman.Api.Logic
             formatexpr = formatexpr.Replace("<US Standard,6>", "<Year><Month,2><Day,2>");
             formatexpr = formatexpr.Replace("<US Standard,7>", "<Year><Month,2><Day,2>");
             formatexpr = formatexpr.Replace("<US Standard,9>", "<Year4>-<Month,2>-<Day,2>");
-            List<string> list = new List<string>();
-            string[] array = new string[]
+            List<string> parts = new List<string>();
+            string[] tags = new string[]
             {
                 "", "Day,2", "Day", "Month,2", "Month", "Month Text", "Month Text,3", "Year4", "Year", "Week", "Week Year", "Week Year4", "Weekday", "Weekday Text"
             };
-            int num = 0;
-            while (num < TasmanString.StrLen(formatexpr))
+            int position = 0;
+            while (position < TasmanString.StrLen(formatexpr))
             {
-                string text = TasmanString.CopyStr(formatexpr, num + 1, 1);
+                string character = TasmanString.CopyStr(formatexpr, position + 1, 1);
                 string item;
-                if (text == "<")
+                if (character == "<")
                 {
-                    item = text;
-                    int num2 = num + 1;
+                    item = character;
+                    int tagEnd = position + 1;
                     // Reads up to the closing ">". If there is none, reading stops at the end of
                     // the string, so an unclosed tag still becomes one item.
-                    while (text != ">")
+                    while (character != ">")
                     {
-                        text = TasmanString.CopyStr(formatexpr, num2 + 1, 1);
-                        item += text;
-                        if (num2 == TasmanString.StrLen(formatexpr))
+                        character = TasmanString.CopyStr(formatexpr, tagEnd + 1, 1);
+                        item += character;
+                        if (tagEnd == TasmanString.StrLen(formatexpr))
                         {
-                            text = ">";
+                            character = ">";
                         }
-                        num2++;
+                        tagEnd++;
                     }
-                    num = num2 - 1;
+                    position = tagEnd - 1;
                 }
                 else
                 {
-                    item = text;
-                    int num3 = num + 1;
-                    while (text != "<")
+                    item = character;
+                    int runEnd = position + 1;
+                    while (character != "<")
                     {
-                        text = TasmanString.CopyStr(formatexpr, num3 + 1, 1);
-                        if (string.IsNullOrEmpty(text))
+                        character = TasmanString.CopyStr(formatexpr, runEnd + 1, 1);
+                        if (string.IsNullOrEmpty(character))
                         {
-                            text = "<";
+                            character = "<";
                         }
-                        if (text != "<")
+                        if (character != "<")
                         {
-                            item += text;
+                            item += character;
                         }
-                        num3++;
+                        runEnd++;
                     }
                     // The "- 2" backs up one place before the "<" that ended the run, so the outer
-                    // num++ lands on it.
-                    num = num3 - 2;
+                    // position++ lands on it.
+                    position = runEnd - 2;
                 }
                 // Angle brackets become "~" so tags can be told from literal text. Literal text
                 // must therefore not start with "~", or it is treated as a tag.
                 item = TasmanString.ConvertStr(item, "<>", "~~");
-                list.Add(item);
-                num++;
+                parts.Add(item);
+                position++;
             }
-            string text2 = "";
-            foreach (string item2 in list)
+            string formatted = "";
+            foreach (string part in parts)
             {
-                if (item2 == "")
+                if (part == "")
                 {
                     continue;
                 }
-                if (TasmanString.CopyStr(item2, 0, 1) != "~")
+                if (TasmanString.CopyStr(part, 0, 1) != "~")
                 {
-                    text2 += item2;
+                    formatted += part;
                     continue;
                 }
-                if (Array.IndexOf(array, TasmanString.DelChr(item2, "=", "~")) == -1)
+                if (Array.IndexOf(tags, TasmanString.DelChr(part, "=", "~")) == -1)
                 {
                     throw new ArgumentException("Function _FORMAT returns: Wrong $formatexpr!");
                 }
                 // Each case serves the entry at its index: "Day,2" at index 1 gives the padded day,
                 // and "Year4" at index 7 the four-digit year.
-                switch (Array.IndexOf(array, TasmanString.DelChr(item2, "=", "~")))
+                switch (Array.IndexOf(tags, TasmanString.DelChr(part, "=", "~")))
                 {
                     case 1:
-                        text2 += TasmanString.CopyStr(date.ToString(), 1, 2);
+                        formatted += TasmanString.CopyStr(date.ToString(), 1, 2);
                         break;
                     case 2:
-                        text2 += TasmanString.DelChr(TasmanString.CopyStr(date.ToString(), 1, 2), "<", "0");
+                        formatted += TasmanString.DelChr(TasmanString.CopyStr(date.ToString(), 1, 2), "<", "0");
                         break;
                     case 3:
-                        text2 += TasmanString.CopyStr(date.ToString(), 3, 2);
+                        formatted += TasmanString.CopyStr(date.ToString(), 3, 2);
                         break;
                     case 4:
-                        text2 += TasmanString.DelChr(TasmanString.CopyStr(date.ToString(), 3, 2), "<", "0");
+                        formatted += TasmanString.DelChr(TasmanString.CopyStr(date.ToString(), 3, 2), "<", "0");
                         break;
                     case 5:
-                        text2 += TasmanDateTime.MonthText(date);
+                        formatted += TasmanDateTime.MonthText(date);
                         break;
                     case 6:
-                        text2 += TasmanString.CopyStr(TasmanDateTime.MonthText(date), 0, 3);
+                        formatted += TasmanString.CopyStr(TasmanDateTime.MonthText(date), 0, 3);
                         break;
                     case 7:
-                        text2 += TasmanString.CopyStr(date.ToString(), 5, 4);
+                        formatted += TasmanString.CopyStr(date.ToString(), 5, 4);
                         break;
                     case 8:
-                        text2 += TasmanString.CopyStr(date.ToString(), 7, 2);
+                        formatted += TasmanString.CopyStr(date.ToString(), 7, 2);
                         break;
                     case 9:
                         // Week and weekday values come from Date2Dwy, so they follow its own
                         // week-1 rules.
-                        text2 += TasmanDateTime.Date2Dwy(date, 2);
+                        formatted += TasmanDateTime.Date2Dwy(date, 2);
                         break;
                     case 10:
                         // Assuming a four-digit year, position 3 with length 2 takes the last two
                         // digits, so 2024 gives "24".
-                        text2 = text2 + TasmanDateTime.Date2Dwy(date, 2) + " " + TasmanString.CopyStr(TasmanDateTime.Date2Dwy(date, 3).ToString(), 3, 2);
+                        formatted = formatted + TasmanDateTime.Date2Dwy(date, 2) + " " + TasmanString.CopyStr(TasmanDateTime.Date2Dwy(date, 3).ToString(), 3, 2);
                         break;
                     case 11:
-                        text2 = text2 + TasmanDateTime.Date2Dwy(date, 2) + " " + TasmanDateTime.Date2Dwy(date, 3);
+                        formatted = formatted + TasmanDateTime.Date2Dwy(date, 2) + " " + TasmanDateTime.Date2Dwy(date, 3);
                         break;
                     case 12:
-                        text2 += TasmanDateTime.Date2Dwy(date, 1);
+                        formatted += TasmanDateTime.Date2Dwy(date, 1);
                         break;
                     case 13:
-                        text2 += TasmanDateTime.WeekDayText(date);
+                        formatted += TasmanDateTime.WeekDayText(date);
                         break;
                 }
             }
-            return text2;
+            return formatted;
         }
 
         public static int Date2Int(DateTime dt)
@@ -929,33 +913,33 @@ namespace Cysaria.Tasman.Api.Logic
         /// </summary>
         public static int TAG_IM_JAHR(string day, string month, string year)
         {
-            int[] array = new int[]
+            int[] daysPerMonth = new int[]
             {
                 0, 31, 28, 31, 30, 31, 30, 31, 31, 30, 31, 30, 31
             };
-            string value = TasmanString.DelChr(day, "<", "0");
-            string value2 = TasmanString.DelChr(month, "<", "0");
-            string value3 = TasmanString.DelChr(year, "<", "0");
-            int.TryParse(value, out int result);
-            int.TryParse(value2, out int result2);
-            int.TryParse(value3, out int result3);
-            int num = 0;
-            for (int i = 0; i < result2; i++)
+            string dayText = TasmanString.DelChr(day, "<", "0");
+            string monthText = TasmanString.DelChr(month, "<", "0");
+            string yearText = TasmanString.DelChr(year, "<", "0");
+            int.TryParse(dayText, out int dayValue);
+            int.TryParse(monthText, out int monthValue);
+            int.TryParse(yearText, out int yearValue);
+            int dayOfYear = 0;
+            for (int i = 0; i < monthValue; i++)
             {
-                if (i + 1 == result2)
+                if (i + 1 == monthValue)
                 {
-                    if (TasmanDateTime.IST_SCHALTJAHR(result3) && result2 > 2)
+                    if (TasmanDateTime.IST_SCHALTJAHR(yearValue) && monthValue > 2)
                     {
-                        num++;
+                        dayOfYear++;
                     }
-                    num += result;
+                    dayOfYear += dayValue;
                 }
                 else
                 {
-                    num += array[i + 1];
+                    dayOfYear += daysPerMonth[i + 1];
                 }
             }
-            return num;
+            return dayOfYear;
         }
 
         public static int ANZ_SCHALTJAHRE(DateTime dt)
@@ -980,17 +964,17 @@ namespace Cysaria.Tasman.Api.Logic
         /// </summary>
         public static int ANZ_SCHALTJAHRE(string year)
         {
-            int.TryParse(TasmanString.DelChr(year, "<", "0"), out int result);
-            int num = 0;
-            if (result != 0)
+            int.TryParse(TasmanString.DelChr(year, "<", "0"), out int yearValue);
+            int leapYears = 0;
+            if (yearValue != 0)
             {
-                num = Numeric.Div(result, 4) - Numeric.Div(result, 100) + Numeric.Div(result, 400);
-                if (!TasmanDateTime.IST_SCHALTJAHR(result))
+                leapYears = Numeric.Div(yearValue, 4) - Numeric.Div(yearValue, 100) + Numeric.Div(yearValue, 400);
+                if (!TasmanDateTime.IST_SCHALTJAHR(yearValue))
                 {
-                    num++;
+                    leapYears++;
                 }
             }
-            return num;
+            return leapYears;
         }
 
         public static int ANZTAGE_SEIT_NULL(DateTime dt)
@@ -1015,13 +999,13 @@ namespace Cysaria.Tasman.Api.Logic
         /// </summary>
         public static int ANZTAGE_SEIT_NULL(string day, string month, string year)
         {
-            string value = TasmanString.DelChr(day, "<", "0");
-            string value2 = TasmanString.DelChr(month, "<", "0");
-            string value3 = TasmanString.DelChr(year, "<", "0");
-            int.TryParse(value, out int result);
-            int.TryParse(value2, out int result2);
-            int.TryParse(value3, out int result3);
-            return result3 * 365 + TasmanDateTime.ANZ_SCHALTJAHRE(result3) + TasmanDateTime.TAG_IM_JAHR(result, result2, result3);
+            string dayText = TasmanString.DelChr(day, "<", "0");
+            string monthText = TasmanString.DelChr(month, "<", "0");
+            string yearText = TasmanString.DelChr(year, "<", "0");
+            int.TryParse(dayText, out int dayValue);
+            int.TryParse(monthText, out int monthValue);
+            int.TryParse(yearText, out int yearValue);
+            return yearValue * 365 + TasmanDateTime.ANZ_SCHALTJAHRE(yearValue) + TasmanDateTime.TAG_IM_JAHR(dayValue, monthValue, yearValue);
         }
 
         public static int Quartal(DateTime dt)
@@ -1082,20 +1066,20 @@ namespace Cysaria.Tasman.Api.Logic
 
         public static int Wochentag(string day, string month, string year)
         {
-            string value = TasmanString.DelChr(day, "<", "0");
-            string value2 = TasmanString.DelChr(month, "<", "0");
-            string value3 = TasmanString.DelChr(year, "<", "0");
-            int.TryParse(value, out int result);
-            int.TryParse(value2, out int result2);
-            int.TryParse(value3, out int result3);
+            string dayText = TasmanString.DelChr(day, "<", "0");
+            string monthText = TasmanString.DelChr(month, "<", "0");
+            string yearText = TasmanString.DelChr(year, "<", "0");
+            int.TryParse(dayText, out int dayValue);
+            int.TryParse(monthText, out int monthValue);
+            int.TryParse(yearText, out int yearValue);
             // Maps the day count to weekdays 1..7. The offset of 5 lines this count up with the
             // week start that Date2Dwy assumes.
-            int num = Numeric.Mod(TasmanDateTime.ANZTAGE_SEIT_NULL(result, result2, result3), 7) + 5;
-            if (num > 7)
+            int weekday = Numeric.Mod(TasmanDateTime.ANZTAGE_SEIT_NULL(dayValue, monthValue, yearValue), 7) + 5;
+            if (weekday > 7)
             {
-                num -= 7;
+                weekday -= 7;
             }
-            return num;
+            return weekday;
         }
 
         public static Time Dt2Time(DateTime dt)
@@ -1146,13 +1130,13 @@ namespace Cysaria.Tasman.Api.Logic
 
         /// <summary>
         /// Formats the time text, whose layout is HHMMSS followed by fraction digits. Its tokenizer
-        /// works like FormatDate's, but here num is advanced by the for loop.
+        /// works like FormatDate's, but here position is advanced by the for loop.
         /// </summary>
         public static string FormatTime(Time time, string formatexpr)
         {
-            string value = time.ToString();
-            string value2 = ".";
-            if (!TasmanDateTime.CheckTime(value))
+            string timeText = time.ToString();
+            string separator = ".";
+            if (!TasmanDateTime.CheckTime(timeText))
             {
                 throw new ArgumentException("Function FORMATTIME returns: timetext is not correct.");
             }
@@ -1164,162 +1148,162 @@ namespace Cysaria.Tasman.Api.Logic
             formatexpr = formatexpr.Replace("<US Standard,1>", "<Hours12>:<Minutes,2>:<Seconds,2><Second dec.> <AM/PM>");
             formatexpr = formatexpr.Replace("<US Standard,2>", "<Hours24,2><Minutes,2><Seconds,2> <Second dec.>T");
             formatexpr = formatexpr.Replace("<US Standard,9>", "<Hours24,2>:<Minutes,2>:<Seconds,2><Second dec.>Z");
-            List<string> list = new List<string>();
-            string[] array = new string[]
+            List<string> parts = new List<string>();
+            string[] tags = new string[]
             {
                 "", "Hours12", "Hours24", "Minutes,2", "Minutes", "Seconds,2", "Second dec.", "Second dec.,1", "Second dec.,2", "Second dec.,3", "Second dec.,4", "Second dec.,5", "Second dec.,6", "Second dec.,7", "AM/PM", "Seconds", "Hours24,2"
             };
-            int num;
-            string value3;
-            for (num = 0; num < TasmanString.StrLen(formatexpr); num++)
+            int position;
+            string character;
+            for (position = 0; position < TasmanString.StrLen(formatexpr); position++)
             {
-                value3 = TasmanString.CopyStr(formatexpr, num + 1, 1);
+                character = TasmanString.CopyStr(formatexpr, position + 1, 1);
                 string item;
-                if (value3 == "<")
+                if (character == "<")
                 {
-                    item = value3;
-                    int num2 = num + 1;
-                    while (value3 != ">")
+                    item = character;
+                    int tagEnd = position + 1;
+                    while (character != ">")
                     {
-                        value3 = TasmanString.CopyStr(formatexpr, num2 + 1, 1);
-                        item += value3;
-                        if (num2 == TasmanString.StrLen(formatexpr))
+                        character = TasmanString.CopyStr(formatexpr, tagEnd + 1, 1);
+                        item += character;
+                        if (tagEnd == TasmanString.StrLen(formatexpr))
                         {
-                            value3 = ">";
+                            character = ">";
                         }
-                        num2++;
+                        tagEnd++;
                     }
-                    num = num2 - 1;
+                    position = tagEnd - 1;
                 }
                 else
                 {
-                    item = value3;
-                    int num3 = num + 1;
-                    while (value3 != "<")
+                    item = character;
+                    int runEnd = position + 1;
+                    while (character != "<")
                     {
-                        value3 = TasmanString.CopyStr(formatexpr, num3 + 1, 1);
-                        if (string.IsNullOrEmpty(value3))
+                        character = TasmanString.CopyStr(formatexpr, runEnd + 1, 1);
+                        if (string.IsNullOrEmpty(character))
                         {
-                            value3 = "<";
+                            character = "<";
                         }
-                        if (value3 != "<")
+                        if (character != "<")
                         {
-                            item += value3;
+                            item += character;
                         }
-                        num3++;
+                        runEnd++;
                     }
-                    num = num3 - 2;
+                    position = runEnd - 2;
                 }
                 item = TasmanString.ConvertStr(item, "<>", "~~");
-                list.Add(item);
+                parts.Add(item);
             }
-            value3 = "";
-            int.TryParse(TasmanString.CopyStr(value, 0, 2), out int result);
-            int num4;
-            string value4;
+            string formatted = "";
+            int.TryParse(TasmanString.CopyStr(timeText, 0, 2), out int hours24);
+            int hours12;
+            string amPm;
             // 12-hour clock: 0 becomes 12 AM, 12 stays 12 PM, and 13 to 23 become 1 to 11 PM.
-            if (result > 12)
+            if (hours24 > 12)
             {
-                num4 = result - 12;
-                value4 = "PM";
+                hours12 = hours24 - 12;
+                amPm = "PM";
             }
             else
             {
-                num4 = result;
-                value4 = (result == 12) ? "PM" : "AM";
+                hours12 = hours24;
+                amPm = (hours24 == 12) ? "PM" : "AM";
             }
-            if (num4 == 0)
+            if (hours12 == 0)
             {
-                num4 = 12;
+                hours12 = 12;
             }
-            string text = num4.ToString();
+            string hours12Text = hours12.ToString();
             // The hours are re-padded from the parsed value, so both forms are always two digits,
             // "Hours24" as well as "Hours24,2".
-            string text2 = result.ToString();
-            if (TasmanString.StrLen(text) == 1)
+            string hours24Text = hours24.ToString();
+            if (TasmanString.StrLen(hours12Text) == 1)
             {
-                text = "0" + text;
+                hours12Text = "0" + hours12Text;
             }
-            if (TasmanString.StrLen(text2) == 1)
+            if (TasmanString.StrLen(hours24Text) == 1)
             {
-                text2 = "0" + text2;
+                hours24Text = "0" + hours24Text;
             }
-            int.TryParse(TasmanString.CopyStr(value, 3, 2), out int result2);
-            string text3 = result2.ToString();
-            if (TasmanString.StrLen(text3) == 1)
+            int.TryParse(TasmanString.CopyStr(timeText, 3, 2), out int minutes);
+            string minutesText = minutes.ToString();
+            if (TasmanString.StrLen(minutesText) == 1)
             {
-                text3 = "0" + text3;
+                minutesText = "0" + minutesText;
             }
-            foreach (string item2 in list)
+            foreach (string part in parts)
             {
-                if (item2 == "")
+                if (part == "")
                 {
                     continue;
                 }
-                if (TasmanString.CopyStr(item2, 0, 1) != "~")
+                if (TasmanString.CopyStr(part, 0, 1) != "~")
                 {
-                    value3 += item2;
+                    formatted += part;
                     continue;
                 }
-                if (Array.IndexOf(array, TasmanString.DelChr(item2, "=", "~")) == -1)
+                if (Array.IndexOf(tags, TasmanString.DelChr(part, "=", "~")) == -1)
                 {
                     throw new ArgumentException("Function _FORMAT returns: Wrong $formatexpr!");
                 }
-                switch (Array.IndexOf(array, TasmanString.DelChr(item2, "=", "~")))
+                switch (Array.IndexOf(tags, TasmanString.DelChr(part, "=", "~")))
                 {
                     case 1:
-                        value3 += text;
+                        formatted += hours12Text;
                         break;
                     case 2:
-                        value3 += text2;
+                        formatted += hours24Text;
                         break;
                     case 3:
-                        value3 += TasmanString.CopyStr(text3, 0, 2);
+                        formatted += TasmanString.CopyStr(minutesText, 0, 2);
                         break;
                     case 4:
-                        value3 += result2.ToString();
+                        formatted += minutes.ToString();
                         break;
                     case 5:
-                        value3 += TasmanString.CopyStr(value, 5, 2);
+                        formatted += TasmanString.CopyStr(timeText, 5, 2);
                         break;
                     case 6:
                         // "Second dec." and "Second dec.,3" both give three fraction digits. Each
                         // ",n" form emits n digits after a ".".
-                        value3 = value3 + value2 + TasmanString.CopyStr(value, 7, 3);
+                        formatted = formatted + separator + TasmanString.CopyStr(timeText, 7, 3);
                         break;
                     case 7:
-                        value3 = value3 + value2 + TasmanString.CopyStr(value, 7, 1);
+                        formatted = formatted + separator + TasmanString.CopyStr(timeText, 7, 1);
                         break;
                     case 8:
-                        value3 = value3 + value2 + TasmanString.CopyStr(value, 7, 2);
+                        formatted = formatted + separator + TasmanString.CopyStr(timeText, 7, 2);
                         break;
                     case 9:
-                        value3 = value3 + value2 + TasmanString.CopyStr(value, 7, 3);
+                        formatted = formatted + separator + TasmanString.CopyStr(timeText, 7, 3);
                         break;
                     case 10:
-                        value3 = value3 + value2 + TasmanString.CopyStr(value, 7, 4);
+                        formatted = formatted + separator + TasmanString.CopyStr(timeText, 7, 4);
                         break;
                     case 11:
-                        value3 = value3 + value2 + TasmanString.CopyStr(value, 7, 5);
+                        formatted = formatted + separator + TasmanString.CopyStr(timeText, 7, 5);
                         break;
                     case 12:
-                        value3 = value3 + value2 + TasmanString.CopyStr(value, 7, 6);
+                        formatted = formatted + separator + TasmanString.CopyStr(timeText, 7, 6);
                         break;
                     case 13:
-                        value3 = value3 + value2 + TasmanString.CopyStr(value, 7, 7);
+                        formatted = formatted + separator + TasmanString.CopyStr(timeText, 7, 7);
                         break;
                     case 14:
-                        value3 += value4;
+                        formatted += amPm;
                         break;
                     case 15:
-                        value3 += TasmanString.CopyStr(value, 5, 2);
+                        formatted += TasmanString.CopyStr(timeText, 5, 2);
                         break;
                     case 16:
-                        value3 += text2;
+                        formatted += hours24Text;
                         break;
                 }
             }
-            return value3;
+            return formatted;
         }
     }
 }
