@@ -120,26 +120,26 @@ namespace Cysaria.Tasman.Api.Logic
                 date = TasmanString.DelChr(date, ">", "D");
             }
 
-            var r = "0";
-            if (Array.IndexOf(new[] { "", "T", "H" }, TasmanString.Uppercase(date)) != -1) r = now.ToString("ddMMyyyy");
+            var result = "0";
+            if (Array.IndexOf(new[] { "", "T", "H" }, TasmanString.Uppercase(date)) != -1) result = now.ToString("ddMMyyyy");
 
             if (TasmanString.IsNumeric(date))
             {
                 if (TasmanString.StrLen(date) == 2)
-                    r = date + now.ToString("MMyyyy");
+                    result = date + now.ToString("MMyyyy");
                 if (TasmanString.StrLen(date) == 4)
-                    r = date + now.ToString("yyyy");
+                    result = date + now.ToString("yyyy");
                 if (TasmanString.StrLen(date) == 6)
-                    r = TasmanString.InsStr(date, TasmanString.CopyStr(now.ToString("yyyy"), 0, 2), 4);
+                    result = TasmanString.InsStr(date, TasmanString.CopyStr(now.ToString("yyyy"), 0, 2), 4);
                 if (TasmanString.StrLen(date) == 8)
-                    r = date;
+                    result = date;
             }
-            r += "D";
+            result += "D";
 
-            if (r == "0D")
+            if (result == "0D")
                 throw new ArgumentException("Function _InternalDateFormat returns: Date is not correct!");
 
-            return r;
+            return result;
         }
     }
 

@@ -16,11 +16,11 @@ public static class Numeric
     {
         // The sign is removed first and applied again after rounding, so negatives round by
         // magnitude, for example -2.345 gives -2.35.
-        var tmp = number >= 0.0M ? +1 : -1;
-        number *= tmp;
+        var sign = number >= 0.0M ? +1 : -1;
+        number *= sign;
 
         return decimal.Round(number, 2, MidpointRounding.AwayFromZero) *
-               tmp;
+               sign;
     }
 
 
@@ -34,12 +34,12 @@ public static class Numeric
     /// <returns>the number rounded to the precision</returns>
     public static decimal Round(decimal number, decimal precision)
     {
-        var tmp = number >= 0.0M ? +1 : -1;
-        number *= tmp;
+        var sign = number >= 0.0M ? +1 : -1;
+        number *= sign;
 
         if (precision >= 1)
         {
-            return Round(number, precision, "=") * tmp;
+            return Round(number, precision, "=") * sign;
         }
         else
         {
@@ -47,12 +47,12 @@ public static class Numeric
             // any other fraction, such as 0.25, rounds to a multiple.
             if (TasmanString.DelChr(precision.ToString(), "====", "0.,1") != string.Empty && precision < 1)
             {
-                return Round(number, precision, "=") * tmp;
+                return Round(number, precision, "=") * sign;
             }
             else
             {
                 var decimalplaces = FindDecimalPlaces(precision);
-                return decimal.Round(number, decimalplaces, MidpointRounding.AwayFromZero) * tmp;
+                return decimal.Round(number, decimalplaces, MidpointRounding.AwayFromZero) * sign;
             }
         }
     }
@@ -70,11 +70,11 @@ public static class Numeric
     /// <returns>the number rounded to the precision</returns>
     public static decimal Round(decimal number, decimal precision, string direction)
     {
-        var tmp = number >= 0.0M ? +1 : -1;
-        number *= tmp;
+        var sign = number >= 0.0M ? +1 : -1;
+        number *= sign;
         // The rounding below works on the magnitude, so for a negative number "<" (towards minus
         // infinity) and ">" (towards plus infinity) swap.
-        if (tmp < 0)
+        if (sign < 0)
         {
             direction = direction == "<" ? ">" : direction == ">" ? "<" : direction;
         }
@@ -86,7 +86,7 @@ public static class Numeric
             if (remainder == 0.0M)
             {
                 // A magnitude that is already a multiple is returned with its sign and no change.
-                return number * tmp;
+                return number * sign;
             }
             else
             {
@@ -100,24 +100,24 @@ public static class Numeric
                     // was removed.
                     if (number - lower < upper - number)
                     {
-                        return lower * tmp;
+                        return lower * sign;
                     }
                     else
                     {
-                        return upper * tmp;
+                        return upper * sign;
                     }
                 }
                 else
                 {
                     if (direction == "<")
                     {
-                        return lower * tmp;
+                        return lower * sign;
                     }
                     else
                     {
                         if (direction == ">")
                         {
-                            return upper * tmp;
+                            return upper * sign;
                         }
                     }
                 }
@@ -127,16 +127,16 @@ public static class Numeric
         {
             if (direction == "<")
             {
-                return Math.Round(number, MidpointRounding.ToNegativeInfinity) * tmp;
+                return Math.Round(number, MidpointRounding.ToNegativeInfinity) * sign;
             }
 
             if (direction == ">")
             {
-                return Math.Round(number, MidpointRounding.ToPositiveInfinity) * tmp;
+                return Math.Round(number, MidpointRounding.ToPositiveInfinity) * sign;
             }
             else
             {
-                return Math.Round(number, MidpointRounding.AwayFromZero) * tmp;
+                return Math.Round(number, MidpointRounding.AwayFromZero) * sign;
             }
         }
         else
@@ -146,20 +146,20 @@ public static class Numeric
                 if (direction == "<")
                 {
                     return Math.Round(number / precision,
-                               MidpointRounding.ToNegativeInfinity) * precision * tmp;
+                               MidpointRounding.ToNegativeInfinity) * precision * sign;
                 }
 
                 if (direction == ">")
                 {
                     return Math.Round(number / precision, MidpointRounding.ToPositiveInfinity) *
-                           precision * tmp;
+                           precision * sign;
                 }
                 else
                 {
                     // For a precision above 1, this rounds to a multiple of it, for example 1234
                     // with precision 100 gives 1200.
                     return Math.Round(number / precision, MidpointRounding.AwayFromZero) * precision *
-                           tmp;
+                           sign;
                 }
             }
             else
@@ -169,16 +169,16 @@ public static class Numeric
                 var decimalplaces = FindDecimalPlaces(precision);
                 if (direction == "<")
                 {
-                    return Math.Round(number, decimalplaces, MidpointRounding.ToNegativeInfinity) * tmp;
+                    return Math.Round(number, decimalplaces, MidpointRounding.ToNegativeInfinity) * sign;
                 }
 
                 if (direction == ">")
                 {
-                    return Math.Round(number, decimalplaces, MidpointRounding.ToPositiveInfinity) * tmp;
+                    return Math.Round(number, decimalplaces, MidpointRounding.ToPositiveInfinity) * sign;
                 }
                 else
                 {
-                    return Math.Round(number, decimalplaces, MidpointRounding.AwayFromZero) * tmp;
+                    return Math.Round(number, decimalplaces, MidpointRounding.AwayFromZero) * sign;
                 }
             }
         }
@@ -264,44 +264,44 @@ public static class Numeric
     private static int FindDecimalPlaces(decimal precision)
     {
         var decimalplaces = 0;
-        if (precision == (decimal)1)
+        if (precision == 1M)
         {
             return decimalplaces;
         }
 
         // The small tolerance allows precisions that are not exactly a power of ten; the last
         // matching check sets the result.
-        if (Math.Abs(precision - (decimal)0.1) < 0.000000001M)
+        if (Math.Abs(precision - 0.1M) < TOLERANCE)
         {
             decimalplaces = 1;
         }
 
-        if (Math.Abs(precision - (decimal)0.01) < 0.000000001M)
+        if (Math.Abs(precision - 0.01M) < TOLERANCE)
         {
             decimalplaces = 2;
         }
 
-        if (Math.Abs(precision - (decimal)0.001) < 0.000000001M)
+        if (Math.Abs(precision - 0.001M) < TOLERANCE)
         {
             decimalplaces = 3;
         }
 
-        if (Math.Abs(precision - (decimal)0.0001) < 0.000000001M)
+        if (Math.Abs(precision - 0.0001M) < TOLERANCE)
         {
             decimalplaces = 4;
         }
 
-        if (Math.Abs(precision - (decimal)0.00001) < 0.000000001M)
+        if (Math.Abs(precision - 0.00001M) < TOLERANCE)
         {
             decimalplaces = 5;
         }
 
-        if (Math.Abs(precision - (decimal)0.000001) < 0.000000001M)
+        if (Math.Abs(precision - 0.000001M) < TOLERANCE)
         {
             decimalplaces = 6;
         }
 
-        if (Math.Abs(precision - (decimal)0.0000001) < 0.000000001M)
+        if (Math.Abs(precision - 0.0000001M) < TOLERANCE)
         {
             decimalplaces = 7;
         }

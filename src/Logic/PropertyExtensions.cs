@@ -82,8 +82,8 @@ public static class PropertyExtensions
         {
             // The enum value is converted to its underlying type and then cast to int, so this
             // expects enums whose underlying type is int.
-            var comparingv = (int)Convert.ChangeType(possibleValue, possibleValue.GetTypeCode());
-            if (value == comparingv)
+            var comparingValue = (int)Convert.ChangeType(possibleValue, possibleValue.GetTypeCode());
+            if (value == comparingValue)
             {
                 return true;
             }
@@ -169,9 +169,8 @@ public static class PropertyExtensions
         // A null string throws here, so every comparison needs both values to be non-null.
         foreach (var c in str)
         {
-            var lInt = c;
             // Each char adds its UTF-16 code to the sum, for example "AB" gives 65 + 66 = 131.
-            summation += lInt;
+            summation += c;
         }
         return summation;
     }

@@ -63,12 +63,12 @@ public static class TasmanString
         // Only the last run of digits changes, e.g. "A09B12" with 1 gives "A09B13".
         Match match = matches[matches.Count - 1];
 
-        long i = long.Parse(match.Value);
-        i += increasement;
+        long number = long.Parse(match.Value);
+        number += increasement;
 
         // The format keeps the old width with leading zeros, so "009" becomes "010"; a longer
         // result simply grows, e.g. "99" becomes "100".
-        string newNumber = i.ToString(new string('0', match.Length));
+        string newNumber = number.ToString(new string('0', match.Length));
         result = text.Substring(0, match.Index) + newNumber + text.Substring(match.Index + match.Value.Length);
         return result;
     }
@@ -260,8 +260,8 @@ public static class TasmanString
     {
         int i;
         int sum = 0;
-        int parsedvalue;
-        int parsedvalue2;
+        int digit;
+        int weight;
 
         // error checking
         if (StrLen(str) != StrLen(weightstr))
@@ -275,9 +275,9 @@ public static class TasmanString
 
         for (i = 0; i < StrLen(str); i++)
         {
-            Int32.TryParse(str[i].ToString(), out parsedvalue);
-            Int32.TryParse(weightstr[i].ToString(), out parsedvalue2);
-            sum += parsedvalue * parsedvalue2;
+            Int32.TryParse(str[i].ToString(), out digit);
+            Int32.TryParse(weightstr[i].ToString(), out weight);
+            sum += digit * weight;
         }
 
         // Taking the outer Mod maps a sum already divisible by modulus to 0, not to modulus.
@@ -405,11 +405,9 @@ public static class TasmanString
 
     public static string DeleteAllCharacters(string text, string characters)
     {
-        string cs = characters;
-
-        for (int i = 0; i < cs.Length; i++)
+        for (int i = 0; i < characters.Length; i++)
         {
-            char c = cs[i];
+            char c = characters[i];
 
             text = text.Replace(c.ToString(), string.Empty);
         }

@@ -171,8 +171,7 @@ public sealed class Time
             if (!validinput)
             {
                 // Other digit-only lengths are padded with zeros on the right to 13 characters.
-                internaltime = time;
-                internaltime = TasmanString.PadStr(internaltime, 13, "0");
+                internaltime = TasmanString.PadStr(time, 13, "0");
             }
         }
 

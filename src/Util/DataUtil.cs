@@ -106,11 +106,11 @@ namespace Cysaria.Tasman.Api.Util
         public static object ConvertStringValue(Property property, string value)
         {
             // If the property's id is negative or int.MaxValue, the string comes back unconverted.
-            var stroperty = new DataItem { Id = property.Id, Value = value };
+            var item = new DataItem { Id = property.Id, Value = value };
 
-            ConvertStringValue(property, stroperty);
+            ConvertStringValue(property, item);
 
-            return stroperty.Value;
+            return item.Value;
         }
 
         public static void ConvertStringValue(Assistant assistant, DataItem item)
@@ -227,24 +227,24 @@ namespace Cysaria.Tasman.Api.Util
             // point.
             string strFormat = "#,##0";
 
-            int MinimumDecimalPlaces = property.MinimumDecimalPlaces;
-            int MaximumDecimalPlaces = property.MaximumDecimalPlaces;
+            int minimumDecimalPlaces = property.MinimumDecimalPlaces;
+            int maximumDecimalPlaces = property.MaximumDecimalPlaces;
 
-            if (MinimumDecimalPlaces != 0 || MaximumDecimalPlaces != 0)
+            if (minimumDecimalPlaces != 0 || maximumDecimalPlaces != 0)
             {
 
-                if (MaximumDecimalPlaces < MinimumDecimalPlaces)
+                if (maximumDecimalPlaces < minimumDecimalPlaces)
                 {
-                    MaximumDecimalPlaces = MinimumDecimalPlaces;
+                    maximumDecimalPlaces = minimumDecimalPlaces;
                 }
 
                 strFormat += ".";
 
-                for (int i = 0; i < MaximumDecimalPlaces; i++)
+                for (int i = 0; i < maximumDecimalPlaces; i++)
                 {
-                    if (i >= MinimumDecimalPlaces)
+                    if (i >= minimumDecimalPlaces)
                     {
-                        if (i < MaximumDecimalPlaces)
+                        if (i < maximumDecimalPlaces)
                         {
                             strFormat += "#";
                         }
@@ -262,13 +262,13 @@ namespace Cysaria.Tasman.Api.Util
         public static int GetDecimalEditDigits(Property property)
         {
             int decimalEditDigits = 0;
-            int MinimumDecimalPlaces = property.MinimumDecimalPlaces;
-            int MaximumDecimalPlaces = property.MaximumDecimalPlaces;
-            if (MinimumDecimalPlaces != 0 || MaximumDecimalPlaces != 0)
+            int minimumDecimalPlaces = property.MinimumDecimalPlaces;
+            int maximumDecimalPlaces = property.MaximumDecimalPlaces;
+            if (minimumDecimalPlaces != 0 || maximumDecimalPlaces != 0)
             {
-                if (MaximumDecimalPlaces < MinimumDecimalPlaces)
+                if (maximumDecimalPlaces < minimumDecimalPlaces)
                 {
-                    MaximumDecimalPlaces = MinimumDecimalPlaces;
+                    maximumDecimalPlaces = minimumDecimalPlaces;
                     return decimalEditDigits;
                 }
                 return decimalEditDigits;
@@ -314,10 +314,10 @@ namespace Cysaria.Tasman.Api.Util
 
         public static string Format(object value)
         {
-            if (value is DateTime)
-                return ((DateTime)value).ToString(CultureInfo.InvariantCulture);
-            if (value is decimal)
-                return ((decimal)value).ToString(CultureInfo.InvariantCulture);
+            if (value is DateTime dateTime)
+                return dateTime.ToString(CultureInfo.InvariantCulture);
+            if (value is decimal number)
+                return number.ToString(CultureInfo.InvariantCulture);
 
             // Types other than DateTime and decimal use the current culture. A null value throws.
             return value.ToString();
@@ -327,22 +327,20 @@ namespace Cysaria.Tasman.Api.Util
         {
             // The empty-string check must come before the Text check so that an empty value
             // becomes the quoted literal ''. A null value misses every type test and returns null.
-            if (value is string && string.IsNullOrEmpty((string)value))
+            if (value is string emptyText && string.IsNullOrEmpty(emptyText))
                 return "''";
 
-            if (value is string && property.Type == DataType.Text)
-                return ((string)value).ToUpper();
+            if (value is string text && property.Type == DataType.Text)
+                return text.ToUpper();
 
-            if (value is DateTime)
+            if (value is DateTime dateTime)
             {
-                DateTime dt = (DateTime)value;
-                return Server.DatabaseUtil.DateToSql(dt);
+                return Server.DatabaseUtil.DateToSql(dateTime);
             }
 
-            if (value is bool)
+            if (value is bool boolean)
             {
-                var bln = (bool)value;
-                if (!bln)
+                if (!boolean)
                     return "0";
 
                 return "1";

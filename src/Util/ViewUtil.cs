@@ -159,9 +159,7 @@ namespace Cysaria.Tasman.Api.Util
                 })
                 .ToArray();
             // For example, keys with values 3 and "A" give "3 - A".
-            var title = string.Join(" - ", primaryKeyValues);
-
-            return title;
+            return string.Join(" - ", primaryKeyValues);
         }
 
         private static void TraverseCategory<T>(Category category, Action<T> action) where T : class
