@@ -12,11 +12,10 @@ namespace Cysaria.Tasman.Api.DataModel
         {
             // A buttons tile carries no data. The set always holds exactly one empty row, never an
             // empty list.
-            var dataset = new DataSet
+            return new DataSet
             {
                 Rows = new List<DataRow> { new DataRow() }
             };
-            return dataset;
         }
     }
 }

@@ -42,16 +42,14 @@ namespace Cysaria.Tasman.Api.DataModel
         }
 
         /// <summary>
-        /// Adds the specified data set.
+        /// Adds the current row of the specified controller.
         /// </summary>
-        /// <param name="dataSet">The data set.</param>
-        public void Add(ModelController dataSet)
+        /// <param name="controller">The controller.</param>
+        public void Add(ModelController controller)
         {
             // Reads the controller's current row at call time. Callers move the controller and
             // call Add once per row.
-            var row = dataSet.Row.ToDataRow();
-
-            this.DataRows.Add(row);
+            this.DataRows.Add(controller.Row.ToDataRow());
         }
 
         /// <summary>

@@ -22,9 +22,9 @@ public class ListTileResult : ITileResult
     };
   }
 
-  public void Add(ModelController dataSet)
+  public void Add(ModelController controller)
   {
-    DataRows.Add(dataSet.Row.ToDataRow());
+    DataRows.Add(controller.Row.ToDataRow());
   }
 
   public void SetModel(Model model)

@@ -36,10 +36,10 @@ public class Step : IIdentifiable
             {
                 case Line l:
                     {
-                        var tryButton = l.GetButton(actionId);
-                        if (tryButton != null)
+                        var button = l.GetButton(actionId);
+                        if (button != null)
                         {
-                            return tryButton;
+                            return button;
                         }
 
                         break;
@@ -49,10 +49,10 @@ public class Step : IIdentifiable
                     {
                         foreach (var line in r.Lines)
                         {
-                            var tryButton = line.GetButton(actionId);
-                            if (tryButton != null)
+                            var button = line.GetButton(actionId);
+                            if (button != null)
                             {
-                                return tryButton;
+                                return button;
                             }
                         }
 
