@@ -16,12 +16,12 @@ namespace Cysaria.Tasman.Api.Exceptions
         /// <summary>
         /// Initializes a new instance of the <see cref="AssistantStepException"/> class.
         /// </summary>
-        /// <param name="stepIdId">The step identifier identifier.</param>
-        public AssistantStepException(int stepIdId)
+        /// <param name="stepId">The step identifier.</param>
+        public AssistantStepException(int stepId)
         {
             // No message is passed to the base class, so Message is the framework default. StepId
             // carries the only detail.
-            this.StepId = stepIdId;
+            this.StepId = stepId;
         }
     }
 }

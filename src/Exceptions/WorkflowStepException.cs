@@ -11,9 +11,9 @@ namespace Cysaria.Tasman.Api.Exceptions
     {
         public int StepId { get; }
 
-        public WorkflowStepException(int stepIdId)
+        public WorkflowStepException(int stepId)
         {
-            StepId = stepIdId;
+            StepId = stepId;
         }
     }
 }

@@ -23,7 +23,7 @@ namespace Cysaria.Tasman.Api.FileTable
 
        private MemoryStream memoryStream = null;
        
-       private readonly List<FileEintrag> hFile = new List<FileEintrag>();
+       private readonly List<FileEintrag> fileTable = new List<FileEintrag>();
 
        private readonly List<FehlerEintrag> fehlerListe = new List<FehlerEintrag>();
     
@@ -184,7 +184,7 @@ namespace Cysaria.Tasman.Api.FileTable
           isInit = false;
 
           // The file table is emptied here. The fill methods never empty it themselves.
-          hFile.Clear();
+          fileTable.Clear();
        }
 
        /// <summary>
@@ -412,7 +412,7 @@ namespace Cysaria.Tasman.Api.FileTable
 
           pCount = 0;
           // The table is not cleared, so numbering goes on from the rows already stored.
-          int iFileEntryNo = hFile.Count;
+          int iFileEntryNo = fileTable.Count;
 
           try
           {
@@ -427,11 +427,11 @@ namespace Cysaria.Tasman.Api.FileTable
                 {
                    // A folder row stores the listed folder's full path and that folder's creation
                    // time, not the subfolder's own. Its size is always 0.
-                   hFile.Add(new FileEintrag(iFileEntryNo, directoryInfo.FullName, 0, directory.Name, 0, directoryInfo.CreationTime));
+                   fileTable.Add(new FileEintrag(iFileEntryNo, directoryInfo.FullName, 0, directory.Name, 0, directoryInfo.CreationTime));
                 }
                 else
                 {
-                   hFile.Add(new FileEintrag(iFileEntryNo, directoryInfo.FullName, 0, directory.Name, 0, directoryInfo.CreationTimeUtc));
+                   fileTable.Add(new FileEintrag(iFileEntryNo, directoryInfo.FullName, 0, directory.Name, 0, directoryInfo.CreationTimeUtc));
                 }
              }
 
@@ -443,7 +443,7 @@ namespace Cysaria.Tasman.Api.FileTable
                    if ((dtFromDate <= file.LastWriteTime || string.IsNullOrEmpty(pFromFileDateYyyymmdd)) && (dtToDate >= file.LastWriteTime.Date || string.IsNullOrEmpty(pToFileDateYyyymmdd)))
                    {
                       iFileEntryNo = iFileEntryNo + 1;
-                      hFile.Add(new FileEintrag(iFileEntryNo, directoryInfo.FullName, 1, file.Name, file.Length, file.LastWriteTime));
+                      fileTable.Add(new FileEintrag(iFileEntryNo, directoryInfo.FullName, 1, file.Name, file.Length, file.LastWriteTime));
                    }
                 }
                 else
@@ -454,7 +454,7 @@ namespace Cysaria.Tasman.Api.FileTable
                       if (dtToDate >= file.LastWriteTime.Date || string.IsNullOrEmpty(pToFileDateYyyymmdd))
                       {
                          iFileEntryNo = iFileEntryNo + 1;
-                         hFile.Add(new FileEintrag(iFileEntryNo, directoryInfo.FullName, 1, file.Name, file.Length, file.LastWriteTimeUtc));
+                         fileTable.Add(new FileEintrag(iFileEntryNo, directoryInfo.FullName, 1, file.Name, file.Length, file.LastWriteTimeUtc));
                       }
                    }
                 }
@@ -500,7 +500,7 @@ namespace Cysaria.Tasman.Api.FileTable
 
           // Numbering goes on from the rows already stored, as in PrinoniaFillFileTableV2.
           pCount = 0;
-          int iFileEntryNo = hFile.Count;
+          int iFileEntryNo = fileTable.Count;
 
           try
           {
@@ -538,11 +538,11 @@ namespace Cysaria.Tasman.Api.FileTable
             pFileEntryNo = pFileEntryNo + 1;
             if (pUseUtc == 0)
             {
-               hFile.Add(new FileEintrag(pFileEntryNo, pDInfo.FullName, 0, directory.Name, 0, pDInfo.CreationTime));
+               fileTable.Add(new FileEintrag(pFileEntryNo, pDInfo.FullName, 0, directory.Name, 0, pDInfo.CreationTime));
             }
             else
             {
-               hFile.Add(new FileEintrag(pFileEntryNo, pDInfo.FullName, 0, directory.Name, 0, pDInfo.CreationTimeUtc));
+               fileTable.Add(new FileEintrag(pFileEntryNo, pDInfo.FullName, 0, directory.Name, 0, pDInfo.CreationTimeUtc));
             }
 
             // The recursion has no depth limit and no guard against linked folders. An unreadable
@@ -567,9 +567,9 @@ namespace Cysaria.Tasman.Api.FileTable
              return FehlerGetIDByCode("ADAFILE_NOT_INIT");
 
           // seach entry in filetable; an unknown number gives the no-data error
-          if (!hFile.Exists(delegate(FileEintrag searchItem) { return searchItem.FileNr == pFileNr; }))
+          if (!fileTable.Exists(delegate(FileEintrag searchItem) { return searchItem.FileNr == pFileNr; }))
              return FehlerGetIDByCode("ADAFILE_NO_DATA");
-          FileEintrag fe = hFile.Find(delegate(FileEintrag searchItem) { return searchItem.FileNr == pFileNr; });
+          FileEintrag fe = fileTable.Find(delegate(FileEintrag searchItem) { return searchItem.FileNr == pFileNr; });
 
           pPath = fe.FilePath;
           pIsAFile = fe.FileIsAFile;
@@ -588,7 +588,7 @@ namespace Cysaria.Tasman.Api.FileTable
        /// </summary>
        public void PrinoniaCountFiles(ref int pCount)
        {
-          pCount = hFile.Count;
+          pCount = fileTable.Count;
        }
 
        /// <summary>
@@ -599,7 +599,7 @@ namespace Cysaria.Tasman.Api.FileTable
        public string PrinoniaGetFileNameById(int pFileNr)
        {
           // Returns null when no entry has this number, because Find yields a default struct.
-          return hFile.Find(delegate(FileEintrag searchItem) { return searchItem.FileNr == pFileNr; }).FileName;
+          return fileTable.Find(delegate(FileEintrag searchItem) { return searchItem.FileNr == pFileNr; }).FileName;
        }
 
 
@@ -683,10 +683,10 @@ namespace Cysaria.Tasman.Api.FileTable
 
              while (true)
              {
-                int riteLen = myFile.ReadBlock(caBuf, 0, iChunkLength);
-                sPending += _ConvertToString(caBuf, riteLen);
+                int iCharsRead = myFile.ReadBlock(caBuf, 0, iChunkLength);
+                sPending += _ConvertToString(caBuf, iCharsRead);
 
-                if (riteLen == 0)
+                if (iCharsRead == 0)
                 {
                    newFile.Write(sPending.Replace(sTextToReplace, sNewText));
                    break;
@@ -892,13 +892,11 @@ namespace Cysaria.Tasman.Api.FileTable
 
           try
           {
-             string pAllPath = pPath;
-
              // CreateDirectory already succeeds on an existing folder. The check only skips the
              // call.
-             if (!Directory.Exists(pAllPath))
+             if (!Directory.Exists(pPath))
              {
-                Directory.CreateDirectory(pAllPath);
+                Directory.CreateDirectory(pPath);
              }
 
 
@@ -968,12 +966,10 @@ namespace Cysaria.Tasman.Api.FileTable
 
           try
           {
-             string pAllPath = pPath;
-
              // Deletes recursively, including all contents. A missing folder is success.
-             if (Directory.Exists(pAllPath))
+             if (Directory.Exists(pPath))
              {
-                Directory.Delete(pAllPath, recursive);
+                Directory.Delete(pPath, recursive);
              }
 
              UndoImpersonation();
@@ -1174,11 +1170,9 @@ namespace Cysaria.Tasman.Api.FileTable
 
           try
           {
-             string pFileName = sFileName;
-
              if (File.Exists(sFileName))
              {
-                File.Delete(pFileName);
+                File.Delete(sFileName);
              }
 
 
@@ -1267,11 +1261,8 @@ namespace Cysaria.Tasman.Api.FileTable
              return FehlerGetIDByCode("ADAFILE_NULL_POINTER");
           }
 
-          string pSourceFileName = sSourceFileName;
-          string pTargetFileName = sTargetFileName;
-
           // Only an explicit 1 overwrites an existing target.
-          if (iOverwrite != 1 && File.Exists(pTargetFileName))
+          if (iOverwrite != 1 && File.Exists(sTargetFileName))
           {
              UndoImpersonation();
              return FehlerGetIDByCode("ADAFILE_FILE_EXISTS");
@@ -1279,7 +1270,7 @@ namespace Cysaria.Tasman.Api.FileTable
 
           try
           {
-             File.Copy(pSourceFileName, pTargetFileName, iOverwrite == 1);
+             File.Copy(sSourceFileName, sTargetFileName, iOverwrite == 1);
              // Success returns without UndoImpersonation, unlike the error paths.
              return 0;
           }
@@ -1369,18 +1360,15 @@ namespace Cysaria.Tasman.Api.FileTable
              return FehlerGetIDByCode("ADAFILE_NULL_POINTER");
           }
 
-          string pSourceFileName = sSourceFileName;
-          string pTargetFileName = sTargetFileName;
-
           // The target is deleted outside the try block, so its exceptions propagate. File.Move is
           // then called with no overwrite. A target that differs from the source only in letter
           // case may be the source itself, so it is not deleted.
-          if (File.Exists(pTargetFileName) && !string.Equals(Path.GetFullPath(pSourceFileName), Path.GetFullPath(pTargetFileName), StringComparison.OrdinalIgnoreCase))
-             File.Delete(pTargetFileName);
+          if (File.Exists(sTargetFileName) && !string.Equals(Path.GetFullPath(sSourceFileName), Path.GetFullPath(sTargetFileName), StringComparison.OrdinalIgnoreCase))
+             File.Delete(sTargetFileName);
 
           try
           {
-             File.Move(pSourceFileName, pTargetFileName);
+             File.Move(sSourceFileName, sTargetFileName);
              // Success returns without UndoImpersonation, unlike the error paths.
              return 0;
           }
@@ -2209,7 +2197,7 @@ namespace Cysaria.Tasman.Api.FileTable
                 }
                 else
                 {
-                   fileStream.Position = ((Int64)(iIndex + iBytesRead));
+                   fileStream.Position = iIndex + iBytesRead;
                 }
              }
 
@@ -2914,7 +2902,7 @@ namespace Cysaria.Tasman.Api.FileTable
                 }
                 else
                 {
-                   memoryStream.Position = ((Int64)(iIndex + iBytesRead));
+                   memoryStream.Position = iIndex + iBytesRead;
                 }
              }
 

@@ -194,7 +194,7 @@ public class PrinoniaFileTable : IDisposable
     )
 
     {
-        var SpecialFolder = string.Empty;
+        var specialFolder = string.Empty;
 
         // Each test compares the upper-cased input with one known folder and, on a match, returns
         // the folder's real casing. Later matches overwrite earlier ones, and an input that
@@ -203,65 +203,65 @@ public class PrinoniaFileTable : IDisposable
             Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData)
                 .ToUpper(CultureInfo.CurrentCulture))
         {
-            SpecialFolder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+            specialFolder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
         }
 
         if (pSpecialFolderEnum.ToUpper(CultureInfo.CurrentCulture) ==
             Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData)
                 .ToUpper(CultureInfo.CurrentCulture))
         {
-            SpecialFolder = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
+            specialFolder = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
         }
 
         if (pSpecialFolderEnum.ToUpper(CultureInfo.CurrentCulture) ==
             Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFiles)
                 .ToUpper(CultureInfo.CurrentCulture))
         {
-            SpecialFolder = Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFiles);
+            specialFolder = Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFiles);
         }
 
         if (pSpecialFolderEnum.ToUpper(CultureInfo.CurrentCulture) ==
             Environment.GetFolderPath(Environment.SpecialFolder.Cookies).ToUpper(CultureInfo.CurrentCulture))
         {
-            SpecialFolder = Environment.GetFolderPath(Environment.SpecialFolder.Cookies);
+            specialFolder = Environment.GetFolderPath(Environment.SpecialFolder.Cookies);
         }
 
         if (pSpecialFolderEnum.ToUpper(CultureInfo.CurrentCulture) ==
             Environment.GetFolderPath(Environment.SpecialFolder.Desktop).ToUpper(CultureInfo.CurrentCulture))
         {
-            SpecialFolder = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
+            specialFolder = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
         }
 
         if (pSpecialFolderEnum.ToUpper(CultureInfo.CurrentCulture) ==
             Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory)
                 .ToUpper(CultureInfo.CurrentCulture))
         {
-            SpecialFolder = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
+            specialFolder = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
         }
 
         if (pSpecialFolderEnum.ToUpper(CultureInfo.CurrentCulture) ==
             Environment.GetFolderPath(Environment.SpecialFolder.Favorites).ToUpper(CultureInfo.CurrentCulture))
         {
-            SpecialFolder = Environment.GetFolderPath(Environment.SpecialFolder.Favorites);
+            specialFolder = Environment.GetFolderPath(Environment.SpecialFolder.Favorites);
         }
 
         if (pSpecialFolderEnum.ToUpper(CultureInfo.CurrentCulture) ==
             Environment.GetFolderPath(Environment.SpecialFolder.History).ToUpper(CultureInfo.CurrentCulture))
         {
-            SpecialFolder = Environment.GetFolderPath(Environment.SpecialFolder.History);
+            specialFolder = Environment.GetFolderPath(Environment.SpecialFolder.History);
         }
 
         if (pSpecialFolderEnum.ToUpper(CultureInfo.CurrentCulture) ==
             Environment.GetFolderPath(Environment.SpecialFolder.InternetCache).ToUpper(CultureInfo.CurrentCulture))
         {
-            SpecialFolder = Environment.GetFolderPath(Environment.SpecialFolder.InternetCache);
+            specialFolder = Environment.GetFolderPath(Environment.SpecialFolder.InternetCache);
         }
 
         if (pSpecialFolderEnum.ToUpper(CultureInfo.CurrentCulture) ==
             Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData)
                 .ToUpper(CultureInfo.CurrentCulture))
         {
-            SpecialFolder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+            specialFolder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
         }
 
         // For a folder with no path on this system GetFolderPath returns an empty string, so an
@@ -269,82 +269,82 @@ public class PrinoniaFileTable : IDisposable
         if (pSpecialFolderEnum.ToUpper(CultureInfo.CurrentCulture) ==
             Environment.GetFolderPath(Environment.SpecialFolder.MyComputer).ToUpper(CultureInfo.CurrentCulture))
         {
-            SpecialFolder = Environment.GetFolderPath(Environment.SpecialFolder.MyComputer);
+            specialFolder = Environment.GetFolderPath(Environment.SpecialFolder.MyComputer);
         }
 
         if (pSpecialFolderEnum.ToUpper(CultureInfo.CurrentCulture) ==
             Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments).ToUpper(CultureInfo.CurrentCulture))
         {
-            SpecialFolder = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+            specialFolder = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
         }
 
         if (pSpecialFolderEnum.ToUpper(CultureInfo.CurrentCulture) ==
             Environment.GetFolderPath(Environment.SpecialFolder.MyMusic).ToUpper(CultureInfo.CurrentCulture))
         {
-            SpecialFolder = Environment.GetFolderPath(Environment.SpecialFolder.MyMusic);
+            specialFolder = Environment.GetFolderPath(Environment.SpecialFolder.MyMusic);
         }
 
         if (pSpecialFolderEnum.ToUpper(CultureInfo.CurrentCulture) ==
             Environment.GetFolderPath(Environment.SpecialFolder.MyPictures).ToUpper(CultureInfo.CurrentCulture))
         {
-            SpecialFolder = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
+            specialFolder = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
         }
 
         if (pSpecialFolderEnum.ToUpper(CultureInfo.CurrentCulture) ==
             Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments).ToUpper(CultureInfo.CurrentCulture))
         {
-            SpecialFolder = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+            specialFolder = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
         }
 
         if (pSpecialFolderEnum.ToUpper(CultureInfo.CurrentCulture) ==
             Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles).ToUpper(CultureInfo.CurrentCulture))
         {
-            SpecialFolder = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
+            specialFolder = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
         }
 
         if (pSpecialFolderEnum.ToUpper(CultureInfo.CurrentCulture) ==
             Environment.GetFolderPath(Environment.SpecialFolder.Programs).ToUpper(CultureInfo.CurrentCulture))
         {
-            SpecialFolder = Environment.GetFolderPath(Environment.SpecialFolder.Programs);
+            specialFolder = Environment.GetFolderPath(Environment.SpecialFolder.Programs);
         }
 
         if (pSpecialFolderEnum.ToUpper(CultureInfo.CurrentCulture) ==
             Environment.GetFolderPath(Environment.SpecialFolder.Recent).ToUpper(CultureInfo.CurrentCulture))
         {
-            SpecialFolder = Environment.GetFolderPath(Environment.SpecialFolder.Recent);
+            specialFolder = Environment.GetFolderPath(Environment.SpecialFolder.Recent);
         }
 
         if (pSpecialFolderEnum.ToUpper(CultureInfo.CurrentCulture) ==
             Environment.GetFolderPath(Environment.SpecialFolder.SendTo).ToUpper(CultureInfo.CurrentCulture))
         {
-            SpecialFolder = Environment.GetFolderPath(Environment.SpecialFolder.SendTo);
+            specialFolder = Environment.GetFolderPath(Environment.SpecialFolder.SendTo);
         }
 
         if (pSpecialFolderEnum.ToUpper(CultureInfo.CurrentCulture) ==
             Environment.GetFolderPath(Environment.SpecialFolder.StartMenu).ToUpper(CultureInfo.CurrentCulture))
         {
-            SpecialFolder = Environment.GetFolderPath(Environment.SpecialFolder.StartMenu);
+            specialFolder = Environment.GetFolderPath(Environment.SpecialFolder.StartMenu);
         }
 
         if (pSpecialFolderEnum.ToUpper(CultureInfo.CurrentCulture) ==
             Environment.GetFolderPath(Environment.SpecialFolder.Startup).ToUpper(CultureInfo.CurrentCulture))
         {
-            SpecialFolder = Environment.GetFolderPath(Environment.SpecialFolder.Startup);
+            specialFolder = Environment.GetFolderPath(Environment.SpecialFolder.Startup);
         }
 
         if (pSpecialFolderEnum.ToUpper(CultureInfo.CurrentCulture) ==
             Environment.GetFolderPath(Environment.SpecialFolder.System).ToUpper(CultureInfo.CurrentCulture))
         {
-            SpecialFolder = Environment.GetFolderPath(Environment.SpecialFolder.System);
+            specialFolder = Environment.GetFolderPath(Environment.SpecialFolder.System);
         }
 
         if (pSpecialFolderEnum.ToUpper(CultureInfo.CurrentCulture) ==
             Environment.GetFolderPath(Environment.SpecialFolder.Templates).ToUpper(CultureInfo.CurrentCulture))
         {
-            SpecialFolder = Environment.GetFolderPath(Environment.SpecialFolder.Templates);
+            specialFolder = Environment.GetFolderPath(Environment.SpecialFolder.Templates);
         }
 
-        return SpecialFolder;
+        return specialFolder;
     }
 
     //**************************************************************
@@ -391,45 +391,45 @@ public class PrinoniaFileTable : IDisposable
         try
         {
             var directoryInfo = new DirectoryInfo(pPath);
-            var subDirectory = directoryInfo.GetDirectories();
+            var subDirectories = directoryInfo.GetDirectories();
 
-            foreach (var si in subDirectory)
+            foreach (var subDirectory in subDirectories)
             {
                 fileTableCounter++;
                 if (pUseUtc == 0)
                 {
                     // Folder entries record the listed parent's creation time, not the subfolder's
                     // own time, and size 0 with IsAFile 0.
-                    fileTable.Add(new FileTableEintrag(fileTableCounter, directoryInfo.FullName, 0, si.Name, 0,
+                    fileTable.Add(new FileTableEintrag(fileTableCounter, directoryInfo.FullName, 0, subDirectory.Name, 0,
                         directoryInfo.CreationTime));
                 }
                 else
                 {
-                    fileTable.Add(new FileTableEintrag(fileTableCounter, directoryInfo.FullName, 0, si.Name, 0,
+                    fileTable.Add(new FileTableEintrag(fileTableCounter, directoryInfo.FullName, 0, subDirectory.Name, 0,
                         directoryInfo.CreationTimeUtc));
                 }
             }
 
             // Subfolders are numbered first and files after them, so for 2 subfolders and 3 files
             // the folders of an empty table get 1 and 2 and the files get 3 to 5.
-            var fi = directoryInfo.GetFiles();
+            var files = directoryInfo.GetFiles();
 
-            foreach (var files in fi)
+            foreach (var file in files)
             {
                 fileTableCounter++;
                 if (pUseUtc == 0)
                 {
                     // For files the stored date is the last write time, even though the field is
                     // named for last access.
-                    fileTable.Add(new FileTableEintrag(fileTableCounter, directoryInfo.FullName, 1, files.Name,
-                        files.Length,
-                        files.LastWriteTime));
+                    fileTable.Add(new FileTableEintrag(fileTableCounter, directoryInfo.FullName, 1, file.Name,
+                        file.Length,
+                        file.LastWriteTime));
                 }
                 else
                 {
-                    fileTable.Add(new FileTableEintrag(fileTableCounter, directoryInfo.FullName, 1, files.Name,
-                        files.Length,
-                        files.LastWriteTimeUtc));
+                    fileTable.Add(new FileTableEintrag(fileTableCounter, directoryInfo.FullName, 1, file.Name,
+                        file.Length,
+                        file.LastWriteTimeUtc));
                 }
             }
 
@@ -521,17 +521,17 @@ public class PrinoniaFileTable : IDisposable
             return FehlerGetIDByCode("PrinoniaFileTable_NO_DATA");
         }
 
-        var liste = fileTable.Find(fe => fe.FileNr == pFileNr);
-        pPath = liste.FilePath;
-        pIsAFile = liste.FileIsAFile;
-        pName = liste.FileName;
+        var entry = fileTable.Find(fe => fe.FileNr == pFileNr);
+        pPath = entry.FilePath;
+        pIsAFile = entry.FileIsAFile;
+        pName = entry.FileName;
         // FileSize is a long; the cast keeps only the low 32 bits, so a file of 3,000,000,000
         // bytes comes back as -1,294,967,296.
-        pSize = (int)liste.FileSize;
+        pSize = (int)entry.FileSize;
         // pLastAccess is only set here, not with the other outputs at the top, so on the
         // not-initialised path the caller's value is left as it was. ToString uses the current
         // culture, so the text format depends on the machine's settings.
-        pLastAccess = liste.FileLastAccess.ToString();
+        pLastAccess = entry.FileLastAccess.ToString();
 
         return 0;
     }

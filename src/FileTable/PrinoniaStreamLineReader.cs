@@ -17,7 +17,7 @@ public class PrinoniaStreamLineReader : IDisposable
     /// </summary>
     private const int BUFFER_LENGTH = 1024;
 
-    private Stream @base;
+    private Stream stream;
 
     private int currentLine;
 
@@ -33,7 +33,7 @@ public class PrinoniaStreamLineReader : IDisposable
     /// </summary>
     private long currentPosition;
 
-    private readonly byte[] bff = new byte[BUFFER_LENGTH];
+    private readonly byte[] buffer = new byte[BUFFER_LENGTH];
     private int read;
     private int index = 0;
 
@@ -48,7 +48,7 @@ public class PrinoniaStreamLineReader : IDisposable
     /// <param name="stream">The stream of which the lines should be read</param>
     public PrinoniaStreamLineReader(Stream stream)
     {
-        this.@base = stream;
+        this.stream = stream;
     }
     public bool GoToLine(int goToLine)
     {
@@ -65,7 +65,7 @@ public class PrinoniaStreamLineReader : IDisposable
     {
         // Rewinds to the start on every call, so the stream must support Seek and Length. A
         // non-seekable stream throws NotSupportedException here.
-        this.@base.Seek(0, SeekOrigin.Begin);
+        this.stream.Seek(0, SeekOrigin.Begin);
         this.currentPosition = 0;
         this.currentLine = 0;
         this.index = 0;
@@ -73,7 +73,7 @@ public class PrinoniaStreamLineReader : IDisposable
 
         // Defaults to the end of the stream. If goToLine is never reached, the reader is left at
         // the end and the next ReadLine returns null.
-        long pos = this.@base.Length;
+        long pos = this.stream.Length;
         do
         {
             // The check runs before each ReadLine, so goToLine 0 matches at position 0 before any
@@ -94,7 +94,7 @@ public class PrinoniaStreamLineReader : IDisposable
         // CurrentLine is set to goToLine even when the stream has fewer lines. Compare the
         // returned count against goToLine, as GoToLine does.
         this.currentLine = goToLine;
-        this.@base.Seek(pos, SeekOrigin.Begin);
+        this.stream.Seek(pos, SeekOrigin.Begin);
         this.currentPosition = pos;
 
         return count;
@@ -117,7 +117,7 @@ public class PrinoniaStreamLineReader : IDisposable
             {
                 this.index = 0;
 
-                this.read = this.@base.Read(this.bff, 0, BUFFER_LENGTH);
+                this.read = this.stream.Read(this.buffer, 0, BUFFER_LENGTH);
                 if (this.read == 0)
                 {
                     // A last line with no trailing newline is still returned. A trailing newline
@@ -137,7 +137,7 @@ public class PrinoniaStreamLineReader : IDisposable
             {
                 // Each byte maps to one char. ASCII text reads as expected, but a multi-byte UTF-8
                 // sequence comes out as several separate chars.
-                char buff = (char)this.bff[this.index];
+                char character = (char)this.buffer[this.index];
 
 
                 this.read--;
@@ -148,21 +148,21 @@ public class PrinoniaStreamLineReader : IDisposable
 
                 // A NUL byte ends a line just like '\n'. A '\r' ends it too, together with a '\n'
                 // right after it, as a StreamReader ends its lines.
-                if (buff == 0 || buff == '\n')
+                if (character == 0 || character == '\n')
                 {
                     found = true;
                     break;
                 }
 
-                if (buff == '\r')
+                if (character == '\r')
                 {
                     if (this.read <= 0)
                     {
                         this.index = 0;
-                        this.read = this.@base.Read(this.bff, 0, BUFFER_LENGTH);
+                        this.read = this.stream.Read(this.buffer, 0, BUFFER_LENGTH);
                     }
 
-                    if (this.read > 0 && this.bff[this.index] == '\n')
+                    if (this.read > 0 && this.buffer[this.index] == '\n')
                     {
                         this.read--;
                         this.index++;
@@ -173,7 +173,7 @@ public class PrinoniaStreamLineReader : IDisposable
                     break;
                 }
 
-                result.Append(buff);
+                result.Append(character);
             }
         }
 
@@ -183,12 +183,12 @@ public class PrinoniaStreamLineReader : IDisposable
     }
     public void Dispose()
     {
-        if (this.@base != null)
+        if (this.stream != null)
         {
             // The field is nulled afterwards, so a second Dispose does nothing.
-            this.@base.Close();
-            this.@base.Dispose();
-            this.@base = null;
+            this.stream.Close();
+            this.stream.Dispose();
+            this.stream = null;
         }
     }
 }
