@@ -124,7 +124,7 @@ public class SystemFile : Controllers.ModelController
     {
         // DeleteAll inside ReadFileSystem may reach FindFirst. The flag keeps that call from
         // starting another directory read and recursing.
-        if ( !fromFindFirst )
+        if ( !isClearingRecords )
             ReadFileSystem();
 
         base.FindFirst();
@@ -179,7 +179,7 @@ public class SystemFile : Controllers.ModelController
     /// <summary>
     /// Only true while ReadFileSystem clears the records.
     /// </summary>
-    private bool fromFindFirst;
+    private bool isClearingRecords;
 
     /// <summary>
     /// Reads the entries of the directory set in the path filter and fills the records.
@@ -207,10 +207,10 @@ public class SystemFile : Controllers.ModelController
         GetSortings().AddRange( sortings );
 
         // Clears records.
-        fromFindFirst = true;
+        isClearingRecords = true;
         // Removes all records of the previous read so that entries deleted on disk do not remain.
         DeleteAll();
-        fromFindFirst = false;
+        isClearingRecords = false;
 
         // Checked after the reset, so a missing filter leaves the table empty.
         if ( !HasFilter( nameof( Path ) ) )
